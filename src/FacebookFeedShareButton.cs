@@ -1,0 +1,27 @@
+using Facebook.Unity;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class FacebookFeedShareButton : MonoBehaviour
+{
+	[SerializeField] private Button button;
+
+	private void Start()
+	{
+		UIHelper.AddButton(button, ButtonPressed);
+	}
+
+	private void ButtonPressed (GameObject go)
+	{
+		FeedShare();
+	}
+
+	private void FeedShare()
+	{
+	}
+
+	private void ShareCallback(IShareResult result)
+	{
+		Debug.Log(result.RawResult);
+	}
+}

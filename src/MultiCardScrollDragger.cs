@@ -1,0 +1,14 @@
+using DG.Tweening;
+using UnityEngine;
+
+
+public class MultiCardScrollDragger : MonoBehaviour
+{
+    void Start()
+    {
+    }
+
+    void Update()
+    {
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Pop_NewFeaturesOverlayPage : MonoBehaviour 
+{
+	[SerializeField] public NewFeatures screenID;
+}

@@ -1,0 +1,26 @@
+using UnityEngine.UI;
+using UnityEngine;
+
+[RequireComponent(typeof(ScrollRect))]
+public class ScrollRectLinker : MonoBehaviour {
+
+	[SerializeField] ScrollRect controllingScrollRect;
+	ScrollRect scrollRect;
+
+	public bool clamp = true;
+	
+	void Awake() {
+		scrollRect = GetComponent<ScrollRect>();
+		if (controllingScrollRect != null) {
+			controllingScrollRect.onValueChanged.AddListener(MirrorPos);
+		}
+	}
+
+	void MirrorPos(Vector2 scrollPos) {
+		if (clamp) {
+			scrollRect.normalizedPosition = new Vector2(Mathf.Clamp01(scrollPos.x), scrollRect.normalizedPosition.y);
+		} else {
+			scrollRect.normalizedPosition = new Vector2(scrollPos.x, scrollRect.normalizedPosition.y);
+		}
+	}
+}

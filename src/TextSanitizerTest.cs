@@ -1,0 +1,32 @@
+using UnityEngine;
+using TMPro;
+using AdvancedInspector;
+
+public class TextSanitizerTest : MonoBehaviour
+{
+  [SerializeField]
+  string testText;
+
+  [SerializeField]
+  TextMeshProUGUI text;
+
+  // Start is called before the first frame update
+  void Start()
+  {
+    
+  }
+
+  // Update is called once per frame
+  void Update()
+  {
+    
+  }
+
+  [AdvancedInspector.Inspect]
+  void TestIt()
+  {
+    string res = GameVars.SanitizeString(testText);
+    text.text = res;
+    text.ForceMeshUpdate();
+  }
+}
