@@ -38,7 +38,7 @@ public class BingoHighScoreItem : WwwLoaderItemBase
                 return;
             }
 
-            Pop_BingoHighScoreTable hst = FindObjectOfType<Pop_BingoHighScoreTable>();
+            Pop_BingoHighScoreTable hst = UnityEngine.Object.FindObjectOfType<Pop_BingoHighScoreTable>();
             if (hst != null)
             {
                 Debug.Log("Loading Image " + imageURL);

@@ -125,7 +125,7 @@ public class BingoPowerupHolder : MonoBehaviour
 		var levelController = LevelController_Bingo.Inst();
 		if( levelController.state == LevelController_Bingo.State.EndOfLevel )
 		{
-			levelController.SetGoalState( LevelController_Bingo.State.WaitingForNextBall);
+			levelController.SetGoalState( 1 );
 		}
 
 	}

@@ -3,7 +3,6 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
-using DataKeys = SaveDataKeys.AccountDataKeys;
 
 public class CloudNotificationPopup : MonoBehaviour
 {

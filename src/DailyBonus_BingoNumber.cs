@@ -4,7 +4,6 @@ using UnityEngine.UI;
 using DG.Tweening;
 using System.Collections.Generic;
 
-using BoardOrder = GameVars_Bingo.BoardOrder;
 
 public class DailyBonus_BingoNumber : MonoBehaviour
 {

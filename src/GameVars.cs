@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using IAP;
 using System.IO;
-using IAP;
 
 
 public class GameVars : MonoBehaviour

@@ -1,11 +1,11 @@
 using UnityEngine;
 using Firebase.Database;
 using Firebase.Auth;
-using IAP;
 using Facebook.Unity;
 
 public class GameVarsLoader : MonoBehaviour {
 
 	void Start () {
+		GameVars.InitOnce();
 	}
 }

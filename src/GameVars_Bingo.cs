@@ -749,7 +749,7 @@ public class GameVars_Bingo
             SetSelectedShopItem(sameTypes[i].index, sameTypes[i].index == def.index);
         }
 
-        if (def.category == BingoEnums.BuyableCategory.Dauber)
+        if (def.category == Pop_BuyableDef.Category.Dauber)
         {
             GameVars.bingo.saveState.usingMyDauber = false;
         }

@@ -565,6 +565,7 @@ public class JsonImport_PowerupData
 	public void FillCorrespondingData(PowerupDatabaseItem item)
 	{
 		item.scarcity = JsonImportClasses.ScarcityFromSpreadsheetString(Scarcity);
+		item.type = JsonImportClasses.PowerupTypeFromSpreadsheetString(Type);
 		item.value = Value;
 		item.isActive = Active != 0;
 		item.displayName = DisplayName;

@@ -21,7 +21,7 @@ public class PowerupDraw {
 		int ret = 0;
 		foreach (int index in powerupIndices) {
 			PowerupDatabaseItem pdi = GlobalDatabase.GetAsset ().powerupDatabase.GetItem (index);
-			if (pdi.scarcity == GameVars_Bingo.PowerupScarcity.Common) {
+			if (pdi.scarcity == GameVars_Bingo.PowerupScarcity.Normal) {
 				ret += 1;
 			}
 			if (pdi.scarcity == GameVars_Bingo.PowerupScarcity.Unusual) {

@@ -363,7 +363,7 @@ public class UI_SlotMachine : MonoBehaviour
 		LevelAndValue lv = GameVars.bingo.SlotMachine_levelAndValue;
 		RewardGroup rg = this.GetRewardGroup();
 
-		this.levelAndValueBox.InitFromController( "Tokens", lv, rg );
+		this.levelAndValueBox.InitFromController( "Tokens", lv, rg, false );
 		this.levelAndValueBox.UpdateRewardHolder( lv );
 	}
 

@@ -1,0 +1,8 @@
+public struct AutoPlaySnapshot
+{
+	public AutoPlaySummary summary;
+
+	public AutoPlayResultsItem totals;
+
+	public AutoPlayResultsItem average;
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class FirebaseSplashscreenInit : MonoBehaviour
+{
+	public static bool canDoCloudSave = false;
+
+	void Start()
+	{
+		FirebaseHelper.InitAuthListener();
+	}
+}

@@ -1,0 +1,25 @@
+// The order is the order of saveState.statsLevels: add new stats at the end only.
+public enum GlobalStat
+{
+	Rounds,
+	Cards,
+	Daubs,
+	SingleBingos,
+	DoubleBingos,
+	TripleBingos,
+	QuadrupleBingos,
+	Stickers,
+	PuzzlePieces,
+	Horseshoes,
+	MegaTokens,
+	Treasures,
+	StandardDraws,
+	PremuimDraws,
+	CoinsSpent,
+	CoinsBought,
+	CoinsWon,
+	GemsSpent,
+	GemsWon,
+	GemsBought,
+	GemPacksBought,
+}

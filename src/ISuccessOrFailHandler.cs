@@ -1,0 +1,4 @@
+public interface ISuccessOrFailHandler
+{
+	void SuccessOrFailCallback(bool success, string info);
+}

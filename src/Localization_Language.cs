@@ -1,0 +1,8 @@
+public enum Localization_Language
+{
+	English,
+	French,
+	German,
+	Russian,
+	Spanish,
+}

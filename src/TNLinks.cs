@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public static class TNLinks
+{
+	public static void DoFacebookLike()
+	{
+		Application.OpenURL(FacebookHelperDefines.facebookLikeURL);
+	}
+}
