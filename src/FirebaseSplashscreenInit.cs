@@ -7,5 +7,6 @@ public class FirebaseSplashscreenInit : MonoBehaviour
 	void Start()
 	{
 		FirebaseHelper.InitAuthListener();
+		GlobalUIController.StartScreen("pop_scene_level_select", 0f, false);
 	}
 }

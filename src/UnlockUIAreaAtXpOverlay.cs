@@ -7,7 +7,7 @@ using TMPro;
 /// Covers a part of a screen until the player reaches an xp level; Show pops up the level it unlocks at.
 /// </summary>
 public class UnlockUIAreaAtXpOverlay : MonoBehaviour {
-	[SerializeField] private int             unlockXpLevel;
+	[SerializeField] public  int             unlockXpLevel;
 	[SerializeField] private GameObject      popupGO;
 	[SerializeField] private TextMeshProUGUI popupText;
 	[SerializeField] private Button          popupButton;

@@ -26,7 +26,11 @@ namespace UnityEngine
 
 		// ---- the driver
 		public static void RegisterScene(string sceneName, params Type[] rootComponents) { SceneManagement.SceneManager.table[sceneName] = rootComponents; }
-		public static void SetArrayLength(Type type, string field, int length) { Placeholders.lengths[type.FullName + "." + field] = length; }
+		public static void SetArrayLength(Type type, string field, int length, Type elementType = null)
+		{
+			Placeholders.lengths[type.FullName + "." + field] = length;
+			if (elementType != null) Placeholders.elementTypes[type.FullName + "." + field] = elementType;
+		}
 		public static void OnCreated<T>(Action<T> wire) where T : Component { Placeholders.wires.Add(c => { if (c is T t) wire(t); }); }
 		public static IEnumerable<GameObject> Objects { get { return GameObject.all.Where(go => !go.destroyed && !go.inAsset).ToArray(); } }
 

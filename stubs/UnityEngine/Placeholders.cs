@@ -11,8 +11,9 @@ namespace UnityEngine
 {
 	internal static class Placeholders
 	{
-		const int MaxDepth = 3;
+		const int MaxDepth = 5;
 		internal static readonly Dictionary<string, int> lengths = new Dictionary<string, int>();
+		internal static readonly Dictionary<string, Type> elementTypes = new Dictionary<string, Type>();
 		internal static readonly List<Action<Component>> wires = new List<Action<Component>>();
 		static readonly Dictionary<Type, FieldInfo[]> fieldCache = new Dictionary<Type, FieldInfo[]>();
 
@@ -78,7 +79,10 @@ namespace UnityEngine
 				{
 					Type et = ft.IsArray ? ft.GetElementType() : ft.GetGenericArguments()[0];
 					int len;
-					bool given = lengths.TryGetValue(obj.GetType().FullName + "." + f.Name, out len) || lengths.TryGetValue(f.DeclaringType.FullName + "." + f.Name, out len);
+					string key = obj.GetType().FullName + "." + f.Name;
+					if (!lengths.ContainsKey(key)) key = f.DeclaringType.FullName + "." + f.Name;
+					bool given = lengths.TryGetValue(key, out len);
+					if (elementTypes.TryGetValue(key, out Type given_et)) et = given_et;
 					IList list = (IList)v;
 					if (given || list == null)
 					{
