@@ -3,6 +3,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using UnityEngine;
 
@@ -45,6 +46,44 @@ public static class Program
 		Engine.RegisterScene("pop_scene_subscription_overlay", typeof(UI_SubscriptionOverlay));
 		Engine.RegisterScene("UI_HelpOverlay", typeof(UI_HelpOverlay));
 
+		// the database's art: blank, as many as its users index
+		Engine.SetArrayLength(typeof(GlobalDatabase), "uiMusicClips", 2);
+		Engine.SetArrayLength(typeof(GlobalDatabase), "bingoCallerAnims", 3);
+		Engine.SetArrayLength(typeof(GlobalDatabase.BingoCallerAnim), "sprites", 5);
+		Engine.SetArrayLength(typeof(BingoGlobalDatabase), "ballTextSprites", 75);
+		Engine.SetArrayLength(typeof(BingoGlobalDatabase), "numberBallBackTints", 5);
+		Engine.SetArrayLength(typeof(BingoGlobalDatabase), "rainbowColors", 7);
+		Engine.SetArrayLength(typeof(BingoGlobalDatabase), "patternTextures", 1);
+		Engine.SetArrayLength(typeof(BingoGlobalDatabase), "gradientSprites", 1);
+		Engine.SetArrayLength(typeof(BingoGlobalDatabase), "callersSFX", 3);
+		Engine.SetArrayLength(typeof(CallerSFX), "numbers", 75);
+		Engine.SetArrayLength(typeof(CallerSFX), "bingoLetters", 5);
+		Engine.SetArrayLength(typeof(CallerSFX), "bingoLettersLengths", 5);
+		Engine.SetArrayLength(typeof(CallerSFX), "positives", 1);
+		Engine.SetArrayLength(typeof(CallerSFX), "negatives", 1);
+		Engine.SetArrayLength(typeof(CallerSFX), "getReadys", 1);
+
+		// the scenes' links to the shared assets
+		Engine.OnCreated<MonoBehaviour>(c =>
+		{
+			foreach (var f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+			{
+				if (f.FieldType == typeof(Pop_Buyables)) f.SetValue(c, GlobalDatabase.GetAsset().buyablesDatabase);
+				if (f.FieldType == typeof(Pop_TaskController)) f.SetValue(c, GlobalDatabase.GetAsset().taskController);
+			}
+		});
+
+		// the hub's zones
+		Engine.SetArrayLength(typeof(Pop_LevelSelectItem), "pictureImages", 5);
+		Engine.OnCreated<Pop_LevelSelect>(ls =>
+		{
+			for (int i = 0; i < GlobalDatabase.GetAsset().levelInfo.Count; i++)
+			{
+				ls.levelGroup.selectableItems.Add(Engine.AddPlaceholder<Pop_LevelSelectItem>(ls, "level_" + i));
+			}
+		});
+
+		// J3-J12: the bingo round
 		Engine.SetArrayLength(typeof(LevelController_Bingo), "bingoCards1", 1);
 		Engine.SetArrayLength(typeof(LevelController_Bingo), "bingoCards2", 2);
 		Engine.SetArrayLength(typeof(LevelController_Bingo), "bingoCards4", 4);
@@ -52,6 +91,14 @@ public static class Program
 		Engine.SetArrayLength(typeof(LevelController_Bingo), "bingoCards12", 12);
 		Engine.SetArrayLength(typeof(LevelController_Bingo), "pregameCountdownSpriteGOs", 4);
 		Engine.SetArrayLength(typeof(BingoPowerupHolder), "segmentSprites", 7);
+
+		// J13-J23: side games, tasks, treasure and rewards
+
+		// J24-J28: shop and purchases
+
+		// J29-J38: accounts and online
+
+		// J39-J42: around the screens
 	}
 
 	// Loads the start-up scene; its components open the level-select hub.
@@ -118,6 +165,7 @@ public static class Program
 	public static string Screen()
 	{
 		StringBuilder sb = new StringBuilder();
+		sb.AppendLine("coins " + GameVars.GetCash() + ", gems " + GameVars.bingo.GetGems() + ", xp level " + GameVars.bingo.GetXPLevel());
 		var screens = Engine.Objects.Where(go => go.activeInHierarchy && go.transform.parent == null
 			&& (go.GetComponent<UI_Screen_Base>() != null || go.GetComponent<UI_Overlay_Base>() != null));
 		foreach (GameObject root in screens)
@@ -129,6 +177,10 @@ public static class Program
 				if (!string.IsNullOrEmpty(text))
 				{
 					sb.AppendLine("  " + Path(t, root.transform) + ": " + text);
+				}
+				if (t.name.EndsWith("GO") && t.gameObject.activeInHierarchy)
+				{
+					sb.AppendLine("  (shown) " + Path(t, root.transform));
 				}
 				var button = t.GetComponent<UnityEngine.UI.Button>();
 				if (button != null && button.interactable)

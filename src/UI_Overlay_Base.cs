@@ -1,8 +1,12 @@
 using UnityEngine;
+using UnityEngine.UI;
 
-// The base of an overlay: a scene loaded on top of the current screen, closed again by PopOverlayPressed.
+// The base of an overlay: a scene loaded on top of the current screen, closed again by its back button.
 public class UI_Overlay_Base : UI_Screen_Base
 {
+	[SerializeField]
+	Button backButton;
+
 	protected bool overlayHasBeenInitialised = false;
 
 	// the screen that is told when this overlay closes
@@ -11,6 +15,7 @@ public class UI_Overlay_Base : UI_Screen_Base
 	protected override void Start()
 	{
 		screen = GlobalUIController.GetOverlayScreen();
+		UIHelper.AddButton(backButton, PopOverlayPressed);
 		InitOverlay();
 	}
 

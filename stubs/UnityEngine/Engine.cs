@@ -31,6 +31,7 @@ namespace UnityEngine
 			Placeholders.lengths[type.FullName + "." + field] = length;
 			if (elementType != null) Placeholders.elementTypes[type.FullName + "." + field] = elementType;
 		}
+		public static T AddPlaceholder<T>(Component owner, string name) where T : Component { return Placeholders.Add<T>(owner, name); } // a filled child, as a scene would hold
 		public static void OnCreated<T>(Action<T> wire) where T : Component { Placeholders.wires.Add(c => { if (c is T t) wire(t); }); }
 		public static IEnumerable<GameObject> Objects { get { return GameObject.all.Where(go => !go.destroyed && !go.inAsset).ToArray(); } }
 

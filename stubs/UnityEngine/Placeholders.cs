@@ -99,6 +99,11 @@ namespace UnityEngine
 			}
 		}
 
+		internal static T Add<T>(Component owner, string name) where T : Component
+		{
+			return (T)Make(typeof(T), name, owner.gameObject, 1, new List<Component> { owner });
+		}
+
 		static object Make(Type ft, string name, GameObject owner, int depth, List<Component> chain)
 		{
 			if (ft == typeof(string)) return "";
