@@ -6,6 +6,7 @@ using System.Linq;
 using System.Reflection;
 using System.Text;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 public static class Program
 {
@@ -19,27 +20,28 @@ public static class Program
 			typeof(FirebaseSplashscreenInit), typeof(FacebookHelper), typeof(MusicController), typeof(ImageLoader),
 			typeof(Pop_DatabaseHolder), typeof(IAP), typeof(Pop_UserScores));
 
+		Type back = typeof(UI_Generic_Screen_BackButton);
 		Engine.RegisterScene("pop_scene_level_select", typeof(Pop_LevelSelect));
-		Engine.RegisterScene("pop_scene_pre_level", typeof(Pop_PreLevel));
-		Engine.RegisterScene("pop_scene_pre_level_megabingo", typeof(Pop_PreLevel_MegaBingo));
-		Engine.RegisterScene("pop_scene_powerups", typeof(UI_Powerups));
-		Engine.RegisterScene("pop_scene_game_traditional", typeof(LevelController_Bingo), typeof(HUDControllerScript));
+		Engine.RegisterScene("pop_scene_pre_level", typeof(Pop_PreLevel), back, typeof(Pop_ZoneBackgroundLoader));
+		Engine.RegisterScene("pop_scene_pre_level_megabingo", typeof(Pop_PreLevel_MegaBingo), back);
+		Engine.RegisterScene("pop_scene_powerups", typeof(UI_Powerups), back);
+		Engine.RegisterScene("pop_scene_game_traditional", typeof(LevelController_Bingo), typeof(HUDControllerScript), typeof(GameControllerScript), typeof(Pop_ZoneBackgroundLoaderInGame));
 		Engine.RegisterScene("pop_scene_level_over", typeof(UI_LevelOver));
-		Engine.RegisterScene("pop_scene_picture_revealer", typeof(UI_PictureRevealer));
-		Engine.RegisterScene("pop_scene_daily_ball_bonus", typeof(Pop_DailyBallBonus));
-		Engine.RegisterScene("pop_scene_chatroom", typeof(Pop_Chatroom));
-		Engine.RegisterScene("pop_scene_slot_machine", typeof(UI_SlotMachine));
-		Engine.RegisterScene("pop_scene_gifts", typeof(UI_Gifts));
-		Engine.RegisterScene("pop_scene_the_mine", typeof(Pop_TheMine));
-		Engine.RegisterScene("pop_scene_stickers", typeof(UI_Stickers));
-		Engine.RegisterScene("pop_scene_treasure", typeof(UI_Treasure));
-		Engine.RegisterScene("pop_scene_wheeloffortune", typeof(UI_WheelOfFortune));
-		Engine.RegisterScene("pop_scene_daily_tasks", typeof(Pop_DailyTasks));
+		Engine.RegisterScene("pop_scene_picture_revealer", typeof(UI_PictureRevealer), back);
+		Engine.RegisterScene("pop_scene_daily_ball_bonus", typeof(Pop_DailyBallBonus), back);
+		Engine.RegisterScene("pop_scene_chatroom", typeof(Pop_Chatroom), back);
+		Engine.RegisterScene("pop_scene_slot_machine", typeof(UI_SlotMachine), back);
+		Engine.RegisterScene("pop_scene_gifts", typeof(UI_Gifts), back);
+		Engine.RegisterScene("pop_scene_the_mine", typeof(Pop_TheMine), back);
+		Engine.RegisterScene("pop_scene_stickers", typeof(UI_Stickers), back);
+		Engine.RegisterScene("pop_scene_treasure", typeof(UI_Treasure), back);
+		Engine.RegisterScene("pop_scene_wheeloffortune", typeof(UI_WheelOfFortune), back);
+		Engine.RegisterScene("pop_scene_daily_tasks", typeof(Pop_DailyTasks), back);
 		Engine.RegisterScene("pop_scene_image_selector", typeof(Pop_ImageSelector));
-		Engine.RegisterScene("pop_scene_creature_collection", typeof(UI_CreatureCollection));
-		Engine.RegisterScene("pop_scene_shop", typeof(UI_Shop));
-		Engine.RegisterScene("pop_scene_bingo_league", typeof(Pop_BingoHighScoreTable));
-		Engine.RegisterScene("pop_scene_score_table", typeof(Pop_XPHighScoreTable));
+		Engine.RegisterScene("pop_scene_creature_collection", typeof(UI_CreatureCollection), back);
+		Engine.RegisterScene("pop_scene_shop", typeof(UI_Shop), back);
+		Engine.RegisterScene("pop_scene_bingo_league", typeof(Pop_BingoHighScoreTable), back);
+		Engine.RegisterScene("pop_scene_score_table", typeof(Pop_XPHighScoreTable), back);
 		Engine.RegisterScene("pop_scene_buy_coins_overlay", typeof(UI_BuyCoinsOverlay));
 		Engine.RegisterScene("pop_scene_buy_gems_overlay", typeof(UI_BuyGemsOverlay));
 		Engine.RegisterScene("pop_scene_buy_special_offer_overlay", typeof(UI_BuySpecialOfferOverlay));
@@ -62,6 +64,17 @@ public static class Program
 		Engine.SetArrayLength(typeof(CallerSFX), "positives", 1);
 		Engine.SetArrayLength(typeof(CallerSFX), "negatives", 1);
 		Engine.SetArrayLength(typeof(CallerSFX), "getReadys", 1);
+
+		// the zone background scenes, behind the menus and the game
+		for (int i = 1; i <= GlobalDatabase.GetAsset().levelInfo.Count; i++)
+		{
+			Engine.RegisterScene("ZoneOverlay_" + i, typeof(Pop_ZoneOverlay));
+		}
+		Engine.RegisterScene("ZoneOverlay_MegaBingo", typeof(Pop_ZoneOverlay_MegaBingo));
+		Engine.OnCreated<Pop_ZoneBackgroundLoader>(l => typeof(Pop_ZoneBackgroundLoader).GetField("zoneBaseName", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(l, "ZoneOverlay_"));
+		Engine.OnCreated<Pop_ZoneBackgroundLoaderInGame>(l => typeof(Pop_ZoneBackgroundLoaderInGame).GetField("zoneBaseName", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(l, "ZoneOverlay_"));
+		Engine.OnCreated<Pop_ZoneOverlay>(z => Engine.AddPlaceholder<Canvas>(z, "Canvas"));
+		Engine.OnCreated<Pop_ZoneOverlay_MegaBingo>(z => Engine.AddPlaceholder<Canvas>(z, "Canvas"));
 
 		// the scenes' links to the shared assets
 		Engine.OnCreated<MonoBehaviour>(c =>
@@ -91,8 +104,21 @@ public static class Program
 		Engine.SetArrayLength(typeof(LevelController_Bingo), "bingoCards12", 12);
 		Engine.SetArrayLength(typeof(LevelController_Bingo), "pregameCountdownSpriteGOs", 4);
 		Engine.SetArrayLength(typeof(BingoPowerupHolder), "segmentSprites", 7);
+		Engine.SetArrayLength(typeof(UI_Powerups), "currentDrawList", 3);
+		Engine.SetArrayLength(typeof(PowerupSelected), "scarcityGOs", 3);
 
 		// J13-J23: side games, tasks, treasure and rewards
+		Engine.SetArrayLength(typeof(UI_LevelAndValueBox2), "imageSprites", 5);
+		Engine.SetArrayLength(typeof(UI_RewardHolderItem2), "imageSprites", 5);
+		Engine.SetArrayLength(typeof(Pop_RewardOverlay), "rewardSpritesUI", 5);
+		Engine.SetArrayLength(typeof(UI_SlotMachine), "slots", 3);
+		Engine.SetArrayLength(typeof(UI_SlotMachine), "fruitSprites", 6);
+		Engine.SetArrayLength(typeof(UI_SlotMachine), "payoutSprites", 3);
+		Engine.SetArrayLength(typeof(Slots_PayoutBox), "lineBoxes", 6);
+		Engine.SetArrayLength(typeof(Slots_PayoutLineBox), "fruitImages", 3);
+		Engine.SetArrayLength(typeof(Slots_PayoutLineBox), "questionMarkImages", 3);
+		Engine.OnCreated<UI_SlotMachine>(s => typeof(UI_SlotMachine).GetField("maxBetLevel", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(s, 5));
+		Engine.OnCreated<UI_SlotMachineSlot>(s => s.initialSpinSpeed = 40);
 
 		// J24-J28: shop and purchases
 
@@ -166,36 +192,38 @@ public static class Program
 	{
 		StringBuilder sb = new StringBuilder();
 		sb.AppendLine("coins " + GameVars.GetCash() + ", gems " + GameVars.bingo.GetGems() + ", xp level " + GameVars.bingo.GetXPLevel());
-		var screens = Engine.Objects.Where(go => go.activeInHierarchy && go.transform.parent == null
-			&& (go.GetComponent<UI_Screen_Base>() != null || go.GetComponent<UI_Overlay_Base>() != null));
-		foreach (GameObject root in screens)
+		for (int i = 0; i < SceneManager.sceneCount; i++)
 		{
-			sb.AppendLine("[" + root.name + "]");
-			foreach (Transform t in root.GetComponentsInChildren<Transform>())
+			Scene scene = SceneManager.GetSceneAt(i);
+			sb.AppendLine("[" + scene.name + "]");
+			foreach (GameObject root in scene.GetRootGameObjects().Where(go => go.activeInHierarchy))
 			{
-				string text = t.GetComponent<TMPro.TMP_Text>()?.text;
-				if (!string.IsNullOrEmpty(text))
+				foreach (Transform t in root.GetComponentsInChildren<Transform>())
 				{
-					sb.AppendLine("  " + Path(t, root.transform) + ": " + text);
-				}
-				if (t.name.EndsWith("GO") && t.gameObject.activeInHierarchy)
-				{
-					sb.AppendLine("  (shown) " + Path(t, root.transform));
-				}
-				var button = t.GetComponent<UnityEngine.UI.Button>();
-				if (button != null && button.interactable)
-				{
-					sb.AppendLine("  (button) " + Path(t, root.transform));
+					string text = t.GetComponent<TMPro.TMP_Text>()?.text;
+					if (!string.IsNullOrEmpty(text))
+					{
+						sb.AppendLine("  " + Path(t) + ": " + text);
+					}
+					if (t.name.EndsWith("GO"))
+					{
+						sb.AppendLine("  (shown) " + Path(t));
+					}
+					var button = t.GetComponent<UnityEngine.UI.Button>();
+					if (button != null && button.interactable)
+					{
+						sb.AppendLine("  (button) " + Path(t));
+					}
 				}
 			}
 		}
 		return sb.ToString();
 	}
 
-	static string Path(Transform t, Transform root)
+	static string Path(Transform t)
 	{
 		string path = t.name;
-		while (t.parent != null && t != root)
+		while (t.parent != null)
 		{
 			t = t.parent;
 			path = t.name + "/" + path;
