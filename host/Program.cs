@@ -106,6 +106,50 @@ public static class Program
 		Engine.SetArrayLength(typeof(BingoPowerupHolder), "segmentSprites", 7);
 		Engine.SetArrayLength(typeof(UI_Powerups), "currentDrawList", 3);
 		Engine.SetArrayLength(typeof(PowerupSelected), "scarcityGOs", 3);
+		Engine.SetArrayLength(typeof(BingoBall), "BINGO_Sprites", 5);
+		Engine.SetArrayLength(typeof(BingoCardNumber), "bingoSprites", 2);
+		Engine.SetArrayLength(typeof(BingoCard), "columnColorSpriteRenderers", 5);
+		Engine.SetArrayLength(typeof(BingoCard), "bingoPopupPrefabs", 4);
+		Engine.SetArrayLength(typeof(AllNumbersBoxItem), "textColors", 5);
+		Engine.SetArrayLength(typeof(MultiCardScrollController), "yPositions", 2);
+		Engine.OnCreated<LevelController_Bingo>(lc =>
+		{
+			// each set of cards sits in its holder
+			foreach (BingoCard bc in lc.bingoCards1) bc.transform.SetParent(lc.bingoCardHolder1.transform);
+			foreach (BingoCard bc in lc.bingoCards2) bc.transform.SetParent(lc.bingoCardHolder2.transform);
+			foreach (BingoCard bc in lc.bingoCards4) bc.transform.SetParent(lc.bingoCardHolder4.transform);
+			foreach (BingoCard bc in lc.bingoCards4_all) bc.transform.SetParent(lc.bingoCardHolder4_all.transform);
+			foreach (BingoCard bc in lc.bingoCards12) bc.transform.SetParent(lc.bingoCardHolder12.transform);
+		});
+		Engine.OnCreated<BingoCard>(bc =>
+		{
+			bc.gridW = bc.gridH = 5;
+			bc.numBallNumbersPerColumnGroup = 15;
+			bc.spacingX = bc.spacingY = 1f;
+			bc.cardNumberScale = 1f;
+			// the card's lines: 5 rows, 5 columns, 2 diagonals
+			var lines = new System.Collections.Generic.List<BingoLineDef>();
+			for (int i = 0; i < 12; i++)
+			{
+				var line = new BingoLineDef { name = i < 5 ? "row " + i : i < 10 ? "column " + (i - 5) : "diagonal " + (i - 10), cells = new System.Collections.Generic.List<IntVector2>() };
+				for (int j = 0; j < 5; j++)
+				{
+					line.cells.Add(i < 5 ? new IntVector2(j, i) : i < 10 ? new IntVector2(i - 5, j) : new IntVector2(j, i == 10 ? j : 4 - j));
+				}
+				lines.Add(line);
+			}
+			typeof(BingoCard).GetField("bingoLines", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(bc, lines);
+		});
+		Engine.OnCreated<AllNumbersBox>(box =>
+		{
+			typeof(AllNumbersBox).GetField("maxNumbers", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(box, 75);
+			typeof(AllNumbersBox).GetField("numGrids", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(box, 5);
+		});
+		Engine.OnCreated<MultiCardScrollController>(sc => typeof(MultiCardScrollController).GetField("yPositions", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(sc, new float[] { 0f, -6f }));
+		// a cell and a called ball are named by the number they show, so a player can read and click them
+		Engine.OnCreated<BingoCardNumber>(n => System.Threading.SynchronizationContext.Current.Post(_ => n.name = (n.cardNumberIndex + 1).ToString(), null));
+		Engine.OnCreated<BingoBall>(b => System.Threading.SynchronizationContext.Current.Post(_ => b.name = "ball_" + b.ballNumber, null));
+		Engine.OnCreated<AllNumbersBoxItem>(i => System.Threading.SynchronizationContext.Current.Post(_ => i.name = "called_" + ((int)typeof(AllNumbersBoxItem).GetField("numberIndex", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(i) + 1), null));
 
 		// J13-J23: side games, tasks, treasure and rewards
 		Engine.SetArrayLength(typeof(UI_LevelAndValueBox2), "imageSprites", 5);
@@ -119,12 +163,123 @@ public static class Program
 		Engine.SetArrayLength(typeof(Slots_PayoutLineBox), "questionMarkImages", 3);
 		Engine.OnCreated<UI_SlotMachine>(s => typeof(UI_SlotMachine).GetField("maxBetLevel", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(s, 5));
 		Engine.OnCreated<UI_SlotMachineSlot>(s => s.initialSpinSpeed = 40);
+		Engine.SetArrayLength(typeof(UI_WheelOfFortune), "wheels", 1);
+		Engine.SetArrayLength(typeof(UI_WheelOfFortune), "typeSprites", 5);
+		Engine.SetArrayLength(typeof(UI_WheelOfFortune_Wheel), "segmentTexts", 8);
+		Engine.SetArrayLength(typeof(UI_WheelOfFortune_Wheel), "segmentImages", 8);
+		Engine.OnCreated<UI_WheelOfFortune>(w =>
+		{
+			var gem = UI_WheelOfFortune.RewardType.Gem; var cash = UI_WheelOfFortune.RewardType.Cash; var star = UI_WheelOfFortune.RewardType.Star;
+			w.segRewards = new System.Collections.Generic.List<UI_WheelOfFortune.RewardType> { gem, cash, star, cash, gem, star, cash, star };
+			w.preStartVel = 20; w.startVel = 720; w.spinTime = 1; w.spinRandomTime = 1; w.decel = 360; w.minVel = 30;
+		});
+		Engine.OnCreated<UI_Stickers>(st =>
+		{
+			var group = (UI_SelectionGroup)typeof(UI_Stickers).GetField("stickersGroup", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(st);
+			for (int i = 0; i < 9; i++) group.selectableItems.Add(Engine.AddPlaceholder<Pop_StickerItem>(st, "sticker_" + i));
+		});
+		Engine.SetArrayLength(typeof(UI_CreatureCollection), "footprints", 4);
+		Engine.OnCreated<UI_CreatureFootprint>(fp => { fp.button.gameObject.SetActive(false); fp.button = fp.gameObject.AddComponent<UnityEngine.UI.Button>(); });
+		foreach (string colors in new[] { "bodyColors", "tailColors", "hoofColors", "hairColors" }) Engine.SetArrayLength(typeof(UI_CreatureItem), colors, 3);
+		Engine.SetArrayLength(typeof(UI_CreatureItem), "decalImages", 3);
 
 		// J24-J28: shop and purchases
+		Engine.SetArrayLength(typeof(UI_Shop), "tabButtons", 4);
+		Engine.SetArrayLength(typeof(UI_Shop), "photoDaubButtons", 3);
+		Engine.OnCreated<UI_Shop>(s =>
+		{
+			foreach (var b in s.GetComponentsInChildren<UnityEngine.UI.Button>(true)) if (b.name.StartsWith("tabButtons")) b.gameObject.AddComponent<UnityEngine.UI.Image>();
+		});
+		// each shop item is named by its place in the list: shopItem_0, shopItem_1...
+		Engine.OnCreated<UI_ShopItem>(item =>
+		{
+			UI_Shop shop = UnityEngine.Object.FindObjectOfType<UI_Shop>();
+			if (shop != null) item.name = "shopItem_" + ((UI_SelectionGroup)typeof(UI_Shop).GetField("shopItemGroup", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(shop)).NumItems();
+		});
+		// the buy overlays' packs (coins_1..6, gems_1..6)
+		Engine.SetArrayLength(typeof(UI_BuyItem), "iconSprites", 6);
+		Engine.OnCreated<UI_BuyOverlayBase>(o =>
+		{
+			var group = o.GetType().GetField("itemsGroup", BindingFlags.Instance | BindingFlags.NonPublic)?.GetValue(o) as UI_SelectionGroup;
+			for (int i = 0; group != null && i < 6; i++) group.selectableItems.Add(Engine.AddPlaceholder<UI_BuyItem>(o, "item_" + i));
+		});
+		// the hub's special-offer timer on its offer button, the VIP sign, and the become-VIP look on its VIP button
+		Engine.OnCreated<Pop_LevelSelect>(ls =>
+		{
+			Engine.AddPlaceholder<ButtonSpecialOffer>(ls.transform.Find("buttonSpecialOffer").GetComponent<UnityEngine.UI.Button>(), "specialOffer");
+			Engine.AddPlaceholder<UI_VipMemberButton>(ls.transform.Find("buttonVipClubSubscription").GetComponent<UnityEngine.UI.Button>(), "vipMemberButton");
+			Engine.AddPlaceholder<UI_VIPMemberSign>(ls, "vipMemberSign");
+		});
 
 		// J29-J38: accounts and online
+		// the hub holds the Facebook and email log-in, the cloud-save overlay, the server's popups and the Facebook buttons
+		Engine.OnCreated<Pop_LevelSelect>(ls =>
+		{
+			Engine.AddPlaceholder<FacebookLoginButton>(ls, "facebookLogin");
+			Engine.AddPlaceholder<FacebookLogoutButton>(ls, "facebookLogout");
+			Engine.AddPlaceholder<FirebaseEmailLoginWindow>(ls, "emailLoginWindow");
+			Engine.AddPlaceholder<LoadingSaveGameOverlay>(ls, "loadingSaveGameOverlay");
+			Engine.AddPlaceholder<NewVersionAvailablePopup>(ls, "newVersionAvailablePopup");
+			Engine.AddPlaceholder<CloudNotificationPopup>(ls, "cloudNotificationPopup");
+			Engine.AddPlaceholder<FacebookInviteFriends>(ls, "facebookInviteFriends");
+			Engine.AddPlaceholder<FacebookAppRequestButton>(ls, "facebookAppRequest");
+			Engine.AddPlaceholder<FacebookFeedShareButton>(ls, "facebookFeedShare");
+		});
+		// the email window's fields sit on their panels (LOGIN_... on loginGO, errorText on errorGO...)
+		Engine.OnCreated<FirebaseEmailLoginWindow>(w =>
+		{
+			foreach (string panel in new[] { "login", "signup", "error", "message" })
+			{
+				Transform panelGO = w.transform.Find(panel + "GO");
+				foreach (Transform t in w.GetComponentsInChildren<Transform>(true).Where(t => t.parent == w.transform && t != panelGO
+					&& t.name.StartsWith(panel, StringComparison.OrdinalIgnoreCase)).ToArray())
+				{
+					t.SetParent(panelGO);
+				}
+			}
+		});
+		Engine.OnCreated<UI_Gifts>(g =>
+		{
+			Engine.AddPlaceholder<FacebookSendGiftButton>(g, "facebookSendGift");
+			Engine.AddPlaceholder<FacebookReceiveGiftButton>(g, "facebookReceiveGift");
+		});
+		Engine.OnCreated<HUDControllerScript>(h => Engine.AddPlaceholder<NewsFeed>(h, "newsFeed"));
+		Engine.SetArrayLength(typeof(Pop_Chatroom), "items", 5);
+		Engine.OnCreated<Pop_Chatroom>(c =>
+		{
+			typeof(Pop_Chatroom).GetField("badWords", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(c, new[] { "damn", "crap", "idiot" });
+			typeof(Pop_Chatroom).GetField("badWordReplacement", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(c, "****");
+		});
 
 		// J39-J42: around the screens
+		// the screens' help buttons, in HelpScreen order (the round has its own help overlay), and their help pages
+		Type[] helpScreens = { typeof(Pop_LevelSelect), typeof(Pop_PreLevel), null, typeof(UI_Powerups), typeof(UI_Stickers), typeof(UI_SlotMachine),
+			typeof(UI_WheelOfFortune), typeof(UI_CreatureCollection), typeof(UI_PictureRevealer), typeof(Pop_TheMine), typeof(Pop_DailyBallBonus),
+			typeof(Pop_DailyTasks), typeof(UI_Shop), typeof(Pop_PreLevel_MegaBingo) };
+		// the screens that bring a new feature, in NewFeatures order: each shows its popup the first time it opens
+		Type[] newFeatureScreens = { null, typeof(UI_Stickers), typeof(UI_SlotMachine), typeof(UI_WheelOfFortune), typeof(UI_CreatureCollection),
+			typeof(UI_PictureRevealer), typeof(Pop_PreLevel_MegaBingo), typeof(UI_Treasure), typeof(Pop_TheMine), typeof(Pop_DailyBallBonus),
+			typeof(Pop_DailyTasks), typeof(UI_Shop) };
+		Engine.SetArrayLength(typeof(Pop_HelpOverlay), "pages", helpScreens.Length);
+		Engine.SetArrayLength(typeof(Pop_NewFeaturesOverlay), "pages", newFeatureScreens.Length);
+		Engine.OnCreated<Pop_HelpOverlayPage>(p => p.screenID = (HelpScreen)int.Parse(p.name.Substring("pages_".Length)));
+		Engine.OnCreated<Pop_NewFeaturesOverlayPage>(p => p.screenID = (NewFeatures)int.Parse(p.name.Substring("pages_".Length)));
+		Engine.OnCreated<MonoBehaviour>(c =>
+		{
+			int help = Array.IndexOf(helpScreens, c.GetType()), feature = Array.IndexOf(newFeatureScreens, c.GetType());
+			if (help >= 0) SetField(Engine.AddPlaceholder<Pop_Scene_HelpButton>(c, "helpButton"), "helpScreen", (HelpScreen)help);
+			if (feature >= 0) SetField(Engine.AddPlaceholder<Pop_NewFeaturesController>(c, "newFeatures"), "newFeatures", new[] { (NewFeatures)feature });
+		});
+		// the pre-level's bet and cards areas unlock at these xp levels
+		Engine.OnCreated<UnlockUIAreaAtXpOverlay>(u => u.unlockXpLevel = u.name == "betUnlockPopup" ? 2 : 1);
+		// the hub holds the autoplay bot (it stays on through the scenes it loads), its toggle and its stats button
+		Engine.RegisterScene("pop_scene_level_select", typeof(Pop_LevelSelect), typeof(AutoPlayer));
+		Engine.OnCreated<Pop_LevelSelect>(ls =>
+		{
+			Engine.AddPlaceholder<ToggleAutoplayButton>(ls, "toggleAutoplayButton");
+			Engine.AddPlaceholder<ShowAutoplayStatsButton>(ls, "showAutoplayStatsButton");
+		});
+		static void SetField(object o, string field, object value) => o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(o, value);
 	}
 
 	// Loads the start-up scene; its components open the level-select hub.

@@ -18,6 +18,7 @@ public class FacebookFeedShareButton : MonoBehaviour
 
 	private void FeedShare()
 	{
+		FB.FeedShare(string.Empty, new System.Uri(FacebookHelperDefines.facebookLikeURL), string.Empty, string.Empty, string.Empty, null, string.Empty, ShareCallback);
 	}
 
 	private void ShareCallback(IShareResult result)

@@ -20,5 +20,6 @@ public class FacebookLogoutButton : MonoBehaviour {
 	private void Logout () {
 		Debug.Log ("Logout pressed");
 		Facebook.Unity.FB.LogOut ();
+		FirebaseHelper.SignOut ();
 	}
 }

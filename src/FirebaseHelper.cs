@@ -31,7 +31,7 @@ public class FirebaseHelper
 		if (IsLoggedIn() == false)
 		{
 			Debug.LogError("LoadSaveGameJson Not Logged In");
-
+			fail(null);
 			return;
 		}
 
@@ -43,6 +43,7 @@ public class FirebaseHelper
 		if (dbRef == null)
 		{
 			Debug.LogError("LoadSaveGameJson No DB Reference");
+			fail(null);
 			return;
 		}
 

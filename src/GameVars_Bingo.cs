@@ -1417,12 +1417,14 @@ public class GameVars_Bingo
         if (json == null)
         {
             Debug.LogError("GetCloudLoadJsonResult ERROR - json = null");
+            LoadingSaveGameOverlay.Show(false);
             return;
         }
 
         if (json == string.Empty)
         {
             Debug.LogError("GetCloudLoadJsonResult ERROR - json = empty stringg");
+            LoadingSaveGameOverlay.Show(false);
             return;
         }
 

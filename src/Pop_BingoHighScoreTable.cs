@@ -163,8 +163,8 @@ public class Pop_BingoHighScoreTable : UI_Screen_Base
     void ShowScores()
     {
         //remove old
-        Pop_HighScoreItem[] loadedScoreItems = itemHolderGO.GetComponentsInChildren<Pop_HighScoreItem>();
-        foreach (Pop_HighScoreItem lt in loadedScoreItems)
+        Pop_BingoHighScoreItem[] loadedScoreItems = itemHolderGO.GetComponentsInChildren<Pop_BingoHighScoreItem>();
+        foreach (Pop_BingoHighScoreItem lt in loadedScoreItems)
         {
             Destroy(lt.gameObject);
         }

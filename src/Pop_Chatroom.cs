@@ -126,7 +126,7 @@ public class Pop_Chatroom : UI_Screen_Base
         {
             DisplayNewMessage("12345",
                 name,
-                message,
+                chatroomJSONItem.message,
                 System.DateTime.UtcNow.ToString(),
                 string.Empty);
             return;

@@ -26,8 +26,9 @@ public static class SKUHelper
 		return !isAmazonUnderground();
 	}
 
+	// every SKU of this game is a phone app (the picture dauber opens the Android gallery unasked)
 	public static bool IsMobile()
 	{
-		return Application.isMobilePlatform;
+		return true;
 	}
 }

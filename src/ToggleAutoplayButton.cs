@@ -19,6 +19,7 @@ public class ToggleAutoplayButton : MonoBehaviour
     if (AutoPlayerBase.isActive)
     {
       AutoPlayer.Start();
+      AutoPlayer.ScreenHasLoaded(GetComponentInParent<UI_Screen_Base>());
     }
     else
     {

@@ -45,11 +45,13 @@ namespace Firebase.Database
 		{
 			lock (gate)
 			{
-				if (File.Exists(FilePath) == false)
+				// a new server holds what ships beside the game data
+				string path = File.Exists(FilePath) ? FilePath : Path.Combine(HostSettings.ShippedDataFolder, "firebase_database.json");
+				if (File.Exists(path) == false)
 				{
 					return new JObject();
 				}
-				using (var reader = new JsonTextReader(new StringReader(File.ReadAllText(FilePath))) { DateParseHandling = DateParseHandling.None })
+				using (var reader = new JsonTextReader(new StringReader(File.ReadAllText(path))) { DateParseHandling = DateParseHandling.None })
 				{
 					return JObject.Load(reader);
 				}
