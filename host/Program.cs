@@ -203,12 +203,13 @@ public static class Program
 			var group = o.GetType().GetField("itemsGroup", BindingFlags.Instance | BindingFlags.NonPublic)?.GetValue(o) as UI_SelectionGroup;
 			for (int i = 0; group != null && i < 6; i++) group.selectableItems.Add(Engine.AddPlaceholder<UI_BuyItem>(o, "item_" + i));
 		});
-		// the hub's special-offer timer on its offer button, the VIP sign, and the become-VIP look on its VIP button
+		// the hub's special-offer timer on its offer button, the become-VIP look on its VIP button, the VIP sign and the gem counter (get more gems)
 		Engine.OnCreated<Pop_LevelSelect>(ls =>
 		{
 			Engine.AddPlaceholder<ButtonSpecialOffer>(ls.transform.Find("buttonSpecialOffer").GetComponent<UnityEngine.UI.Button>(), "specialOffer");
 			Engine.AddPlaceholder<UI_VipMemberButton>(ls.transform.Find("buttonVipClubSubscription").GetComponent<UnityEngine.UI.Button>(), "vipMemberButton");
 			Engine.AddPlaceholder<UI_VIPMemberSign>(ls, "vipMemberSign");
+			Engine.AddPlaceholder<UI_GemBox>(ls, "gemBox");
 		});
 
 		// J29-J38: accounts and online
@@ -236,6 +237,13 @@ public static class Program
 				{
 					t.SetParent(panelGO);
 				}
+			}
+		});
+		Engine.OnCreated<CloudNotificationPopup>(p =>
+		{
+			foreach (string field in new[] { "messageText", "receivedText", "acceptButton" })
+			{
+				p.transform.Find(field).SetParent(p.transform.Find("innerGO"));
 			}
 		});
 		Engine.OnCreated<UI_Gifts>(g =>

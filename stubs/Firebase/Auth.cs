@@ -106,7 +106,11 @@ namespace Firebase.Auth
 		{
 			store.SignedInUserId = account.UserId;
 			Save();
-			currentUser = new FirebaseUser(this, account.UserId, account.EmailVerified);
+			// the same user signing in again keeps their user object
+			if (currentUser == null || currentUser.UserId != account.UserId || currentUser.IsEmailVerified != account.EmailVerified)
+			{
+				currentUser = new FirebaseUser(this, account.UserId, account.EmailVerified);
+			}
 			NotifyStateChanged();
 			return currentUser;
 		}
