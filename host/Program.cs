@@ -111,7 +111,7 @@ public static class Program
 		Engine.SetArrayLength(typeof(BingoCard), "columnColorSpriteRenderers", 5);
 		Engine.SetArrayLength(typeof(BingoCard), "bingoPopupPrefabs", 4);
 		Engine.SetArrayLength(typeof(AllNumbersBoxItem), "textColors", 5);
-		Engine.SetArrayLength(typeof(MultiCardScrollController), "yPositions", 2);
+		Engine.SetArrayLength(typeof(UI_LevelOverStat), "imageSprites", 12);
 		Engine.OnCreated<LevelController_Bingo>(lc =>
 		{
 			// each set of cards sits in its holder
@@ -120,7 +120,21 @@ public static class Program
 			foreach (BingoCard bc in lc.bingoCards4) bc.transform.SetParent(lc.bingoCardHolder4.transform);
 			foreach (BingoCard bc in lc.bingoCards4_all) bc.transform.SetParent(lc.bingoCardHolder4_all.transform);
 			foreach (BingoCard bc in lc.bingoCards12) bc.transform.SetParent(lc.bingoCardHolder12.transform);
+			// four cards, two on screen: they slide with the scroll controller's holder
+			lc.bingoCardHolder4.transform.SetParent(GetField<GameObject>(lc.scrollController, "cardHolderGO").transform);
 		});
+		// the pause panel holds its resume button
+		Engine.OnCreated<GameControllerScript>(gc => GetField<UnityEngine.UI.Button>(gc, "resumeButton").transform.SetParent(GetField<GameObject>(gc, "pausePanelGO").transform));
+		// the lucky card: kept on the level-over screen, used on the pre-level screen
+		Engine.OnCreated<UI_LevelOver>(lo => Engine.AddPlaceholder<ButtonKeepMyLuckyCard>(lo, "keepMyLuckyCard"));
+		// the level-over stat cards show what they count
+		string[] stats = { "gems", "single bingos", "double bingos", "triple bingos", "super bingos", "coins", "xp", "treasure", "puzzle pieces", "stickers", "horseshoes", "mega tokens" };
+		Engine.OnCreated<UI_LevelOverStat>(st =>
+		{
+			for (int i = 0; i < stats.Length; i++) GetField<Sprite[]>(st, "imageSprites")[i].name = stats[i];
+			System.Threading.SynchronizationContext.Current.Post(_ => st.name = GetField<UnityEngine.UI.Image>(st, "iconImage").sprite?.name ?? st.name, null);
+		});
+		Engine.OnCreated<Pop_PreLevel>(pl => Engine.AddPlaceholder<ButtonUseMyLuckyCard>(pl, "useMyLuckyCard"));
 		Engine.OnCreated<BingoCard>(bc =>
 		{
 			bc.gridW = bc.gridH = 5;
@@ -138,31 +152,36 @@ public static class Program
 				}
 				lines.Add(line);
 			}
-			typeof(BingoCard).GetField("bingoLines", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(bc, lines);
+			SetField(bc, "bingoLines", lines);
 		});
 		Engine.OnCreated<AllNumbersBox>(box =>
 		{
-			typeof(AllNumbersBox).GetField("maxNumbers", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(box, 75);
-			typeof(AllNumbersBox).GetField("numGrids", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(box, 5);
+			SetField(box, "maxNumbers", 75);
+			SetField(box, "numGrids", 5);
 		});
-		Engine.OnCreated<MultiCardScrollController>(sc => typeof(MultiCardScrollController).GetField("yPositions", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(sc, new float[] { 0f, -6f }));
+		Engine.OnCreated<MultiCardScrollController>(sc => SetField(sc, "yPositions", new float[] { 0f, -6f }));
 		// a cell and a called ball are named by the number they show, so a player can read and click them
 		Engine.OnCreated<BingoCardNumber>(n => System.Threading.SynchronizationContext.Current.Post(_ => n.name = (n.cardNumberIndex + 1).ToString(), null));
 		Engine.OnCreated<BingoBall>(b => System.Threading.SynchronizationContext.Current.Post(_ => b.name = "ball_" + b.ballNumber, null));
-		Engine.OnCreated<AllNumbersBoxItem>(i => System.Threading.SynchronizationContext.Current.Post(_ => i.name = "called_" + ((int)typeof(AllNumbersBoxItem).GetField("numberIndex", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(i) + 1), null));
+		Engine.OnCreated<AllNumbersBoxItem>(i => System.Threading.SynchronizationContext.Current.Post(_ => i.name = "called_" + (GetField<int>(i, "numberIndex") + 1), null));
+		Engine.OnCreated<Pop_PreLevel_MegaBingo_LevelItem>(item => System.Threading.SynchronizationContext.Current.Post(_ => item.name = "megaLevel_" + item.index, null));
+		static T GetField<T>(object o, string field) => (T)o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
 
 		// J13-J23: side games, tasks, treasure and rewards
 		Engine.SetArrayLength(typeof(UI_LevelAndValueBox2), "imageSprites", 5);
 		Engine.SetArrayLength(typeof(UI_RewardHolderItem2), "imageSprites", 5);
 		Engine.SetArrayLength(typeof(Pop_RewardOverlay), "rewardSpritesUI", 5);
+		Engine.SetArrayLength(typeof(Pop_UI_DailyTaskItem), "imageSprites", 5);
+		// slot machine: three reels, a payout line per row of the data, the week's six fruits
 		Engine.SetArrayLength(typeof(UI_SlotMachine), "slots", 3);
 		Engine.SetArrayLength(typeof(UI_SlotMachine), "fruitSprites", 6);
 		Engine.SetArrayLength(typeof(UI_SlotMachine), "payoutSprites", 3);
 		Engine.SetArrayLength(typeof(Slots_PayoutBox), "lineBoxes", 6);
 		Engine.SetArrayLength(typeof(Slots_PayoutLineBox), "fruitImages", 3);
 		Engine.SetArrayLength(typeof(Slots_PayoutLineBox), "questionMarkImages", 3);
-		Engine.OnCreated<UI_SlotMachine>(s => typeof(UI_SlotMachine).GetField("maxBetLevel", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(s, 5));
+		Engine.OnCreated<UI_SlotMachine>(s => SetField(s, "maxBetLevel", 5));
 		Engine.OnCreated<UI_SlotMachineSlot>(s => s.initialSpinSpeed = 40);
+		// wheel of fortune: one wheel of eight segments
 		Engine.SetArrayLength(typeof(UI_WheelOfFortune), "wheels", 1);
 		Engine.SetArrayLength(typeof(UI_WheelOfFortune), "typeSprites", 5);
 		Engine.SetArrayLength(typeof(UI_WheelOfFortune_Wheel), "segmentTexts", 8);
@@ -173,15 +192,45 @@ public static class Program
 			w.segRewards = new System.Collections.Generic.List<UI_WheelOfFortune.RewardType> { gem, cash, star, cash, gem, star, cash, star };
 			w.preStartVel = 20; w.startVel = 720; w.spinTime = 1; w.spinRandomTime = 1; w.decel = 360; w.minVel = 30;
 		});
+		// stickers: the week's nine
 		Engine.OnCreated<UI_Stickers>(st =>
 		{
-			var group = (UI_SelectionGroup)typeof(UI_Stickers).GetField("stickersGroup", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(st);
+			var group = GetField<UI_SelectionGroup>(st, "stickersGroup");
 			for (int i = 0; i < 9; i++) group.selectableItems.Add(Engine.AddPlaceholder<Pop_StickerItem>(st, "sticker_" + i));
 		});
+		// unicorn rescue: four footprints, each its own button
 		Engine.SetArrayLength(typeof(UI_CreatureCollection), "footprints", 4);
 		Engine.OnCreated<UI_CreatureFootprint>(fp => { fp.button.gameObject.SetActive(false); fp.button = fp.gameObject.AddComponent<UnityEngine.UI.Button>(); });
 		foreach (string colors in new[] { "bodyColors", "tailColors", "hoofColors", "hairColors" }) Engine.SetArrayLength(typeof(UI_CreatureItem), colors, 3);
 		Engine.SetArrayLength(typeof(UI_CreatureItem), "decalImages", 3);
+		// daily egg: a basket and a box of sixteen
+		Engine.SetArrayLength(typeof(Pop_DailyBallBonus), "eggs", 16);
+		Engine.SetArrayLength(typeof(Pop_DailyBallBonus), "eggBoxEggs", 16);
+		Engine.SetArrayLength(typeof(DailyBonus_BingoEgg), "idleAnimators", 1);
+		Engine.SetArrayLength(typeof(DailyBonus_BingoEgg), "colors", 3);
+		Engine.SetArrayLength(typeof(DailyBonus_BingoEgg), "rewardSpritesUI", 2);
+		foreach (Type egg in new[] { typeof(DailyBonus_BingoEgg), typeof(DailyBonus_BingoEggInBox) })
+		{
+			Engine.SetArrayLength(egg, "topPatterns", 3);
+			Engine.SetArrayLength(egg, "bottomPatterns", 3);
+		}
+		// the egg's open sequence: the reward in front, then the egg reports it opened
+		Engine.OnCreated<DailyBonus_BingoEgg>(egg =>
+		{
+			var seq = GetField<UI_Animator_Sequencer>(egg, "openEggSequencer");
+			var list = new System.Collections.Generic.List<UI_AnimSequencer_Item> {
+				new UI_AnimSequencer_Item { startTime = 0.5f, unityEvent = new UnityEngine.Events.UnityEvent() },
+				new UI_AnimSequencer_Item { startTime = 1.5f, unityEvent = new UnityEngine.Events.UnityEvent() } };
+			list[0].unityEvent.AddListener(egg.SEQ_SetRewardSorting);
+			list[1].unityEvent.AddListener(egg.SEQ_FinishedOpening);
+			SetField(seq, "realTimeList", list);
+		});
+		// tasks: the claim button's badge counts the unclaimed tasks
+		Engine.OnCreated<Pop_DailyTasks>(t =>
+		{
+			var dot = Engine.AddPlaceholder<Pop_UIItemAvailable>(GetField<UnityEngine.UI.Button>(t, "buttonClaim"), "itemAvailable");
+			SetField(dot, "itemType", Pop_UIItemAvailable.ItemType.Task);
+		});
 
 		// J24-J28: shop and purchases
 		Engine.SetArrayLength(typeof(UI_Shop), "tabButtons", 4);
@@ -203,6 +252,28 @@ public static class Program
 			var group = o.GetType().GetField("itemsGroup", BindingFlags.Instance | BindingFlags.NonPublic)?.GetValue(o) as UI_SelectionGroup;
 			for (int i = 0; group != null && i < 6; i++) group.selectableItems.Add(Engine.AddPlaceholder<UI_BuyItem>(o, "item_" + i));
 		});
+		// a photo dauber slot and the editor's mask and base buttons are their own buttons (their handlers look for them on the button's object)
+		Engine.OnCreated<MonoBehaviour>(c =>
+		{
+			if (!(c is UI_SelectPhotoDaubItem || c is Pop_ImageSelector_MaskButton || c is Pop_ImageSelector_BaseButton)) return;
+			FieldInfo button = c.GetType().GetField("button");
+			UnityEngine.Object.Destroy(((Component)button.GetValue(c)).gameObject);
+			button.SetValue(c, c.gameObject.AddComponent<UnityEngine.UI.Button>());
+		});
+		// the photo dauber editor: four crop corners on a 256 square, masks and base colours
+		Engine.SetArrayLength(typeof(Pop_ImageSelector), "cornerMarkers", 4);
+		Engine.SetArrayLength(typeof(Pop_ImageSelector), "splitterLines", 4);
+		Engine.SetArrayLength(typeof(Pop_ImageSelector), "maskSprites", 3);
+		Engine.SetArrayLength(typeof(Pop_ImageSelector), "maskButtons", 3);
+		Engine.SetArrayLength(typeof(Pop_ImageSelector), "baseButtons", 3);
+		Engine.OnCreated<Pop_ImageSelectorCorner>(c =>
+		{
+			typeof(Pop_ImageSelectorCorner).GetField("width", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(c, 256f);
+			typeof(Pop_ImageSelectorCorner).GetField("height", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(c, 256f);
+			int corner = c.name[c.name.Length - 1] - '0';
+			c.transform.localPosition = new Vector3(corner % 2 * 256, corner < 2 ? 256 : 0, 0);
+		});
+
 		// the hub's special-offer timer on its offer button, the become-VIP look on its VIP button, the VIP sign and the gem counter (get more gems)
 		Engine.OnCreated<Pop_LevelSelect>(ls =>
 		{
@@ -241,9 +312,10 @@ public static class Program
 		});
 		Engine.OnCreated<CloudNotificationPopup>(p =>
 		{
-			foreach (string field in new[] { "messageText", "receivedText", "acceptButton" })
+			Transform innerGO = p.transform.Find("innerGO");
+			foreach (Transform t in p.GetComponentsInChildren<Transform>(true).Where(t => t.parent == p.transform && t != innerGO).ToArray())
 			{
-				p.transform.Find(field).SetParent(p.transform.Find("innerGO"));
+				t.SetParent(innerGO);
 			}
 		});
 		Engine.OnCreated<UI_Gifts>(g =>
@@ -287,6 +359,9 @@ public static class Program
 			Engine.AddPlaceholder<ToggleAutoplayButton>(ls, "toggleAutoplayButton");
 			Engine.AddPlaceholder<ShowAutoplayStatsButton>(ls, "showAutoplayStatsButton");
 		});
+		// the zones lie along the map, and the hub's rainbow sparkles fly along each zone's path to the next in half a second to a second
+		Engine.OnCreated<Pop_LevelSelectItem>(z => z.transform.localPosition = new Vector3(300f * int.Parse(z.name.Substring("level_".Length)), 0f, 0f));
+		Engine.OnCreated<UI_RainbowEffectSprite>(r => { SetField(r, "speedA", 0.5f); SetField(r, "speedB", 1f); });
 		static void SetField(object o, string field, object value) => o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(o, value);
 	}
 

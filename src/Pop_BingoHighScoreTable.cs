@@ -32,7 +32,7 @@ public class Pop_BingoHighScoreTable : UI_Screen_Base
     const int minutesBetweenRefresh = 60;
     static long lastReadDateTime = 0;
 
-    List<Pop_BingoHighScoreItem> scoreDisplayItems;
+    List<Pop_BingoHighScoreItem> scoreDisplayItems = new List<Pop_BingoHighScoreItem>();
     List<Pop_BingoHighScoreItem> previousBestsDisplayItems;
     private static List<BingoHighScoreItem> scores;
     private static List<BingoHighScoreItem> previousBestsSores;

@@ -170,6 +170,17 @@ public class Pop_ImageSelector : UI_Screen_Base
     {
         if(pickedTexture == null)
             return;
+
+        // the picked image inside the corner markers
+        int x = Mathf.RoundToInt(markerPosX0 * pickedTexture.width);
+        int y = Mathf.RoundToInt(markerPosY0 * pickedTexture.height);
+        int w = Mathf.Max(1, Mathf.RoundToInt(markerPosX1 * pickedTexture.width) - x);
+        int h = Mathf.Max(1, Mathf.RoundToInt(markerPosY1 * pickedTexture.height) - y);
+
+        newTexture = new Texture2D(w, h, TextureFormat.RGBA32, false);
+        newTexture.SetPixels(pickedTexture.GetPixels(x, y, w, h));
+        newTexture.Apply();
+
     }
     
     private void CancelPressed()

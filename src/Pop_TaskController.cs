@@ -111,7 +111,7 @@ public class Pop_TaskController : ScriptableObject
       main.ResetDailyBonuses();
       didReset = true;
     }
-    if (main.GetTimeSinceWeeklyTask().Days > 7)
+    if (main.GetTimeSinceWeeklyTask().Days >= 7)
     {
       main.ResetWeeklyBonuses();
       didReset = true;

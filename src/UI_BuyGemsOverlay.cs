@@ -88,7 +88,7 @@ public class UI_BuyGemsOverlay : UI_BuyOverlayBase, ISuccessOrFailHandler
     private void InitBonusBox()
     {
         bonusBox.SetActive(true);
-        bonusText1.text = "You currently receive " + bonusPercent + "% bonus coins.";
+        bonusText1.text = "You currently receive " + bonusPercent + "% bonus gems.";
 
         if (hasNextLevel)
         {

@@ -33,6 +33,7 @@ namespace UnityEngine
 		public Color GetPixel(int x, int y) { return Pixels[Mathf.Clamp(y, 0, h - 1) * w + Mathf.Clamp(x, 0, w - 1)]; }
 		public void SetPixel(int x, int y, Color color) { if (x >= 0 && y >= 0 && x < w && y < h) { Pixels[y * w + x] = color; encoded = null; } }
 		public Color[] GetPixels() { return Array.ConvertAll(Pixels, c => (Color)c); }
+		public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight) { Color[] block = new Color[blockWidth * blockHeight]; for (int i = 0; i < block.Length; i++) block[i] = GetPixel(x + i % blockWidth, y + i / blockWidth); return block; }
 		public void SetPixels(Color[] colors) { pixels = Array.ConvertAll(colors, c => (Color32)c); encoded = null; }
 		public Color32[] GetPixels32() { return (Color32[])Pixels.Clone(); }
 		public void SetPixels32(Color32[] colors) { pixels = (Color32[])colors.Clone(); encoded = null; }

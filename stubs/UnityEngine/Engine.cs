@@ -102,6 +102,7 @@ namespace UnityEngine
 			Input.Clear();
 			Random.Reseed();
 			SceneManagement.SceneManager.Clear();
+			Placeholders.wires.Clear(); // the host registers its wiring again at its next start
 		}
 
 		// runs host calls on the loop: TaskScheduler.Current is the loop's scheduler, SynchronizationContext posts to it
