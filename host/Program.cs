@@ -260,7 +260,7 @@ public static class Program
 			UnityEngine.Object.Destroy(((Component)button.GetValue(c)).gameObject);
 			button.SetValue(c, c.gameObject.AddComponent<UnityEngine.UI.Button>());
 		});
-		// the photo dauber editor: four crop corners on a 256 square, masks and base colours
+		// the photo dauber editor: masks, base colours and four crop corners on a 256 square (0 top left, 1 top right, 2 bottom left, 3 bottom right)
 		Engine.SetArrayLength(typeof(Pop_ImageSelector), "cornerMarkers", 4);
 		Engine.SetArrayLength(typeof(Pop_ImageSelector), "splitterLines", 4);
 		Engine.SetArrayLength(typeof(Pop_ImageSelector), "maskSprites", 3);

@@ -181,6 +181,8 @@ public class Pop_ImageSelector : UI_Screen_Base
         newTexture.SetPixels(pickedTexture.GetPixels(x, y, w, h));
         newTexture.Apply();
 
+        daubImage.texture = newTexture;
+        ResetTextureUVs();
     }
     
     private void CancelPressed()

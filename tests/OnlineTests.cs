@@ -65,6 +65,7 @@ public class OnlineTests : IDisposable
 	{
 		typeof(FirebaseHelper).GetField("currentUser", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
 		FirebaseSplashscreenInit.canDoCloudSave = false;
+		GameVars.serverAppVersionControlItem = null;
 		TestGame.Restart();
 	}
 
@@ -340,11 +341,11 @@ public class OnlineTests : IDisposable
 	{
 		TestGame.Start();
 		FacebookLogin();
-		TestGame.Restart();
+		NewProcess();
 		Assert.Null(TestGame.Screen<NewVersionAvailablePopup>());
 
 		ServerWrite("AppVersionControl/version", "\"1.1\"");
-		TestGame.Restart();
+		NewProcess();
 		Assert.Equal("A new version of the game is available.", Text("newVersionAvailablePopup/textFromServer"));
 		TestGame.Click("newVersionAvailablePopup/closeButton");
 		Engine.Step();

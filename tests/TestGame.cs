@@ -10,6 +10,7 @@ public static class TestGame
 {
 	public static void Start()
 	{
+		Engine.Reset();
 		HostSettings.DataFolder = Path.Combine(Path.GetTempPath(), "bingo_tests", Guid.NewGuid().ToString("N"));
 		Restart();
 	}
