@@ -1,5 +1,5 @@
 // The start: registers the scene table, loads the start-up scene, then reads the player's commands
-// (screen, click NAME, key KEY, wait SECONDS, quit) from standard input or from a file named as the argument.
+// (screen, click NAME, key KEY, type NAME TEXT, wait SECONDS, quit) from standard input or from a file named as the argument.
 using System;
 using System.IO;
 using System.Linq;
@@ -327,8 +327,8 @@ public static class Program
 		Engine.SetArrayLength(typeof(Pop_Chatroom), "items", 5);
 		Engine.OnCreated<Pop_Chatroom>(c =>
 		{
-			typeof(Pop_Chatroom).GetField("badWords", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(c, new[] { "damn", "crap", "idiot" });
-			typeof(Pop_Chatroom).GetField("badWordReplacement", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(c, "****");
+			SetField(c, "badWords", new[] { "damn", "crap", "idiot" });
+			SetField(c, "badWordReplacement", "****");
 		});
 
 		// J39-J42: around the screens
@@ -413,13 +413,17 @@ public static class Program
 				Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true));
 				Engine.Step();
 				break;
+			case "type":
+				string[] field = arg.Split(' ', 2);
+				Engine.Find(field[0]).GetComponent<UnityEngine.UI.InputField>().text = field.Length > 1 ? field[1] : "";
+				break;
 			case "wait":
 				Engine.Advance(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture));
 				break;
 			case "quit":
 				return false;
 			default:
-				Console.WriteLine("commands: screen, click NAME, key KEY, wait SECONDS, quit");
+				Console.WriteLine("commands: screen, click NAME, key KEY, type NAME TEXT, wait SECONDS, quit");
 				break;
 		}
 		return true;
