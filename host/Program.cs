@@ -21,7 +21,7 @@ public static class Program
 			typeof(Pop_DatabaseHolder), typeof(IAP), typeof(Pop_UserScores));
 
 		Type back = typeof(UI_Generic_Screen_BackButton);
-		Engine.RegisterScene("pop_scene_level_select", typeof(Pop_LevelSelect));
+		Engine.RegisterScene("pop_scene_level_select", typeof(Pop_LevelSelect), typeof(AutoPlayer));
 		Engine.RegisterScene("pop_scene_pre_level", typeof(Pop_PreLevel), back, typeof(Pop_ZoneBackgroundLoader));
 		Engine.RegisterScene("pop_scene_pre_level_megabingo", typeof(Pop_PreLevel_MegaBingo), back);
 		Engine.RegisterScene("pop_scene_powerups", typeof(UI_Powerups), back);
@@ -353,7 +353,6 @@ public static class Program
 		// the pre-level's bet and cards areas unlock at these xp levels
 		Engine.OnCreated<UnlockUIAreaAtXpOverlay>(u => u.unlockXpLevel = u.name == "betUnlockPopup" ? 2 : 1);
 		// the hub holds the autoplay bot (it stays on through the scenes it loads), its toggle and its stats button
-		Engine.RegisterScene("pop_scene_level_select", typeof(Pop_LevelSelect), typeof(AutoPlayer));
 		Engine.OnCreated<Pop_LevelSelect>(ls =>
 		{
 			Engine.AddPlaceholder<ToggleAutoplayButton>(ls, "toggleAutoplayButton");
