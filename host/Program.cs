@@ -71,8 +71,8 @@ public static class Program
 			Engine.RegisterScene("ZoneOverlay_" + i, typeof(Pop_ZoneOverlay));
 		}
 		Engine.RegisterScene("ZoneOverlay_MegaBingo", typeof(Pop_ZoneOverlay_MegaBingo));
-		Engine.OnCreated<Pop_ZoneBackgroundLoader>(l => typeof(Pop_ZoneBackgroundLoader).GetField("zoneBaseName", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(l, "ZoneOverlay_"));
-		Engine.OnCreated<Pop_ZoneBackgroundLoaderInGame>(l => typeof(Pop_ZoneBackgroundLoaderInGame).GetField("zoneBaseName", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(l, "ZoneOverlay_"));
+		Engine.OnCreated<Pop_ZoneBackgroundLoader>(l => SetField(l, "zoneBaseName", "ZoneOverlay_"));
+		Engine.OnCreated<Pop_ZoneBackgroundLoaderInGame>(l => SetField(l, "zoneBaseName", "ZoneOverlay_"));
 		Engine.OnCreated<Pop_ZoneOverlay>(z => Engine.AddPlaceholder<Canvas>(z, "Canvas"));
 		Engine.OnCreated<Pop_ZoneOverlay_MegaBingo>(z => Engine.AddPlaceholder<Canvas>(z, "Canvas"));
 
@@ -243,7 +243,7 @@ public static class Program
 		Engine.OnCreated<UI_ShopItem>(item =>
 		{
 			UI_Shop shop = UnityEngine.Object.FindObjectOfType<UI_Shop>();
-			if (shop != null) item.name = "shopItem_" + ((UI_SelectionGroup)typeof(UI_Shop).GetField("shopItemGroup", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(shop)).NumItems();
+			if (shop != null) item.name = "shopItem_" + GetField<UI_SelectionGroup>(shop, "shopItemGroup").NumItems();
 		});
 		// the buy overlays' packs (coins_1..6, gems_1..6)
 		Engine.SetArrayLength(typeof(UI_BuyItem), "iconSprites", 6);
@@ -268,8 +268,8 @@ public static class Program
 		Engine.SetArrayLength(typeof(Pop_ImageSelector), "baseButtons", 3);
 		Engine.OnCreated<Pop_ImageSelectorCorner>(c =>
 		{
-			typeof(Pop_ImageSelectorCorner).GetField("width", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(c, 256f);
-			typeof(Pop_ImageSelectorCorner).GetField("height", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(c, 256f);
+			SetField(c, "width", 256f);
+			SetField(c, "height", 256f);
 			int corner = c.name[c.name.Length - 1] - '0';
 			c.transform.localPosition = new Vector3(corner % 2 * 256, corner < 2 ? 256 : 0, 0);
 		});
