@@ -63,6 +63,13 @@ public class IAP : MonoBehaviour
 
 	void ProcessPurchase(string id, bool paid)
 	{
+		// the round's more-balls offer waits for the answer, paid or not
+		if (id == HUDControllerScript.MoreBallsOffer.purchaseId && HUDControllerScript.Script != null)
+		{
+			HUDControllerScript.Script.hud_bingo.moreBallsOffer.SuccessOrFailCallback(paid, id);
+			return;
+		}
+
 		if (!paid)
 		{
 			Debug.Log("ProcessPurchase FAIL. Not paid: " + id);

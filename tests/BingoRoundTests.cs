@@ -198,6 +198,26 @@ public class BingoRoundTests
 	}
 
 	[Fact]
+	public void MoreBallsPurchase_UnpaidEndsTheRound_PaidAddsTheBalls()
+	{
+		StartRound();
+		AdvanceToRoundEnd();
+		int called = Round.ballsHolder.ballsInRack.Count;
+		AppStore.BillingService.PayNextPurchase();
+		TestGame.Click("purchaseButton");
+		Assert.Equal(LevelController_Bingo.State.InPlay, Round.state);
+		AdvanceToRoundEnd();
+		Assert.Equal(called + GameVars.bingo.GetMoreBallsNumber_Purchase(0, false), Round.ballsHolder.ballsInRack.Count);
+		AppStore.BillingService.Reset();
+
+		StartRound();
+		AdvanceToRoundEnd();
+		TestGame.Click("purchaseButton");
+		Engine.Advance(1f);
+		Assert.NotNull(TestGame.Screen<UI_LevelOver>());
+	}
+
+	[Fact]
 	public void LuckyCard_KeptAfterARoundIsReplayedFor999Coins()
 	{
 		StartRound();
