@@ -18,10 +18,10 @@ public static class Program
 	{
 		Engine.RegisterScene(StartupScene, typeof(GameVarsLoader), typeof(ThingsToDoAtStartup), typeof(SpecialOfferHandler),
 			typeof(FirebaseSplashscreenInit), typeof(FacebookHelper), typeof(MusicController), typeof(ImageLoader),
-			typeof(Pop_DatabaseHolder), typeof(IAP), typeof(Pop_UserScores));
+			typeof(IAP), typeof(Pop_UserScores));
 
 		Type back = typeof(UI_Generic_Screen_BackButton);
-		Engine.RegisterScene("pop_scene_level_select", typeof(Pop_LevelSelect), typeof(AutoPlayer));
+		Engine.RegisterScene("pop_scene_level_select", typeof(Pop_LevelSelect), typeof(AutoPlayer), typeof(Pop_DatabaseHolder));
 		Engine.RegisterScene("pop_scene_pre_level", typeof(Pop_PreLevel), back, typeof(Pop_ZoneBackgroundLoader));
 		Engine.RegisterScene("pop_scene_pre_level_megabingo", typeof(Pop_PreLevel_MegaBingo), back);
 		Engine.RegisterScene("pop_scene_powerups", typeof(UI_Powerups), back);
@@ -135,6 +135,18 @@ public static class Program
 			System.Threading.SynchronizationContext.Current.Post(_ => st.name = GetField<UnityEngine.UI.Image>(st, "iconImage").sprite?.name ?? st.name, null);
 		});
 		Engine.OnCreated<Pop_PreLevel>(pl => Engine.AddPlaceholder<ButtonUseMyLuckyCard>(pl, "useMyLuckyCard"));
+		// the hub's badges: each button counts what waits behind it
+		var badges = new (string button, Pop_UIItemAvailable.ItemType type)[] { ("buttonTreasure", Pop_UIItemAvailable.ItemType.Treasure),
+			("buttonTasks", Pop_UIItemAvailable.ItemType.Task), ("buttonShop", Pop_UIItemAvailable.ItemType.Shop), ("buttonStickers", Pop_UIItemAvailable.ItemType.Stickers),
+			("buttonMine", Pop_UIItemAvailable.ItemType.Mine), ("buttonCreatures", Pop_UIItemAvailable.ItemType.Creatures),
+			("buttonMegaBingo", Pop_UIItemAvailable.ItemType.MegaToken), ("buttonDailyNumber", Pop_UIItemAvailable.ItemType.DailyNumber) };
+		Engine.OnCreated<Pop_LevelSelect>(ls =>
+		{
+			foreach (var badge in badges)
+			{
+				SetField(Engine.AddPlaceholder<Pop_UIItemAvailable>(ls.transform.Find(badge.button).GetComponent<UnityEngine.UI.Button>(), "itemAvailable"), "itemType", badge.type);
+			}
+		});
 		Engine.OnCreated<BingoCard>(bc =>
 		{
 			bc.gridW = bc.gridH = 5;

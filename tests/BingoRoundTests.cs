@@ -64,6 +64,9 @@ public class BingoRoundTests
 		TestGame.Start();
 		Assert.NotNull(Engine.Find("Pop_LevelSelect/level_1/lockedGO"));
 		Assert.Null(Engine.Find("Pop_LevelSelect/level_0/lockedGO"));
+		// the badges count what waits behind their buttons
+		Assert.Equal(GlobalDatabase.GetAsset().buyablesDatabase.GetNumUnboughtBuyables().ToString(), Engine.Find("buttonShop/itemAvailable/textNumber").GetComponent<TMPro.TMP_Text>().text);
+		Assert.Null(Engine.Find("buttonTreasure/itemAvailable/holderGO"));
 		TestGame.Click("Pop_LevelSelect/level_1/button");
 		Engine.Advance(1f);
 		Assert.Null(TestGame.Screen<Pop_PreLevel>());

@@ -12,7 +12,7 @@ public class StartTests : IDisposable
 	}
 
 	[Fact]
-	public void Start_OpensTheHubWithItsZonesAndLocks()
+	public void Start_OpensTheHubWithItsZones()
 	{
 		TestGame.Start();
 
@@ -22,8 +22,6 @@ public class StartTests : IDisposable
 		var screen = Program.Screen();
 		Assert.Contains("coins 10000, gems 100", screen);
 		Assert.Contains("level_0/levelNameText: Candy Town", screen);
-		Assert.DoesNotContain("level_0/lockedGO", screen);
-		Assert.Contains("level_1/lockedGO", screen);
 	}
 
 	[Fact]
