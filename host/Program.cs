@@ -210,9 +210,8 @@ public static class Program
 			var group = GetField<UI_SelectionGroup>(st, "stickersGroup");
 			for (int i = 0; i < 9; i++) group.selectableItems.Add(Engine.AddPlaceholder<Pop_StickerItem>(st, "sticker_" + i));
 		});
-		// unicorn rescue: four footprints, each its own button
+		// unicorn rescue: four footprints
 		Engine.SetArrayLength(typeof(UI_CreatureCollection), "footprints", 4);
-		Engine.OnCreated<UI_CreatureFootprint>(fp => { fp.button.gameObject.SetActive(false); fp.button = fp.gameObject.AddComponent<UnityEngine.UI.Button>(); });
 		foreach (string colors in new[] { "bodyColors", "tailColors", "hoofColors", "hairColors" }) Engine.SetArrayLength(typeof(UI_CreatureItem), colors, 3);
 		Engine.SetArrayLength(typeof(UI_CreatureItem), "decalImages", 3);
 		// daily egg: a basket and a box of sixteen
@@ -264,10 +263,10 @@ public static class Program
 			var group = o.GetType().GetField("itemsGroup", BindingFlags.Instance | BindingFlags.NonPublic)?.GetValue(o) as UI_SelectionGroup;
 			for (int i = 0; group != null && i < 6; i++) group.selectableItems.Add(Engine.AddPlaceholder<UI_BuyItem>(o, "item_" + i));
 		});
-		// a photo dauber slot and the editor's mask and base buttons are their own buttons (their handlers look for them on the button's object)
+		// a footprint, a photo dauber slot and the editor's mask and base buttons are their own buttons (their handlers look for them on the button's object)
 		Engine.OnCreated<MonoBehaviour>(c =>
 		{
-			if (!(c is UI_SelectPhotoDaubItem || c is Pop_ImageSelector_MaskButton || c is Pop_ImageSelector_BaseButton)) return;
+			if (!(c is UI_CreatureFootprint || c is UI_SelectPhotoDaubItem || c is Pop_ImageSelector_MaskButton || c is Pop_ImageSelector_BaseButton)) return;
 			FieldInfo button = c.GetType().GetField("button");
 			UnityEngine.Object.Destroy(((Component)button.GetValue(c)).gameObject);
 			button.SetValue(c, c.gameObject.AddComponent<UnityEngine.UI.Button>());
