@@ -92,7 +92,9 @@ public static class Program
 		{
 			for (int i = 0; i < GlobalDatabase.GetAsset().levelInfo.Count; i++)
 			{
-				ls.levelGroup.selectableItems.Add(Engine.AddPlaceholder<Pop_LevelSelectItem>(ls, "level_" + i));
+				Pop_LevelSelectItem zone = Engine.AddPlaceholder<Pop_LevelSelectItem>(ls, "level_" + i);
+				SetField(zone.itemAvailable, "itemType", Pop_UIItemAvailable.ItemType.External); // the hub shows the zone's new pieces
+				ls.levelGroup.selectableItems.Add(zone);
 			}
 		});
 

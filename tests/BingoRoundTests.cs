@@ -62,11 +62,17 @@ public class BingoRoundTests
 	public void LevelMap_ShowsLockedZonesAndPicksAnOpenOne()
 	{
 		TestGame.Start();
+		GameVars.bingo.saveState.treasure.numUnopenedChests = 2;
+		GameVars.bingo.saveState.levelNewPiecesToReveal[0] = 5;
+		SaveData.LocalSaveAll();
+		TestGame.Restart();
 		Assert.NotNull(Engine.Find("Pop_LevelSelect/level_1/lockedGO"));
 		Assert.Null(Engine.Find("Pop_LevelSelect/level_0/lockedGO"));
-		// the badges count what waits behind their buttons
+		// the badges count what waits behind their buttons; a zone's, its new pieces
 		Assert.Equal(GlobalDatabase.GetAsset().buyablesDatabase.GetNumUnboughtBuyables().ToString(), Engine.Find("buttonShop/itemAvailable/textNumber").GetComponent<TMPro.TMP_Text>().text);
-		Assert.Null(Engine.Find("buttonTreasure/itemAvailable/holderGO"));
+		Assert.Equal("2", Engine.Find("buttonTreasure/itemAvailable/textNumber").GetComponent<TMPro.TMP_Text>().text);
+		Assert.Equal("5", Engine.Find("level_0/itemAvailable/textNumber").GetComponent<TMPro.TMP_Text>().text);
+		Assert.Null(Engine.Find("level_1/itemAvailable/holderGO"));
 		TestGame.Click("Pop_LevelSelect/level_1/button");
 		Engine.Advance(1f);
 		Assert.Null(TestGame.Screen<Pop_PreLevel>());
