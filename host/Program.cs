@@ -127,6 +127,11 @@ public static class Program
 		});
 		// the pause panel holds its resume button
 		Engine.OnCreated<GameControllerScript>(gc => GetField<UnityEngine.UI.Button>(gc, "resumeButton").transform.SetParent(GetField<GameObject>(gc, "pausePanelGO").transform));
+		// the more-balls offer's panel holds its texts and buttons
+		Engine.OnCreated<HUDControllerScript>(h =>
+		{
+			foreach (string part in new[] { "textOffer", "videoButton", "textVideo", "purchaseButton", "textPurchase" }) h.transform.Find(part).SetParent(h.transform.Find("offerGO"));
+		});
 		// the lucky card: kept on the level-over screen, used on the pre-level screen
 		Engine.OnCreated<UI_LevelOver>(lo => Engine.AddPlaceholder<ButtonKeepMyLuckyCard>(lo, "keepMyLuckyCard"));
 		// the level-over stat cards show what they count

@@ -190,8 +190,10 @@ public class BingoRoundTests
 	public void MoreBallsOffer_AVideoAddsBallsAndTappingTheRingEndsTheRound()
 	{
 		StartRound();
+		AdvanceToBall(2);
+		Assert.False(Engine.Click("videoButton")); // not on screen mid-round
 		AdvanceToRoundEnd();
-		Assert.NotNull(Engine.Find("HUDControllerScript/offerGO"));
+		Assert.NotNull(Engine.Find("HUDControllerScript/offerGO/videoButton"));
 		int called = Round.ballsHolder.ballsInRack.Count;
 		TestGame.Click("videoButton");
 		Engine.Step();
