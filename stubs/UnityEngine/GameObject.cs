@@ -12,6 +12,7 @@ namespace UnityEngine
 		internal readonly List<Component> components = new List<Component>();
 		internal bool activeSelfValue = true, wasActive, isAsset;
 		internal Scene sceneValue;
+		internal GameObject holder; // a prefab placeholder's: it goes when its holder's scene unloads
 		readonly Transform m_Transform;
 
 		public GameObject() : this("New Game Object", true) { }

@@ -155,7 +155,7 @@ namespace UnityEngine
 		{
 			if (owner == null || IsPrefabName(name))
 			{
-				GameObject asset = new GameObject(name, false) { isAsset = true };
+				GameObject asset = new GameObject(name, false) { isAsset = true, holder = owner };
 				asset.sceneValue = SceneManagement.SceneManager.AssetScene;
 				return asset;
 			}

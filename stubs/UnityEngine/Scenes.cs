@@ -82,8 +82,15 @@ namespace UnityEngine.SceneManagement
 		static void Unload(Scene scene)
 		{
 			foreach (GameObject go in scene.GetRootGameObjects()) Object.DestroyNow(go);
+			ReleasePlaceholders();
 			loaded.Remove(scene);
 			sceneUnloaded?.Invoke(scene);
+		}
+
+		// the prefab placeholders of the objects unloaded go with them (in the order made, so a placeholder's own go too)
+		static void ReleasePlaceholders()
+		{
+			foreach (GameObject go in GameObject.all.ToArray()) if (go.holder?.destroyed == true) Object.DestroyNow(go);
 		}
 
 		internal static void LoadPending()
@@ -103,6 +110,7 @@ namespace UnityEngine.SceneManagement
 			{
 				foreach (GameObject go in GameObject.all.ToArray())
 					if (!go.destroyed && go.transform.parent == null && go.sceneValue != DontDestroyOnLoadScene && go.sceneValue != AssetScene) Object.DestroyNow(go);
+				ReleasePlaceholders();
 				foreach (Scene s in loaded.ToArray()) { loaded.Remove(s); sceneUnloaded?.Invoke(s); }
 			}
 			Scene scene = new Scene { handleValue = ++lastHandle, nameValue = sceneName };
