@@ -19,7 +19,6 @@ public class ToggleAutoplayButton : MonoBehaviour
     if (AutoPlayerBase.isActive)
     {
       AutoPlayer.Start();
-      AutoPlayer.ScreenHasLoaded(GetComponentInParent<UI_Screen_Base>());
     }
     else
     {

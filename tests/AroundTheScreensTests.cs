@@ -182,11 +182,16 @@ public class AroundTheScreensTests : IDisposable
 	{
 		TestGame.Start();
 		TestGame.Click("toggleAutoplayButton/button");
+		Engine.Advance(5f);
+		Assert.NotNull(TestGame.Screen<Pop_LevelSelect>()); // it takes over at the next screen
+		TestGame.Click("Pop_LevelSelect/level_0/button");
 		Engine.Advance(10f);
 		Assert.NotNull(TestGame.Screen<LevelController_Bingo>());
+		GameObject roundPrefab = TestGame.Screen<LevelController_Bingo>().bingoCardXpPopupPrefab.gameObject;
 
 		for (int s = 0; s < 300 && (Rounds() == 0 || TestGame.Screen<Pop_LevelSelect>() == null); s++) Engine.Advance(0.5f);
 		Assert.Equal(1, Rounds());
+		Assert.True(roundPrefab == null); // the round's placeholders went with it, so the next rounds run as fast
 		TestGame.Click("toggleAutoplayButton/button");
 		Engine.Advance(10f);
 		Assert.NotNull(TestGame.Screen<Pop_LevelSelect>());
