@@ -1,5 +1,5 @@
 // The start: registers the scene table, loads the start-up scene, then reads the player's commands
-// (screen, click NAME, key KEY, type NAME TEXT, wait SECONDS, quit) from standard input or from a file named as the argument.
+// (screen, click NAME, drag NAME DX DY, key KEY, type NAME TEXT, wait SECONDS, quit) from standard input or from a file named as the argument.
 using System;
 using System.IO;
 using System.Linq;
@@ -426,6 +426,14 @@ public static class Program
 				}
 				Engine.Step();
 				break;
+			case "drag":
+				string[] drag = arg.Split(' ');
+				if (!Engine.Drag(drag[0], float.Parse(drag[1], System.Globalization.CultureInfo.InvariantCulture), float.Parse(drag[2], System.Globalization.CultureInfo.InvariantCulture)))
+				{
+					Console.WriteLine("no object named " + drag[0]);
+				}
+				Engine.Step();
+				break;
 			case "key":
 				Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true));
 				Engine.Step();
@@ -440,7 +448,7 @@ public static class Program
 			case "quit":
 				return false;
 			default:
-				Console.WriteLine("commands: screen, click NAME, key KEY, type NAME TEXT, wait SECONDS, quit");
+				Console.WriteLine("commands: screen, click NAME, drag NAME DX DY, key KEY, type NAME TEXT, wait SECONDS, quit");
 				break;
 		}
 		return true;

@@ -283,7 +283,7 @@ public class BingoRoundTests
 	}
 
 	[Fact]
-	public void FourCards_TwoOnScreenScrollWithATap()
+	public void FourCards_TwoOnScreenScrollWithATapOrASwipe()
 	{
 		TestGame.Start();
 		GameVars.bingo.saveState.xp = 5000;
@@ -302,6 +302,13 @@ public class BingoRoundTests
 		Engine.Advance(1f);
 		Assert.Equal(-6f, holder.localPosition.x, 1);
 		TestGame.Click("scrollController");
+		Engine.Advance(1f);
+		Assert.Equal(0f, holder.localPosition.x, 1);
+		// a swipe across a card to the left brings the other two on screen, one to the right brings the first back
+		Assert.True(Engine.Drag(Round.bingoCards[0].name + "/" + Round.bingoCards[0].GetAllNumbers().First().name, -100f, 0f));
+		Engine.Advance(1f);
+		Assert.Equal(-6f, holder.localPosition.x, 1);
+		Assert.True(Engine.Drag(Round.bingoCards[2].name + "/" + Round.bingoCards[2].GetAllNumbers().First().name, 100f, 0f));
 		Engine.Advance(1f);
 		Assert.Equal(0f, holder.localPosition.x, 1);
 	}

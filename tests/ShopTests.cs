@@ -121,11 +121,7 @@ public class ShopTests : IDisposable
 		Assert.Equal(40, Field<UnityEngine.UI.RawImage>(selector, "photoImage").texture.width);
 
 		// drag the top-left corner to the middle: the picked image is cropped to its right half
-		var corner = Field<Pop_ImageSelectorCorner[]>(selector, "cornerMarkers")[0];
-		var drag = new UnityEngine.EventSystems.PointerEventData { position = new Vector2(128, 256) };
-		corner.OnBeginDrag(drag);
-		corner.OnDrag(drag);
-		corner.OnEndDrag(drag);
+		Assert.True(Engine.Drag("Pop_ImageSelector/cornerMarkers_0", 128, 0));
 		Texture cropped = Field<UnityEngine.UI.RawImage>(selector, "daubImage").texture;
 		Assert.Equal(20, cropped.width);
 		Assert.Equal(20, cropped.height);

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.EventSystems: the pointer handler interfaces, and a click sent to an object as the event system would.
+// Stand-in for UnityEngine.EventSystems: the pointer handler interfaces, and a click or a drag sent to an object as the event system would.
 using System;
 
 namespace UnityEngine.EventSystems
@@ -31,7 +31,7 @@ namespace UnityEngine.EventSystems
 			Execute<IPointerClickHandler>(go, h => h.OnPointerClick(data));
 		}
 
-		static void Execute<T>(GameObject go, Action<T> call) where T : class
+		internal static void Execute<T>(GameObject go, Action<T> call) where T : class
 		{
 			for (Transform t = go.transform; t != null; t = t.parent)
 			{
@@ -46,6 +46,20 @@ namespace UnityEngine.EventSystems
 				}
 				if (handled) return;
 			}
+		}
+	}
+
+	public static class PointerDrag
+	{
+		// begin drag at from, drag to to, end drag, each handed on as a click's are
+		public static void Send(GameObject go, Vector2 from, Vector2 to)
+		{
+			if (go == null || !go.activeInHierarchy) return;
+			PointerEventData data = new PointerEventData { position = from };
+			PointerClick.Execute<IBeginDragHandler>(go, h => h.OnBeginDrag(data));
+			data.position = to;
+			PointerClick.Execute<IDragHandler>(go, h => h.OnDrag(data));
+			PointerClick.Execute<IEndDragHandler>(go, h => h.OnEndDrag(data));
 		}
 	}
 }

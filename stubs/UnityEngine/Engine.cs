@@ -58,6 +58,23 @@ namespace UnityEngine
 			return true;
 		}
 
+		// a drag over (dx, dy) from the object's place: its mouse down, the drag handlers' begin, drag and end, its mouse up where the drag ends
+		public static bool Drag(string nameOrPath, float dx, float dy)
+		{
+			GameObject go = Find(nameOrPath);
+			if (go == null) return false;
+			Vector2 from = go.transform.position, to = from + new Vector2(dx, dy);
+			Run(() =>
+			{
+				Input.mouse = from;
+				foreach (Component c in go.components.ToArray()) if (c is MonoBehaviour mb && mb.isOn) Message(mb, "OnMouseDown");
+				EventSystems.PointerDrag.Send(go, from, to);
+				Input.mouse = to;
+				foreach (Component c in go.components.ToArray()) if (c is MonoBehaviour mb && mb.isOn) Message(mb, "OnMouseUp");
+			});
+			return true;
+		}
+
 		public static void PressKey(KeyCode key) { Input.pressed.Add(key); }
 
 		public static void Advance(float seconds)
@@ -330,14 +347,15 @@ namespace UnityEngine
 			up.ExceptWith(down);
 			pressed.Clear();
 		}
-		internal static void Clear() { pressed.Clear(); down.Clear(); up.Clear(); }
+		internal static void Clear() { pressed.Clear(); down.Clear(); up.Clear(); mouse = null; }
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
 		public static bool GetKey(KeyCode key) { return down.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
 		public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
-		public static Vector3 mousePosition { get { return new Vector3(Screen.width / 2f, Screen.height / 2f, 0f); } }
+		internal static Vector2? mouse; // where the last drag left it; the screen's middle before
+		public static Vector3 mousePosition { get { return mouse ?? new Vector3(Screen.width / 2f, Screen.height / 2f, 0f); } }
 		public static int touchCount { get { return 0; } }
 		public static bool anyKeyDown { get { return down.Count > 0; } }
 	}
