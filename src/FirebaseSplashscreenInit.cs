@@ -7,6 +7,7 @@ public class FirebaseSplashscreenInit : MonoBehaviour
 	void Start()
 	{
 		FirebaseHelper.InitAuthListener();
+		GameVars.bingo.InitMessaging();
 		GlobalUIController.StartScreen("pop_scene_level_select", 0f, false);
 	}
 }

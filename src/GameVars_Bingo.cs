@@ -164,6 +164,30 @@ public class GameVars_Bingo
         FirebaseHelper.SendUserIDHelper();
     }
 
+    public void InitMessaging()
+    {
+        Firebase.Messaging.FirebaseMessaging.TokenReceived += OnTokenReceived;
+        Firebase.Messaging.FirebaseMessaging.MessageReceived += OnMessageReceived;
+    }
+
+    void OnTokenReceived(object sender, Firebase.Messaging.TokenReceivedEventArgs token)
+    {
+        GameVars.messageToken = token.Token;
+        SendUserIDHelper();
+    }
+
+    void OnMessageReceived(object sender, Firebase.Messaging.MessageReceivedEventArgs e)
+    {
+        CloudNotification cn = new CloudNotification();
+        string gems, coins;
+        e.Message.Data.TryGetValue("message", out cn.message);
+        e.Message.Data.TryGetValue("bonus_gems", out gems);
+        e.Message.Data.TryGetValue("bonus_coins", out coins);
+        int.TryParse(gems, out cn.bonus_gems);
+        int.TryParse(coins, out cn.bonus_coins);
+        GameVars.cloudMessageQueue.Add(cn);
+    }
+
     #endregion
 
     #region BINGO_NUMBER_DAILY_BONUS

@@ -353,19 +353,26 @@ public class OnlineTests : IDisposable
 	}
 
 	[Fact]
-	public void CloudNotification_ShowsTheMessage_AndGivesItsCoinsAndGems()
+	public void CloudNotification_ASentMessageShowsOnce_AndGivesItsCoinsAndGems()
 	{
 		TestGame.Start();
+		FacebookLogin();
+		NewProcess();
+		// the device's token is sent with the user's id
+		Assert.False(string.IsNullOrEmpty(GameVars.messageToken));
+		Assert.Contains("\"messageID\":\"" + GameVars.messageToken + "\"", FirebaseDatabase.DefaultInstance.RootReference.Child("UserIDHelper").GetValueAsync().Result.GetRawJsonValue());
 		int coins = GameVars.GetCash();
 		int gems = GameVars.bingo.GetGems();
-		GameVars.cloudMessageQueue.Add(new CloudNotification { message = "Happy holidays!", bonus_coins = 500, bonus_gems = 5 });
-		Engine.Step();
+		File.AppendAllText(Path.Combine(HostSettings.DataFolder, "fcm_messages.jsonl"), "{\"message\": \"Happy holidays!\", \"bonus_gems\": \"5\", \"bonus_coins\": \"500\"}\n");
+		Engine.Advance(0.1f);
 
 		Assert.Equal("Happy holidays!", Text("cloudNotificationPopup/innerGO/messageText"));
 		Assert.Equal("5 Gems and 500 Coins", Text("cloudNotificationPopup/innerGO/receivedText"));
 		Assert.Equal(coins + 500, GameVars.GetCash());
 		Assert.Equal(gems + 5, GameVars.bingo.GetGems());
 		TestGame.Click("cloudNotificationPopup/innerGO/acceptButton");
+		Assert.Null(Engine.Find("cloudNotificationPopup/innerGO"));
+		NewProcess();
 		Assert.Null(Engine.Find("cloudNotificationPopup/innerGO"));
 	}
 }
