@@ -113,7 +113,8 @@ namespace Firebase.Messaging
 				return;
 			}
 			string path = MessagesPath;
-			long length = File.Exists(path) ? new FileInfo(path).Length : 0;
+			FileInfo file = new FileInfo(path);
+			long length = file.Exists ? file.Length : 0;
 			if (path != seenPath || length != seenLength)
 			{
 				seenPath = path;

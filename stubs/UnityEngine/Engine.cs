@@ -51,8 +51,7 @@ namespace UnityEngine
 			if (go == null) return false;
 			Run(() =>
 			{
-				foreach (string m in new[] { "OnMouseDown", "OnMouseUp", "OnMouseUpAsButton" })
-					foreach (Component c in go.components.ToArray()) if (c is MonoBehaviour mb && mb.isOn) Message(mb, m);
+				foreach (string m in new[] { "OnMouseDown", "OnMouseUp", "OnMouseUpAsButton" }) MouseMessage(go, m);
 				EventSystems.PointerClick.Send(go);
 			});
 			return true;
@@ -67,12 +66,18 @@ namespace UnityEngine
 			Run(() =>
 			{
 				Input.mouse = from;
-				foreach (Component c in go.components.ToArray()) if (c is MonoBehaviour mb && mb.isOn) Message(mb, "OnMouseDown");
+				MouseMessage(go, "OnMouseDown");
 				EventSystems.PointerDrag.Send(go, from, to);
 				Input.mouse = to;
-				foreach (Component c in go.components.ToArray()) if (c is MonoBehaviour mb && mb.isOn) Message(mb, "OnMouseUp");
+				MouseMessage(go, "OnMouseUp");
 			});
 			return true;
+		}
+
+		// a mouse message to the object's enabled behaviours
+		static void MouseMessage(GameObject go, string name)
+		{
+			foreach (Component c in go.components.ToArray()) if (c is MonoBehaviour mb && mb.isOn) Message(mb, name);
 		}
 
 		public static void PressKey(KeyCode key) { Input.pressed.Add(key); }
