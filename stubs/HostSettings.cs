@@ -9,4 +9,5 @@ public static class HostSettings
 	public static string ShippedDataFolder = Path.Combine(AppContext.BaseDirectory, "Data");
 	public static string DataUrl = Environment.GetEnvironmentVariable("BINGO_DATA_URL") ?? new Uri(Path.Combine(ShippedDataFolder, "GlobalDatabase.json")).AbsoluteUri;
 	public static string GalleryPicture = Environment.GetEnvironmentVariable("BINGO_GALLERY_PICTURE");
+	public static string FacebookUser = Environment.GetEnvironmentVariable("BINGO_FACEBOOK_USER") ?? "Local Player";
 }

@@ -14,6 +14,7 @@ public class OnlineTests : IDisposable
 	{
 		// Facebook keeps its login in the process as the SDK does; the next test starts logged out
 		Facebook.Unity.FB.LogOut();
+		HostSettings.FacebookUser = "Local Player";
 	}
 
 	static void FacebookLogin()
@@ -21,6 +22,15 @@ public class OnlineTests : IDisposable
 		TestGame.Click("facebookLogin/button");
 		Engine.Advance(0.5f);
 		Assert.True(FirebaseHelper.IsLoggedIn());
+	}
+
+	// another person logs in with Facebook at the device's next start
+	static void NextPerson(string name)
+	{
+		Facebook.Unity.FB.LogOut();
+		HostSettings.FacebookUser = name;
+		NewProcess();
+		FacebookLogin();
 	}
 
 	static void Type(string input, string text)
@@ -334,6 +344,35 @@ public class OnlineTests : IDisposable
 		Engine.Step();
 		Assert.Null(TestGame.Screen<Pop_FacebookLikeOverlay>());
 		Assert.Contains(Firebase.Analytics.FirebaseAnalytics.LoggedEvents, e => e.Contains("LikePressed"));
+	}
+
+	[Fact]
+	public void Gifts_AGiftToAFriend_IsReceivedByTheSendersName_PaysItsReward_AndIsGoneAtTheNextVisit()
+	{
+		TestGame.Start();
+		HostSettings.FacebookUser = "Ann Example";
+		FacebookLogin();
+		NextPerson("Ben Example");
+		GameVars.bingo.saveState.lastGiftSentTime = (SerializableDateTime)DateTime.Now.AddHours(-2);
+		Open("buttonGifts");
+		TestGame.Click("buttonSendGift");
+		Assert.NotNull(Engine.Find("sendGiftResultGO"));
+
+		NextPerson("Ann Example");
+		int coins = GameVars.GetCash();
+		Open("buttonGifts");
+		Assert.Equal("You've received a gift from Ben Example", Text("receiveGiftTitleText"));
+		TestGame.Click("buttonReceiveGift");
+		TestGame.Click("rewardOverlayPrefab(Clone)/closeButton");
+		Engine.Advance(2.5f);
+		TestGame.Click("rewardOverlayPrefab(Clone)/closeButton");
+		Engine.Advance(2.5f);
+		Assert.Equal(coins + 100, GameVars.GetCash());
+		TestGame.Click("UI_Generic_Screen_BackButton/button");
+		Engine.Advance(1f);
+		Open("buttonGifts");
+		Assert.Null(Engine.Find("receiveGiftGO"));
+		Assert.NotNull(Engine.Find("sendGiftGO"));
 	}
 
 	[Fact]
