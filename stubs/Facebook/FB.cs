@@ -71,7 +71,6 @@ namespace Facebook.Unity
 		public string id;
 		public Person from;
 		public Person to;
-		public string message;
 		public string action_type;
 		public Dictionary<string, string> @object;
 	}
@@ -279,7 +278,6 @@ namespace Facebook.Unity
 					id = request + "_" + id,
 					from = Me,
 					to = new Person { id = id, name = server.People.GetValueOrDefault(id) },
-					message = message,
 					action_type = actionType == OGActionType.None ? null : actionType.ToString().ToLower(),
 					@object = string.IsNullOrEmpty(objectId) ? null : new Dictionary<string, string> { { "id", objectId } } });
 			}
