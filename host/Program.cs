@@ -379,6 +379,11 @@ public static class Program
 		// the zones lie along the map, and the hub's rainbow sparkles fly along each zone's path to the next in half a second to a second
 		Engine.OnCreated<Pop_LevelSelectItem>(z => z.transform.localPosition = new Vector3(300f * int.Parse(z.name.Substring("level_".Length)), 0f, 0f));
 		Engine.OnCreated<UI_RainbowEffectSprite>(r => { SetField(r, "speedA", 0.5f); SetField(r, "speedB", 1f); });
+		// the buttons' animators: the lucky card's keep button grows under a press, the shop's tabs too, and the Play buttons dip
+		Engine.OnCreated<ButtonKeepMyLuckyCard>(k => k.gameObject.AddComponent<ButtonAnimator>());
+		Engine.OnCreated<UI_Shop>(s => { foreach (var b in GetField<UnityEngine.UI.Button[]>(s, "tabButtons")) b.gameObject.AddComponent<ButtonAnimatorTab>(); });
+		Engine.OnCreated<Pop_PreLevel>(pl => GetField<UnityEngine.UI.Button>(pl, "button_play").gameObject.AddComponent<ButtonAnimatorGame>());
+		Engine.OnCreated<UI_Powerups>(p => GetField<UnityEngine.UI.Button>(p, "buttonPlay").gameObject.AddComponent<ButtonAnimatorGame>());
 		static void SetField(object o, string field, object value) => o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(o, value);
 	}
 

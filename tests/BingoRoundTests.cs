@@ -235,7 +235,9 @@ public class BingoRoundTests
 		int[] numbers = Round.bingoCards.SelectMany(c => c.GetAllNumbers()).Select(n => n.cardNumberIndex).ToArray();
 		AdvanceToRoundEnd();
 		Engine.Advance(GlobalDatabase.GetAsset().bingoGlobalDatabase.LevelEndTimer + 2f);
+		Assert.NotNull(Engine.Find("keepMyLuckyCard").GetComponent<ButtonAnimator>());
 		TestGame.Click("keepMyLuckyCard/buttonKeepMyCard");
+		Assert.True(Engine.Find("keepMyLuckyCard").GetComponent<ButtonAnimator>() == null);
 		TestGame.Click("buttonNext");
 		Engine.Advance(1f);
 		TestGame.Click("Pop_LevelSelect/level_0/button");
