@@ -132,8 +132,8 @@ public static class Program
 		{
 			foreach (string part in new[] { "textOffer", "videoButton", "textVideo", "purchaseButton", "textPurchase" }) h.transform.Find(part).SetParent(h.transform.Find("offerGO"));
 		});
-		// the lucky card: kept on the level-over screen, used on the pre-level screen
-		Engine.OnCreated<UI_LevelOver>(lo => Engine.AddPlaceholder<ButtonKeepMyLuckyCard>(lo, "keepMyLuckyCard"));
+		// the lucky card: kept on the level-over screen (its button grows under a press), used on the pre-level screen
+		Engine.OnCreated<UI_LevelOver>(lo => Engine.AddPlaceholder<ButtonKeepMyLuckyCard>(lo, "keepMyLuckyCard").gameObject.AddComponent<ButtonAnimator>());
 		// the level-over stat cards show what they count
 		string[] stats = { "gems", "single bingos", "double bingos", "triple bingos", "super bingos", "coins", "xp", "treasure", "puzzle pieces", "stickers", "horseshoes", "mega tokens" };
 		Engine.OnCreated<UI_LevelOverStat>(st =>
@@ -255,7 +255,7 @@ public static class Program
 		Engine.SetArrayLength(typeof(UI_Shop), "photoDaubButtons", 3);
 		Engine.OnCreated<UI_Shop>(s =>
 		{
-			foreach (var b in s.GetComponentsInChildren<UnityEngine.UI.Button>(true)) if (b.name.StartsWith("tabButtons")) b.gameObject.AddComponent<UnityEngine.UI.Image>();
+			foreach (var b in s.GetComponentsInChildren<UnityEngine.UI.Button>(true)) if (b.name.StartsWith("tabButtons")) { b.gameObject.AddComponent<UnityEngine.UI.Image>(); b.gameObject.AddComponent<ButtonAnimatorTab>(); }
 		});
 		// each shop item is named by its place in the list: shopItem_0, shopItem_1...
 		Engine.OnCreated<UI_ShopItem>(item =>
@@ -379,9 +379,7 @@ public static class Program
 		// the zones lie along the map, and the hub's rainbow sparkles fly along each zone's path to the next in half a second to a second
 		Engine.OnCreated<Pop_LevelSelectItem>(z => z.transform.localPosition = new Vector3(300f * int.Parse(z.name.Substring("level_".Length)), 0f, 0f));
 		Engine.OnCreated<UI_RainbowEffectSprite>(r => { SetField(r, "speedA", 0.5f); SetField(r, "speedB", 1f); });
-		// the buttons' animators: the lucky card's keep button grows under a press, the shop's tabs too, and the Play buttons dip
-		Engine.OnCreated<ButtonKeepMyLuckyCard>(k => k.gameObject.AddComponent<ButtonAnimator>());
-		Engine.OnCreated<UI_Shop>(s => { foreach (var b in GetField<UnityEngine.UI.Button[]>(s, "tabButtons")) b.gameObject.AddComponent<ButtonAnimatorTab>(); });
+		// the Play buttons dip under a press (the lucky card's keep button and the shop's tabs grow, with their wiring above)
 		Engine.OnCreated<Pop_PreLevel>(pl => GetField<UnityEngine.UI.Button>(pl, "button_play").gameObject.AddComponent<ButtonAnimatorGame>());
 		Engine.OnCreated<UI_Powerups>(p => GetField<UnityEngine.UI.Button>(p, "buttonPlay").gameObject.AddComponent<ButtonAnimatorGame>());
 		static void SetField(object o, string field, object value) => o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(o, value);
