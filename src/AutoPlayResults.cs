@@ -136,7 +136,7 @@ public class AutoPlayResults : MonoBehaviour, IDataChanged
 
 	public void StartLevel()
 	{
-		if (this.isActive)
+		if (!this.isActive)
 		{
 			return;
 		}

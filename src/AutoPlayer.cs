@@ -303,6 +303,7 @@ public class AutoPlayer : AutoPlayerBase
             {
                 this.DoPictureRevealer(popPreLevel);
                 this.subTaskCount1 = 0;
+                yield return null; // a sub-task screen pressed above stopped this coroutine: it ends here
             }
         }
         popPreLevel.BetMorePressed(null);
@@ -436,8 +437,11 @@ public class AutoPlayer : AutoPlayerBase
             {
                 this.subTaskCount = 0;
                 this.DoStickers(popLevelSelect);
+                yield return null; // a sub-task screen pressed above stopped this coroutine: it ends here
                 this.DoTreasure(popLevelSelect);
+                yield return null;
                 this.DoMine(popLevelSelect);
+                yield return null;
             }
         }
         int gighestAvailableIndex = popLevelSelect.GetGighestAvailableIndex();

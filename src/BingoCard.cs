@@ -61,7 +61,7 @@ public class BingoCard : MonoBehaviour
 	Card_BingoLinePopup[] bingoPopupPrefabs;
 
 	private List<BingoCardNumber> cardNumbers;
-	private List<BingoCardNumber> bonusCards;
+	private List<BingoCardNumber> bonusCards = new List<BingoCardNumber>();
 	private List<bool> linesComplete;
 	private int numBingosCollected;
 	private int cardIndex; // which card number we are

@@ -166,7 +166,7 @@ public class BingoCardNumber : MonoBehaviour {
 	public void SetHasMegaToken (bool active) 
 	{
 		hasMegaToken = active;
-		megaToken_SPR.enabled = true;
+		megaToken_SPR.enabled = active;
 	}
 
 	public void SetHasHorseshoe (bool active) 

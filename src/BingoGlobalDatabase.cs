@@ -201,7 +201,7 @@ public class BingoGlobalDatabase
             }
         }
 
-        //else must be at 1st
-        return new IntAndString(0, "undefined");
+        //else the 1st rank is next
+        return new IntAndString(rankCashList[0], rankList[0]);
     }
 }

@@ -31,7 +31,7 @@ public class BingoInfo : MonoBehaviour
 
 	BingoBall currentBall;
 
-	List<BingoCardNumber> bonusCards;
+	List<BingoCardNumber> bonusCards = new List<BingoCardNumber> ();
 
 	int multiplier;
 

@@ -951,9 +951,11 @@ public class GameVars_Bingo
     public int GetXPLevel(int fromXp)
     {
         int currentXp = saveState.xp;
+        int currentHighestXpLevel = saveState.highestXpLevelReached;
         saveState.xp = fromXp;
         int xpLevel = GetXPLevel();
         saveState.xp = currentXp;
+        saveState.highestXpLevelReached = currentHighestXpLevel;
         return xpLevel;
     }
 

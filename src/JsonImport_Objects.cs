@@ -505,7 +505,7 @@ public class JsonImport_Globals
 	public float TimeForNextBall;
 	public int PowerupCostStandard;
 	public int PowerupCostPermium;
-	private float PowerupCostMultiplierMegaBingo;
+	public float PowerupCostMultiplierMegaBingo;
 
 	public void FillCorrespondingData(GlobalDatabase db, BingoGlobalDatabase bdb)
 	{

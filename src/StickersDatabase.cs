@@ -33,9 +33,10 @@ public class StickersDatabase
     }
     foreach(StickersDatabaseItem item in items)
     {
+      while (counts.Count <= item.groupIndex) counts.Add(0);
       counts[item.groupIndex]++;
     }
-    for (int i = 0; i < GetNumGroups(); i++)
+    for (int i = 0; i < counts.Count; i++)
     {
       Debug.Log("Group " + i + "  count:" + counts[i]);
     }

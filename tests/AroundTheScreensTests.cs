@@ -36,7 +36,8 @@ public class AroundTheScreensTests : IDisposable
 	{
 		string file = Path.Combine(Path.GetTempPath(), "bingo_tests", Guid.NewGuid().ToString("N") + ".json");
 		Directory.CreateDirectory(Path.GetDirectoryName(file));
-		File.WriteAllText(file, File.ReadAllText(Path.Combine(HostSettings.ShippedDataFolder, "GlobalDatabase.json")).Replace("\"Candy Town\"", "\"Candy City\""));
+		File.WriteAllText(file, File.ReadAllText(Path.Combine(HostSettings.ShippedDataFolder, "GlobalDatabase.json")).Replace("\"Candy Town\"", "\"Candy City\"")
+			.Replace("\"PowerupCostPermium\": 500", "\"PowerupCostPermium\": 500, \"PowerupCostMultiplierMegaBingo\": 1.5"));
 		HostSettings.DataUrl = new Uri(file).AbsoluteUri;
 		TestGame.Start();
 
@@ -49,6 +50,7 @@ public class AroundTheScreensTests : IDisposable
 		Assert.Equal("Candy Town", Text("level_0/levelNameText"));
 		TestGame.Click("loadServerDataPrefab(Clone)/buttonDone");
 		Assert.Equal("Candy City", Text("level_0/levelNameText"));
+		Assert.Equal(1.5f, GlobalDatabase.GetAsset().bingoGlobalDatabase.PowerupCostMultiplierMegaBingo); // every global of the data is imported
 		Assert.Null(Engine.Find("loadServerDataPrefab(Clone)"));
 	}
 
