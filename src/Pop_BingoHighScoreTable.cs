@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using System.Threading.Tasks;
 using UnityEngine.UI;
 using TMPro;
 using AdvancedInspector;
@@ -297,7 +298,7 @@ public class Pop_BingoHighScoreTable : UI_Screen_Base
                         AddPreviousBest(current, last);
                     }
                 }
-            });
+            }, TaskScheduler.FromCurrentSynchronizationContext());
     }
 
     void ReadScoresFromDatabase()
@@ -331,7 +332,7 @@ public class Pop_BingoHighScoreTable : UI_Screen_Base
             }                
             ShowScores();
         }
-    }); 
+    }, TaskScheduler.FromCurrentSynchronizationContext()); 
     }
 
     public void LoadImage(BingoHighScoreItem highScoreItem, string userID, string url)

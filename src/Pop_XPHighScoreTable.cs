@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Threading.Tasks;
 using DG.Tweening;
 using TMPro;
 using UnityEngine;
@@ -245,7 +246,7 @@ public class Pop_XPHighScoreTable : UI_Screen_Base
                 ShowScores();
 
             }
-        });
+        }, TaskScheduler.FromCurrentSynchronizationContext());
     }
 
     public void LoadImage(HighScoreItem highScoreItem, string userID, string url)
