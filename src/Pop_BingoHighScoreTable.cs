@@ -265,8 +265,6 @@ public class Pop_BingoHighScoreTable : UI_Screen_Base
         Firebase.FirebaseApp.DefaultInstance,
         "https://scores-db.example");
 
-        scores = new List<BingoHighScoreItem>();
-
         string dayString = "daily_bingo_table_utc/" + key;
 
         FirebaseDatabase.DefaultInstance
