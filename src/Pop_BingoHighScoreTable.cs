@@ -277,6 +277,7 @@ public class Pop_BingoHighScoreTable : UI_Screen_Base
         {
                     // Handle the error...
                     Debug.Log("ReadDailyBestTableFromDatabase ERROR");
+                    lastReadDateTime = 0;
                 }
                 else if (task.IsCompleted)
                 {
@@ -316,6 +317,7 @@ public class Pop_BingoHighScoreTable : UI_Screen_Base
         if (task.IsFaulted) {
             // Handle the error...
             Debug.Log("ERROR");
+            lastReadDateTime = 0;
         }
         else if (task.IsCompleted) {
             Debug.Log("ReadScoresFromDatabase 1");

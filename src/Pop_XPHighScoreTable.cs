@@ -229,6 +229,7 @@ public class Pop_XPHighScoreTable : UI_Screen_Base
             if (task.IsFaulted)
             {
                 Debug.Log("ERROR");
+                lastReadDateTime = 0;
             }
             else if (task.IsCompleted)
             {
