@@ -52,6 +52,7 @@ public class Pop_BingoHighScoreTable : UI_Screen_Base
         titleText.text = "Today's Top " + maxLimit + " Bingos";        
         yourScoreItem.gameObject.SetActive(false);
         UIHelper.AddButton(postScoreButton, DebugPostScorePressed, true);
+        postScoreButton.gameObject.SetActive(!SKUHelper.IsFinal());
 
         AutoPlayer.ScreenHasLoaded(this);
         TNAnalytics.LogScreen(this.name);

@@ -198,6 +198,8 @@ public class OnlineTests : IDisposable
 		NewHourForBoards();
 		Open("buttonBingoLeague");
 		Assert.Empty(Rows("itemHolderGO"));
+		// the final build has no button that posts a made-up score
+		Assert.Null(Engine.Find("postScoreButton"));
 
 		// as a round's end posts the day's bingos; the board shows them an hour later
 		Pop_BingoHighScoreTable.PostScore(7, GameVars.bingo.GetUTCDayIndex());
