@@ -431,22 +431,31 @@ public static class Program
 				break;
 			case "drag":
 				string[] drag = arg.Split(' ');
-				if (!Engine.Drag(drag[0], float.Parse(drag[1], System.Globalization.CultureInfo.InvariantCulture), float.Parse(drag[2], System.Globalization.CultureInfo.InvariantCulture)))
+				if (drag.Length < 3 || !float.TryParse(drag[1], System.Globalization.CultureInfo.InvariantCulture, out float dx) || !float.TryParse(drag[2], System.Globalization.CultureInfo.InvariantCulture, out float dy)) goto default;
+				if (!Engine.Drag(drag[0], dx, dy))
 				{
 					Console.WriteLine("no object named " + drag[0]);
 				}
 				Engine.Step();
 				break;
 			case "key":
-				Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true));
+				if (!Enum.TryParse(arg, true, out KeyCode key)) goto default;
+				Engine.PressKey(key);
 				Engine.Step();
 				break;
 			case "type":
 				string[] field = arg.Split(' ', 2);
-				Engine.Find(field[0]).GetComponent<UnityEngine.UI.InputField>().text = field.Length > 1 ? field[1] : "";
+				UnityEngine.UI.InputField inputField = Engine.Find(field[0])?.GetComponent<UnityEngine.UI.InputField>();
+				if (inputField == null)
+				{
+					Console.WriteLine("no input field named " + field[0]);
+					break;
+				}
+				inputField.text = field.Length > 1 ? field[1] : "";
 				break;
 			case "wait":
-				Engine.Advance(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture));
+				if (!float.TryParse(arg, System.Globalization.CultureInfo.InvariantCulture, out float seconds)) goto default;
+				Engine.Advance(seconds);
 				break;
 			case "quit":
 				return false;

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -96,6 +97,24 @@ public class StartTests : IDisposable
 		Engine.Advance(0.4f);
 		Assert.Null(TestGame.Screen<UI_Shop>());
 		Assert.NotNull(TestGame.Screen<Pop_LevelSelect>());
+	}
+
+	[Fact]
+	public void TypeCommand_WithNoSuchInputField_IsReportedAndTheSessionGoesOn()
+	{
+		TestGame.Start();
+		TextWriter console = Console.Out;
+		StringWriter output = new StringWriter();
+		Console.SetOut(output);
+		try
+		{
+			Assert.True(Program.RunCommand("type LOGIN_noSuchInput ann@mail.example"));
+		}
+		finally
+		{
+			Console.SetOut(console);
+		}
+		Assert.Contains("no input field named LOGIN_noSuchInput", output.ToString());
 	}
 
 	[Fact]
