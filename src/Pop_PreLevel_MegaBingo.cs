@@ -79,6 +79,7 @@ public class Pop_PreLevel_MegaBingo : UI_Screen_Base {
             if(lv.AddValueWithRewardGroup(1, rg)) {
                 hasCompleted = true;
             }
+            GameVars.bingo.saveState.numMegaTokensCollected--;
 
             if(hasCompleted) {
                 yield return new WaitForSeconds(0.5f);
@@ -90,7 +91,7 @@ public class Pop_PreLevel_MegaBingo : UI_Screen_Base {
 
                 // Wait
                 Pop_RewardOverlay testOverlay = FindObjectOfType<Pop_RewardOverlay>();
-                if(testOverlay != null && testOverlay.isActiveAndEnabled) {
+                while(testOverlay != null && testOverlay.isActiveAndEnabled) {
                     yield return new WaitForSeconds(0.1f);
                 }
 
@@ -106,11 +107,11 @@ public class Pop_PreLevel_MegaBingo : UI_Screen_Base {
     }
 
     void Update() {
-        if(Input.GetKeyDown(KeyCode.R)) {
+        if(!SKUHelper.IsFinal() && Input.GetKeyDown(KeyCode.R)) {
             GetLevelAndValue().Reset();
             Refresh();
         }
-        if(Input.GetKeyDown(KeyCode.A)) {
+        if(!SKUHelper.IsFinal() && Input.GetKeyDown(KeyCode.A)) {
             if(Input.GetKey(KeyCode.LeftShift)) {
                 GameVars.bingo.saveState.numMegaTokensCollected += 1000;
             }

@@ -279,6 +279,11 @@ public class BingoRoundTests
 		Engine.Advance(1f);
 		TestGame.Click("useTokensButton");
 		Engine.Advance(5f);
+		while (TestGame.Screen<Pop_RewardOverlay>() != null)
+		{
+			TestGame.Click("rewardOverlayPrefab(Clone)/closeButton");
+			Engine.Advance(3f);
+		}
 		LevelAndValue track = GameVars.bingo.MegaBingo_levelAndValue;
 		Assert.Equal(0, GameVars.bingo.saveState.numMegaTokensCollected);
 		Assert.True(track.level > 0 || track.value > 0);
