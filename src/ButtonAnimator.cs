@@ -46,6 +46,10 @@ public class ButtonAnimator : MonoBehaviour, IPointerDownHandler, IPointerUpHand
 
     public void SetHighlightMode()
     {
+        if (s1 != null)
+        {
+            s1.Kill();
+        }
         if (highlightMode == HighlightMode.WiggleFast)
         {
             s1 = DOTween.Sequence();
@@ -63,8 +67,8 @@ public class ButtonAnimator : MonoBehaviour, IPointerDownHandler, IPointerUpHand
         else if (highlightMode == HighlightMode.ScaleSlow)
         {
             s1 = DOTween.Sequence();
-            s1.Append(t.DOScale(1.05f, 0.5f).SetEase(Ease.Linear));
-            s1.Append(t.DOScale(1f, 0.5f).SetEase(Ease.Linear));
+            s1.Append(t.DOScale(originalScale * 1.05f, 0.5f).SetEase(Ease.Linear));
+            s1.Append(t.DOScale(originalScale * 1f, 0.5f).SetEase(Ease.Linear));
             s1.SetLoops(-1);
         }
         else if (highlightMode == HighlightMode.None)

@@ -326,6 +326,7 @@ public class UI_Animator: MonoBehaviour
             if(scaleIsAdditive)
             {
                 localScale = localScale + scaleTimeControl.GetOriginalVector3();
+                localScale.z = scaleTimeControl.GetOriginalVector3().z;
             }
 
             transform.localScale = localScale;

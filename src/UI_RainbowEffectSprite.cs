@@ -48,7 +48,7 @@ public class UI_RainbowEffectSprite : MonoBehaviour {
 		speed = TNRandom.RandBetweenFloat (speedA, speedB);
 		angle = TNRandom.RandCircleDegrees ();
 		canvasGroup.alpha = 0f;
-		angVel = TNRandom.RandBetweenFloat (angVelA, angVelB) * Time.deltaTime;
+		angVel = TNRandom.RandBetweenFloat (angVelA, angVelB);
 	}
 
 	void Update() {
