@@ -16,6 +16,12 @@ public class ScrollRectLinker : MonoBehaviour {
 		}
 	}
 
+	void OnDestroy() {
+		if (controllingScrollRect != null) {
+			controllingScrollRect.onValueChanged.RemoveListener(MirrorPos);
+		}
+	}
+
 	void MirrorPos(Vector2 scrollPos) {
 		if (clamp) {
 			scrollRect.normalizedPosition = new Vector2(Mathf.Clamp01(scrollPos.x), scrollRect.normalizedPosition.y);

@@ -59,6 +59,7 @@ public class UIButtonSpecialsToggle : MonoBehaviour
         buttonImages[i].sprite = buttonImagesSprites[imageIndex];
         imageIndex++;
       }
+      imageIndex %= buttonImagesSprites.Count;
 
       float fadeTime = 0.1f;
       float inbetweenTime = 0.5f;
