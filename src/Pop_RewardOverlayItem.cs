@@ -38,6 +38,6 @@ public class Pop_RewardOverlayItem : MonoBehaviour {
 			timer = timerMax;
 			Destroy(this.gameObject);
 		}
-		transform.position = Vector3.Lerp(startPos, endPos, timer);
+		transform.position = Vector3.Lerp(startPos, endPos, timer / timerMax);
 	}
 }

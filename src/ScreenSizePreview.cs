@@ -54,6 +54,7 @@ public class ScreenSizePreview : MonoBehaviour {
 			var www = new WWW("file://" + name);
 			yield return www;
 			www.LoadImageIntoTexture(newTex);
+			www.Dispose();
 			renderTextures.Add(newTex);
 		}
 	}
