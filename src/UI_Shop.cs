@@ -180,7 +180,7 @@ public class UI_Shop : UI_Screen_Base
 
 				audioGroup.Play("Purchase");
 			}
-			else
+			else if(!shopItem.isRewardItem && gameVars.GetXPLevel() >= shopItem.def.requiredXPLevel)
 			{
 				StartOverlay("pop_scene_buy_coins_overlay");
 			}
