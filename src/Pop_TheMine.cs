@@ -133,13 +133,13 @@ public class Pop_TheMine : UI_Screen_Base, ISuccessOrFailHandler {
 
 	void FixedUpdate () {
 		GameVars_Bingo gameVars = GameVars.bingo;
-		if (Input.GetKeyDown(KeyCode.B)) {
+		if (!SKUHelper.IsFinal() && Input.GetKeyDown(KeyCode.B)) {
 			gameVars.saveState.bonusDailyGems += 10;
 			if (Input.GetKey(KeyCode.LeftShift)) {
 				gameVars.saveState.bonusDailyGems += 90;
 			}
 		}
-		if (Input.GetKeyDown(KeyCode.V)) {
+		if (!SKUHelper.IsFinal() && Input.GetKeyDown(KeyCode.V)) {
 			gameVars.saveState.bonusDailyGems -= 10;
 			if (Input.GetKey(KeyCode.LeftShift)) {
 				gameVars.saveState.bonusDailyGems -= 90;
