@@ -1,5 +1,6 @@
 using System;
 using System.Text.RegularExpressions;
+using System.Threading.Tasks;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -180,7 +181,7 @@ public class FirebaseEmailLoginWindow : MonoBehaviour
 	{
 
 		var auth = FirebaseAuth.DefaultInstance;
-		var email = LOGIN_emailInput.text;
+		var email = LOGIN_emailInput.text.Trim();
 
 
 
@@ -202,7 +203,7 @@ public class FirebaseEmailLoginWindow : MonoBehaviour
 				}
 
 
-			});
+			}, TaskScheduler.FromCurrentSynchronizationContext());
 
 
 
@@ -234,7 +235,7 @@ public class FirebaseEmailLoginWindow : MonoBehaviour
 
 			return;
 		}
-		var email = LOGIN_emailInput.text;
+		var email = LOGIN_emailInput.text.Trim();
 		var password = LOGIN_passwordInput.text;
 
 		if(CheckAllValidation(email, password) == false)
@@ -269,7 +270,7 @@ public class FirebaseEmailLoginWindow : MonoBehaviour
 				
 
 				return;
-			});
+			}, TaskScheduler.FromCurrentSynchronizationContext());
 	}
 
 	void LoggedInSuccessfullyCallback()
@@ -369,7 +370,7 @@ public class FirebaseEmailLoginWindow : MonoBehaviour
 
 	void SIGNUP_SignupPressed()
 	{
-		var email = SIGNUP_emailInput.text;
+		var email = SIGNUP_emailInput.text.Trim();
 		var password = SIGNUP_passwordInput.text;
 		var username = SIGNUP_userNameInput.text;
 
@@ -405,17 +406,33 @@ public class FirebaseEmailLoginWindow : MonoBehaviour
 				UserProfile profile = new UserProfile();
 				profile.DisplayName = username;
 
-				newFirebaseUser.UpdateUserProfileAsync(profile);
+				newFirebaseUser.UpdateUserProfileAsync(profile).ContinueWith(task2 =>
+					{
+						if (task2.IsFaulted)
+						{
+							ShowMessage(true, "Saving the user name encountered an error: " + ErrorFromException(task2.Exception.ToString()), true);
+						}
+					}, TaskScheduler.FromCurrentSynchronizationContext());
 
 				newFirebaseUser.SendEmailVerificationAsync().ContinueWith((task1 =>
 					{
+						if (task1.IsCanceled)
+						{
+							ShowMessage(true, "Sending the verification email was canceled.", true);
+							return;
+						}
+						if (task1.IsFaulted)
+						{
+							ShowMessage(true, "Sending the verification email encountered an error: " + ErrorFromException(task1.Exception.ToString()), true);
+							return;
+						}
 						ShowMessage(true, "Verification email sent. Please check your mail and verfy your email address. Then log in here.");
 					LOGIN_passwordInput.text = SIGNUP_passwordInput.text;
 					LOGIN_emailInput.text = SIGNUP_emailInput.text;
 					SetLoginActive(true);
-					}));
+					}), TaskScheduler.FromCurrentSynchronizationContext());
 
 
-			});
+			}, TaskScheduler.FromCurrentSynchronizationContext());
 	}
 }
