@@ -216,6 +216,7 @@ public class UI_Gifts : UI_Screen_Base
     void ReceiveComplete()
     {
         receiveGiftGO.SetActive(false);
+        sendGiftGO.SetActive(true);
     }
 
     void ShowSend()

@@ -370,6 +370,7 @@ public class OnlineTests : IDisposable
 		TestGame.Click("rewardOverlayPrefab(Clone)/closeButton");
 		Engine.Advance(2.5f);
 		Assert.Equal(coins + 100, GameVars.GetCash());
+		Assert.NotNull(Engine.Find("sendGiftGO"));
 		TestGame.Click("UI_Generic_Screen_BackButton/button");
 		Engine.Advance(1f);
 		Open("buttonGifts");
