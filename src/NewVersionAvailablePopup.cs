@@ -32,10 +32,10 @@ public class NewVersionAvailablePopup : MonoBehaviour
         UIHelper.AddButton(updateButton, UpdatePressed, true);
         UIHelper.AddButton(closeButton, ClosePressed, true);
 
-        float serverAppVersion = 0f;
-        float appVersion = 0f;
-        bool sok = float.TryParse(GameVars.serverAppVersionControlItem.version, out serverAppVersion);
-        bool uok = float.TryParse(Application.version, out appVersion);
+        System.Version serverAppVersion = null;
+        System.Version appVersion = null;
+        bool sok = System.Version.TryParse(GameVars.serverAppVersionControlItem.version, out serverAppVersion);
+        bool uok = System.Version.TryParse(Application.version, out appVersion);
 
         Debug.Log("Versions: this:" + appVersion + "  test:" + serverAppVersion);
         Debug.Log("VersionsOK: this:" + uok + "  test:" + sok);

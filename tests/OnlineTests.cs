@@ -392,6 +392,11 @@ public class OnlineTests : IDisposable
 		TestGame.Click("newVersionAvailablePopup/closeButton");
 		Engine.Step();
 		Assert.Null(TestGame.Screen<NewVersionAvailablePopup>());
+
+		// versions compare part by part: 1.0.1 is newer than this 1.0
+		ServerWrite("AppVersionControl/version", "\"1.0.1\"");
+		NewProcess();
+		Assert.NotNull(TestGame.Screen<NewVersionAvailablePopup>());
 	}
 
 	[Fact]
