@@ -103,6 +103,8 @@ public class FacebookHelper : MonoBehaviour {
 		var info = JsonUtility.FromJson<FBAPI_MyInfo> (result.RawResult);
 
 		JSONObject j = new JSONObject (result.RawResult);
+		if (j["picture"] == null)
+			return;
 
 		string s1 = j["picture"]["data"].ToString ();
 		FBAPI_PictureData ThePictureData = JsonUtility.FromJson<FBAPI_PictureData> (s1);
@@ -159,6 +161,8 @@ public class FacebookHelper : MonoBehaviour {
 	// ===================================
 	private void GetScoresCallback (IResult result) {
 		JSONObject j = new JSONObject (result.RawResult);
+		if (j["data"] == null)
+			return;
 		string s = j["data"].ToString ();
 		int count = (int)(j["data"].Count);
 
@@ -218,6 +222,13 @@ public class FacebookHelper : MonoBehaviour {
 	// ===================================
 	void GetGiftsCallback (IGraphResult result) {
 		JSONObject j = new JSONObject (result.RawResult);
+		if (j["data"] == null) {
+			// the request failed: no gifts to show
+			if (getPendingGiftsDelegate != null) {
+				getPendingGiftsDelegate (new List<FBAPI_Gift>());
+			}
+			return;
+		}
 		string s = j["data"].ToString ();
 		int count = (int)(j["data"].Count);
 
