@@ -71,7 +71,7 @@ public class FirebaseHelper
 					else{
 					fail(null);
 				}
-				});
+				}, TaskScheduler.FromCurrentSynchronizationContext());
 
 
 	}
@@ -87,8 +87,17 @@ public class FirebaseHelper
 
 
 		var dbRef = FirebaseDatabase.DefaultInstance.RootReference;
-		dbRef.Child("SaveStates").Child(GetUserID()).SetRawJsonValueAsync(json);
-		Debug.Log("SaveSaveGameJson Sent");
+		dbRef.Child("SaveStates").Child(GetUserID()).SetRawJsonValueAsync(json).ContinueWith(task =>
+			{
+				if (task.IsFaulted || task.IsCanceled)
+				{
+					Debug.LogError("SaveSaveGameJson FAILED " + task.Exception);
+				}
+				else
+				{
+					Debug.Log("SaveSaveGameJson Sent");
+				}
+			});
 
 	}
 
@@ -526,7 +535,7 @@ public class FirebaseHelper
 
 		var item = JsonUtility.FromJson<AppVersionControlJson>(snapshot.GetRawJsonValue());
 
-		if(item.version != string.Empty)
+		if(item != null && item.version != string.Empty)
 		{
 			GameVars.serverAppVersionControlItem = item.Clone();
 		}
