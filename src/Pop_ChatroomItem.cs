@@ -55,6 +55,8 @@ public class Pop_ChatroomItem : MonoBehaviour
         imageURL = _imageURL;
         userID = _userID;
         rawImage.enabled = false;
+        // the earlier message's avatar, still loading, is not this one's
+        StopAllCoroutines();
         if (imageURL != string.Empty && userID != string.Empty)
         {
             loadURlState = 1;
