@@ -11,7 +11,7 @@ public static class WWWUtils
 		string cachePath = Application.persistentDataPath + "/" + cacheName;
 		bool isCached = File.Exists(cachePath);
 
-		WWW www = new WWW(isCached ? cachePath : url);
+		WWW www = new WWW(isCached ? "file://" + cachePath : url);
 		yield return www;
 
 		if (!string.IsNullOrEmpty(www.error))
