@@ -14,6 +14,7 @@ public class Pop_Chatroom : UI_Screen_Base
     [SerializeField] string badWordReplacement;
     
     int numReceived;
+    bool isListening;
     string db_chatroomRoot = "ChatRoom";
 
     private void Awake()
@@ -26,11 +27,12 @@ public class Pop_Chatroom : UI_Screen_Base
         DatabaseReference reference = FirebaseDatabase.DefaultInstance
                                     .RootReference.Child(db_chatroomRoot);
         reference.ChildAdded += ChatItemAdded;
+        isListening = true;
     }
 
     private void OnDestroy()
     {
-        if (!FirebaseHelper.IsLoggedIn())
+        if (!isListening)
         {
             return;
         }
