@@ -52,7 +52,6 @@ public class CloudNotificationPopup : MonoBehaviour
 				if (gems == 0 && coins == 0)
 				{
 					receivedText.text = string.Empty;
-					return;
 				}
 				else if (gems != 0 && coins == 0)
 					receivedText.text = gems + " Gems!";
