@@ -123,6 +123,7 @@ public class GlobalDatabase : ScriptableObject
 			yield return null;
 			yield return ImportJsonCR(www.text, options, 0.5f);
 		}
+		www.Dispose();
 
 		fillAmt = 1f;
 		importJsonWWWState = 2;
