@@ -161,15 +161,15 @@ public class UI_SlotMachine : MonoBehaviour
 
 						if( sp.type==0 ) // coins
 						{
-							gotCoins = sp.amt * numMatches;
+							gotCoins += sp.amt * numMatches;
 						}
 						if( sp.type==1 ) // gems
 						{
-							gotGems = sp.amt * numMatches;
+							gotGems += sp.amt * numMatches;
 						}
 						if( sp.type==2 ) // tokens
 						{
-							gotTokens = sp.amt * numMatches;
+							gotTokens += sp.amt * numMatches;
 						}
 
 						payoutsToShow.Add( currIndex );
@@ -181,15 +181,15 @@ public class UI_SlotMachine : MonoBehaviour
 					{
 						if( sp.type==0 ) // coins
 						{
-							gotCoins = sp.amt;
+							gotCoins += sp.amt;
 						}
 						if( sp.type==1 ) // gems
 						{
-							gotGems = sp.amt;
+							gotGems += sp.amt;
 						}
 						if( sp.type==2 ) // tokens
 						{
-							gotTokens = sp.amt;
+							gotTokens += sp.amt;
 						}
 
 						payoutsToShow.Add( currIndex );
