@@ -156,7 +156,7 @@ public class UI_SlotMachine : MonoBehaviour
 					if( numMatches != 0 )
 					{
 						int amt = sp.amt * numMatches;
-						totalsReceived[sp.type] += ( sp.amt * this.GetSpinCost() );
+						totalsReceived[sp.type] += ( amt * this.GetSpinCost() );
 						numPayouts[currIndex] += numMatches;
 
 						if( sp.type==0 ) // coins
