@@ -33,7 +33,7 @@ public class NewsFeed : MonoBehaviour
 
         if (SKUHelper.IsFinal())
         {
-            GameObject.Destroy(testButton);
+            GameObject.Destroy(testButton.gameObject);
         }
         else
         {

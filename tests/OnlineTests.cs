@@ -315,6 +315,7 @@ public class OnlineTests : IDisposable
 		Engine.Advance(0.5f);
 
 		Assert.Equal("Welcome to the bingo hall!", Text("newsFeed/feedText"));
+		Assert.Null(Engine.Find("newsFeed/testButton"));
 		Engine.Advance(4f);
 		Assert.Equal("Local Player got 8 Single Bingos in Candy Town", Text("newsFeed/feedText"));
 		Engine.Advance(3.5f);
