@@ -286,7 +286,7 @@ public class UI_LevelOver : UI_Screen_Base {
 
    private void Update() {
       //testing
-      if (Input.GetKeyDown(KeyCode.R)) {
+      if (!SKUHelper.IsFinal() && Input.GetKeyDown(KeyCode.R)) {
          InitScreen();
       }
    }

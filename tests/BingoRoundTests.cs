@@ -177,6 +177,10 @@ public class BingoRoundTests
 		Assert.Equal(1, GameVars.bingo.GetStat(GlobalStat.Rounds));
 		Engine.Advance(6f);
 		Assert.NotNull(Engine.Find("dealOutCentre/single bingos/textValue"));
+		int boxes = UnityEngine.Object.FindObjectsOfType<UI_LevelOverStat>().Length;
+		Engine.PressKey(KeyCode.R);
+		Engine.Advance(6f);
+		Assert.Equal(boxes, UnityEngine.Object.FindObjectsOfType<UI_LevelOverStat>().Length);
 		TestGame.Click("buttonNext");
 		Engine.Advance(1f);
 		Assert.NotNull(TestGame.Screen<Pop_LevelSelect>());
