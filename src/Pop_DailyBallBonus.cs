@@ -308,6 +308,7 @@ public class Pop_DailyBallBonus : UI_Screen_Base, ISuccessOrFailHandler
         else
         {
             Debug.LogError("BUYCONS FAILED");
+            watchVideoButton.gameObject.SetActive(true);
         }
     }
 
