@@ -309,9 +309,10 @@ public class Pop_LevelSelect : UI_Screen_Base
 			}
 		}
 
-		// special case: levelAtPos is not inside any line
+		// special case: levelAtPos is not inside any line, so at the end of the last one
 		if (insertPoint == -1)
 		{
+			insertPoint = db.levelInfo.Count - 2;
 			LevelInfo lastLI = db.levelInfo[db.levelInfo.Count - 1];
 			currXP = nextXP = lastLI.GetXpLevelIndex();
 		}

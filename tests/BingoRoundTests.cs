@@ -73,6 +73,10 @@ public class BingoRoundTests
 		Assert.Equal("2", Engine.Find("buttonTreasure/itemAvailable/textNumber").GetComponent<TMPro.TMP_Text>().text);
 		Assert.Equal("5", Engine.Find("level_0/itemAvailable/textNumber").GetComponent<TMPro.TMP_Text>().text);
 		Assert.Null(Engine.Find("level_1/itemAvailable/holderGO"));
+		// an xp past the last zone's level is placed at the end of the last line
+		Transform line;
+		TestGame.Screen<Pop_LevelSelect>().GetPositionOnLine(GameVars.bingo.GetXpForXpLevel(9), out line);
+		Assert.Equal("level_1", line.name);
 		TestGame.Click("Pop_LevelSelect/level_1/button");
 		Engine.Advance(1f);
 		Assert.Null(TestGame.Screen<Pop_PreLevel>());
