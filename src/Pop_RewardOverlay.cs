@@ -94,6 +94,10 @@ public class Pop_RewardOverlay : MonoBehaviour {
 	}
 
 	void ClosePressed (GameObject go) {
+		if (state != 1) {
+			return;
+		}
+		state = 0;
 		if (!usingRIList) {
 			StartCoroutine(CloseCR());
 		} else {

@@ -251,14 +251,22 @@ public class SideGamesTests : IDisposable
 
 		// two more rounds' worth: the claim button lights, the claim pays and marks it done
 		GameVars.bingo.saveState.dailyTaskLevels[0] = 3;
+		GameVars.bingo.saveState.dailyTaskLevels[1] = 50;
 		TestGame.Click("Pop_DailyTasks/buttonDaily");
-		int gems = Gems();
+		int gems = Gems(), coins = GameVars.GetCash();
 		TestGame.Click("Pop_DailyTasks/buttonClaim");
 		Engine.Advance(0.1f);
 		Assert.Equal(gems + 5, Gems());
 		Assert.Equal("Play 3 rounds", Text("rewardOverlayPrefab(Clone)/textTitle"));
 		Assert.Equal(-1, GameVars.bingo.saveState.dailyTaskLevels[0]);
 		Assert.False(Engine.Find("Pop_DailyTasks/buttonClaim").GetComponent<UnityEngine.UI.Button>().interactable);
+
+		// a second tap while the popup closes does not skip the next task's popup
+		TestGame.Click("rewardOverlayPrefab(Clone)/closeButton");
+		TestGame.Click("rewardOverlayPrefab(Clone)/closeButton");
+		Engine.Advance(2.5f);
+		Assert.Equal("Get 50 daubs", Text("rewardOverlayPrefab(Clone)/textTitle"));
+		Assert.Equal(coins + 500, GameVars.GetCash());
 	}
 
 	[Fact]
