@@ -177,6 +177,7 @@ public class Pop_ImageSelector : UI_Screen_Base
         int w = Mathf.Max(1, Mathf.RoundToInt(markerPosX1 * pickedTexture.width) - x);
         int h = Mathf.Max(1, Mathf.RoundToInt(markerPosY1 * pickedTexture.height) - y);
 
+        Destroy(newTexture);
         newTexture = new Texture2D(w, h, TextureFormat.RGBA32, false);
         newTexture.SetPixels(pickedTexture.GetPixels(x, y, w, h));
         newTexture.Apply();

@@ -128,6 +128,7 @@ public class ShopTests : IDisposable
 
 		TestGame.Click("Pop_ImageSelector/maskButtons_1");
 		Assert.Same(Field<Sprite[]>(selector, "maskSprites")[1], Field<UnityEngine.UI.Image>(selector, "maskImage").sprite);
+		Assert.True(cropped == null); // released when the mask's crop replaces it
 		TestGame.Click("Pop_ImageSelector/buttonOK");
 		Engine.Advance(0.5f);
 
