@@ -92,6 +92,9 @@ public class Pop_PreLevel : UI_Screen_Base {
 
         if(lv.IsComplete(rewardGroup)) {
             displayLevel = lv.level - 1;
+            num = rewardGroup.GetItem(displayLevel).valueNeeded;
+            revealerBox.SetupPic(displayLevel, num);
+            revealerBox.SetInitialReveals(num);
         }
         else {
             displayLevel = lv.level;

@@ -94,6 +94,9 @@ public class UI_PictureRevealer : UI_Screen_Base {
 
 		if (lv.IsComplete (rg)) {
 			pictureIndex = lv.level - 1;
+			int numTiles = rg.GetItem (pictureIndex).valueNeeded;
+			revealerBox.SetupPic (pictureIndex, numTiles);
+			revealerBox.SetInitialReveals (numTiles);
 		} else {
 			pictureIndex = lv.level;
 			int numTiles = rg.GetItem (lv.level).valueNeeded;

@@ -167,6 +167,21 @@ public class SideGamesTests : IDisposable
 	}
 
 	[Fact]
+	public void PictureRevealer_AZonesFinishedPictures_ShowTheLastOne()
+	{
+		TestGame.Start();
+		GameVars.bingo.GetNumPuzzlePiecesLevelAndValue(0).level = 3;
+		TestGame.Click("Pop_LevelSelect/level_0/button");
+		Engine.Advance(1);
+		Texture last = Field<Dictionary<string, Texture2D>>(ImageLoader.Inst(), "textureDictionary")["Bingo_images/zone1_pic3"];
+		Assert.Same(last, Engine.Find("Pop_PreLevel/revealerBox/pictureImage").GetComponent<UnityEngine.UI.RawImage>().texture);
+		TestGame.Click("Pop_PreLevel/button_picture");
+		Engine.Advance(1);
+		Assert.Equal("Gingerbread House", Text("UI_PictureRevealer/textPictureName"));
+		Assert.Same(last, Engine.Find("UI_PictureRevealer/revealerBox/pictureImage").GetComponent<UnityEngine.UI.RawImage>().texture);
+	}
+
+	[Fact]
 	public void Mine_CollectsTodaysGems_AndAVideosGems()
 	{
 		TestGame.Start();
