@@ -126,11 +126,11 @@ public class UI_PictureRevealer : UI_Screen_Base {
 	}
 
 	void Update() {
-		if (Input.GetKeyDown (KeyCode.R)) {
+		if (!SKUHelper.IsFinal () && Input.GetKeyDown (KeyCode.R)) {
 			GetLevelAndValue ().Reset ();
 			Setup ();
 		}
-		if (Input.GetKeyDown (KeyCode.A)) {
+		if (!SKUHelper.IsFinal () && Input.GetKeyDown (KeyCode.A)) {
 			if (Input.GetKey (KeyCode.LeftShift)) {
 				GameVars.bingo.saveState.levelNewPiecesToReveal [GameVars.bingo.saveState.zoneIndex] += 30;
 			} else {

@@ -148,6 +148,9 @@ public class SideGamesTests : IDisposable
 		Engine.Advance(1);
 		Assert.Equal("Lollipops", Text("UI_PictureRevealer/textPictureName"));
 		Assert.Equal(8, Engine.Find("UI_PictureRevealer/revealerBox/pictureImage").GetComponent<UnityEngine.UI.RawImage>().texture.width);
+		Engine.PressKey(KeyCode.A); // the test key adds no tokens in this final build
+		Engine.Step();
+		Assert.Equal("7", Text("UI_PictureRevealer/textNumTokensOnButton"));
 
 		TestGame.Click("UI_PictureRevealer/useTokensButton");
 		Engine.Advance(5);
@@ -179,6 +182,9 @@ public class SideGamesTests : IDisposable
 		Engine.Advance(1);
 		Assert.Equal("Gingerbread House", Text("UI_PictureRevealer/textPictureName"));
 		Assert.Same(last, Engine.Find("UI_PictureRevealer/revealerBox/pictureImage").GetComponent<UnityEngine.UI.RawImage>().texture);
+		Engine.PressKey(KeyCode.R); // nor does the test key reset them
+		Engine.Step();
+		Assert.Equal(3, GameVars.bingo.GetNumPuzzlePiecesLevelAndValue(0).level);
 	}
 
 	[Fact]
