@@ -291,7 +291,7 @@ public class Pop_LevelSelect : UI_Screen_Base
 
 		int prevPos = GameVars.bingo.saveState.xp;
 		GameVars.bingo.saveState.xp = pos;
-		int levelAtPos = GameVars.bingo.GetXPLevel();
+		int levelAtPos = GameVars.bingo.GetXPLevel(pos);
 
 		// find which line we are on
 		int insertPoint = -1;
