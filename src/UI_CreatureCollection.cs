@@ -302,12 +302,12 @@ public class UI_CreatureCollection : UI_Screen_Base
 
     void Update()
     {
-        if (Input.GetKeyDown(KeyCode.S))
+        if (!SKUHelper.IsFinal() && Input.GetKeyDown(KeyCode.S))
         {
             ResetFootprints();
         }
 
-        if (Input.GetKeyDown(KeyCode.R))
+        if (!SKUHelper.IsFinal() && Input.GetKeyDown(KeyCode.R))
         {
             var lv = GetLevelAndValue();
             lv.Reset();

@@ -113,7 +113,7 @@ public class UI_Stickers : UI_Screen_Base
 
 
 
-		if (UnityEngine.Input.GetKeyDown (KeyCode.R)) {
+		if (!SKUHelper.IsFinal () && UnityEngine.Input.GetKeyDown (KeyCode.R)) {
 			GameVars.bingo.Stickers_levelAndValue.Reset ();
 			GameVars.bingo.saveState.totalScore = 0;
 			Refresh ();

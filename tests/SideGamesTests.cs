@@ -119,6 +119,10 @@ public class SideGamesTests : IDisposable
 		Assert.Equal("4/10 Stickers", Text("UI_Stickers/levelAndValueBox/valueText"));
 		Assert.Equal("0", Text("UI_Stickers/sticker_0/textAmt"));
 		Assert.Equal(0, GameVars.bingo.GetNumStickersToAddValue());
+		// the final build has no test key that wipes the track
+		Engine.PressKey(KeyCode.R);
+		Engine.Step();
+		Assert.Equal(4, GameVars.bingo.Stickers_levelAndValue.value);
 	}
 
 	[Fact]
@@ -137,6 +141,13 @@ public class SideGamesTests : IDisposable
 		Assert.Equal(1, GameVars.bingo.GetCreaturesLevelAndValue().value);
 		Assert.Equal("1/3 Unicorns", Text("UI_CreatureCollection/levelAndValueBox/valueText"));
 		Assert.Equal("4 Footprints needed. You have 1", Text("UI_CreatureCollection/numFootprintsInfoText"));
+		// the final build has no test keys that wipe the rescues or the footprints
+		Engine.PressKey(KeyCode.R);
+		Engine.Step();
+		Engine.PressKey(KeyCode.S);
+		Engine.Step();
+		Assert.Equal(1, GameVars.bingo.GetCreaturesLevelAndValue().value);
+		Assert.Equal(1, GameVars.bingo.saveState.numHorseshoesCollected);
 	}
 
 	[Fact]
