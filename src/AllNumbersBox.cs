@@ -30,10 +30,10 @@ public class AllNumbersBox : MonoBehaviour
 			return;
 		}
 		this.InitItems();
-		Vector3 position = Camera.main.ScreenToWorldPoint(new Vector3((float)Screen.width, 0f, 0f));
-		Vector3 position2 = base.transform.position;
-		position2.x = position.x;
-		base.transform.position = position2;
+		Vector3 screenRight = Camera.main.ScreenToWorldPoint(new Vector3((float)Screen.width, 0f, 0f));
+		Vector3 pos = base.transform.position;
+		pos.x = screenRight.x;
+		base.transform.position = pos;
 	}
 
 	public void SetItemChecked(int itemIndex)
@@ -49,48 +49,48 @@ public class AllNumbersBox : MonoBehaviour
 	{
 		this.Editor_DestroyItems();
 		this.items = new List<AllNumbersBoxItem>();
-		int num = 0;
+		int numberIndex = 0;
 		for (int i = 0; i < this.numGrids; i++)
 		{
 			for (int j = 0; j < 2; j++)
 			{
-				int num2 = 8;
+				int itemsInLine = 8;
 				if (j == 1)
 				{
-					num2 = 7;
+					itemsInLine = 7;
 				}
 				if ((i & 1) == 1)
 				{
-					num2 = 7;
+					itemsInLine = 7;
 					if (j == 1)
 					{
-						num2 = 8;
+						itemsInLine = 8;
 					}
 				}
-				for (int k = 0; k < num2; k++)
+				for (int k = 0; k < itemsInLine; k++)
 				{
-					if (num < this.maxNumbers)
+					if (numberIndex < this.maxNumbers)
 					{
 						AllNumbersBoxItem allNumbersBoxItem = UnityEngine.Object.Instantiate<AllNumbersBoxItem>(this.boxItemPrefab);
 						allNumbersBoxItem.transform.SetParent(this.itemsHolderGO.transform);
 						allNumbersBoxItem.transform.localScale = new Vector3(this.boxItemScale, this.boxItemScale, 1f);
-						float num3 = (float)k * this.itemSpacing.x + (float)i * this.gridSpacing.x;
-						float num4 = (float)j * -this.itemSpacing.y + (float)i * this.gridSpacing.y;
-						allNumbersBoxItem.transform.localPosition = new Vector3(num3, num4, 0f);
+						float x = (float)k * this.itemSpacing.x + (float)i * this.gridSpacing.x;
+						float y = (float)j * -this.itemSpacing.y + (float)i * this.gridSpacing.y;
+						allNumbersBoxItem.transform.localPosition = new Vector3(x, y, 0f);
 						if ((i & 1) == 0)
 						{
 							if (j == 1)
 							{
-								allNumbersBoxItem.transform.localPosition = new Vector3(num3 + this.secondLineXOffset, num4, 0f);
+								allNumbersBoxItem.transform.localPosition = new Vector3(x + this.secondLineXOffset, y, 0f);
 							}
 						}
 						else if (j == 0)
 						{
-							allNumbersBoxItem.transform.localPosition = new Vector3(num3 + this.secondLineXOffset, num4, 0f);
+							allNumbersBoxItem.transform.localPosition = new Vector3(x + this.secondLineXOffset, y, 0f);
 						}
-						allNumbersBoxItem.InitFromController(num, num / 15);
+						allNumbersBoxItem.InitFromController(numberIndex, numberIndex / 15);
 						this.items.Add(allNumbersBoxItem);
-						num++;
+						numberIndex++;
 					}
 				}
 			}

@@ -136,8 +136,8 @@ public class BingoBall : MonoBehaviour
         this.letterSPR.sortingOrder = this.ballNumberIndex * 4 + 3;
         this.SetSortingOrder(this.ballNumberIndex);
         this.ballSprite.transform.localRotation = Quaternion.Euler(0f, 0f, 0f);
-        int num = this.ballNumberIndex / 15;
-        this.letterSPR.sprite = this.BINGO_Sprites[num];
+        int columnIndex = this.ballNumberIndex / 15;
+        this.letterSPR.sprite = this.BINGO_Sprites[columnIndex];
     }
 
     private void SetSortingOrder(int layer)
@@ -162,9 +162,9 @@ public class BingoBall : MonoBehaviour
         if (this.type == BingoBall.Type.Number)
         {
             int numBallNumbersPerColumnGroup = LevelController_Bingo.Inst().bingoCards[0].numBallNumbersPerColumnGroup;
-            int num = this.ballNumberIndex / numBallNumbersPerColumnGroup;
+            int columnIndex = this.ballNumberIndex / numBallNumbersPerColumnGroup;
             this.ballSprite.sprite = GlobalDatabase.GetAsset().bingoGlobalDatabase.ballPlainBackgroundSprite;
-            this.ballSprite.color = GlobalDatabase.GetAsset().bingoGlobalDatabase.numberBallBackTints[num];
+            this.ballSprite.color = GlobalDatabase.GetAsset().bingoGlobalDatabase.numberBallBackTints[columnIndex];
             this.ballOverlaySprite.enabled = true;
         }
         else if (this.type == BingoBall.Type.Bonus)
@@ -200,9 +200,9 @@ public class BingoBall : MonoBehaviour
                 {
                     this.timer = this.timerMax;
                 }
-                float single = TNUtils.ScaleTo(0f, 1f, 0f, this.timerMax, this.timer);
-                single = this.revealScaleCurve.Evaluate(single);
-                this.scale = TNUtils.ScaleTo(0f, this.holder.inRackScale, 0f, 1f, single);
+                float frac = TNUtils.ScaleTo(0f, 1f, 0f, this.timerMax, this.timer);
+                frac = this.revealScaleCurve.Evaluate(frac);
+                this.scale = TNUtils.ScaleTo(0f, this.holder.inRackScale, 0f, 1f, frac);
             }
             else if (this.inRackState == BingoBall.InRackState.Moving)
             {
@@ -211,8 +211,8 @@ public class BingoBall : MonoBehaviour
                 {
                     this.timer = this.timerMax;
                 }
-                float single1 = TNUtils.ScaleTo(0f, 1f, 0f, this.timerMax, this.timer);
-                this.pos = Vector3.Lerp(this.fromPos, this.toPos, single1);
+                float frac = TNUtils.ScaleTo(0f, 1f, 0f, this.timerMax, this.timer);
+                this.pos = Vector3.Lerp(this.fromPos, this.toPos, frac);
                 this.scale = this.holder.inRackScale;
             }
             else if (this.inRackState == BingoBall.InRackState.MovingOff)
@@ -224,10 +224,10 @@ public class BingoBall : MonoBehaviour
                     this.innerGO.SetActive(false);
                     this.inRackState = BingoBall.InRackState.MovedOff;
                 }
-                float single2 = TNUtils.ScaleTo(0f, 1f, 0f, this.timerMax, this.timer);
-                this.scale = TNUtils.ScaleTo(this.holder.inRackScale, 0f, 0f, 1f, single2);
-                single2 = TNUtils.ScaleTo(0f, 1f, 0f, this.timerMax, this.timer);
-                this.pos = Vector3.Lerp(this.fromPos, this.toPos, single2);
+                float frac = TNUtils.ScaleTo(0f, 1f, 0f, this.timerMax, this.timer);
+                this.scale = TNUtils.ScaleTo(this.holder.inRackScale, 0f, 0f, 1f, frac);
+                frac = TNUtils.ScaleTo(0f, 1f, 0f, this.timerMax, this.timer);
+                this.pos = Vector3.Lerp(this.fromPos, this.toPos, frac);
             }
             base.transform.localScale = new Vector3(this.scale, this.scale, this.scale);
         }

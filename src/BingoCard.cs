@@ -746,7 +746,7 @@ public class BingoCard : MonoBehaviour
 		cardNumbers = new List<BingoCardNumber>();
 
 		int year = DateTime.Now.Year;
-		int month = DateTime.Now.DayOfYear;
+		int dayOfYear = DateTime.Now.DayOfYear;
 
 		// init columns groups
 		List<List<int>> columns = new List<List<int>>();

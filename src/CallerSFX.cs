@@ -30,14 +30,14 @@ public class CallerSFX
 
 	public AudioClip GetBingoLetter( int numberIndex )
 	{
-		var num = (int) (numberIndex / 15 );
-		return bingoLetters[num];
+		var letterIndex = (int) (numberIndex / 15 );
+		return bingoLetters[letterIndex];
 	}
 	
 	public float GetBingoLetterLength( int numberIndex )
 	{
-		var num = (int) (numberIndex / 15 );
-		return bingoLettersLengths[num];
+		var letterIndex = (int) (numberIndex / 15 );
+		return bingoLettersLengths[letterIndex];
 	}
 
 	public AudioClip GetNumberAudio( int numberIndex )
