@@ -598,10 +598,10 @@ public class LevelController_Bingo : MonoBehaviour
         audioGroup.Play(groupName);
     }
 
-    void GetInstantBingoPowerup(int num)
+    void GetInstantBingoPowerup(int numInstantBingos)
     {
         int amt = 0;
-        for (int j = 0; j < num; j++)
+        for (int j = 0; j < numInstantBingos; j++)
         {
             for (int i = 0; i < bingoCards.Count; i++)
             {
@@ -1144,41 +1144,41 @@ public class LevelController_Bingo : MonoBehaviour
 
         foreach (BingoCard bc in bingoCards)
         {
-            int num = bc.GetNumBingos();
+            int numBingos = bc.GetNumBingos();
             if (GameVars.bingo.isPlayingMegaBingo)
             {
-                if (num == 1)
+                if (numBingos == 1)
                 {
                     amtWon += GameVars.bingo.GetWinAmount_MegaBingo(GetLevelIndex(), 1);
                 }
-                if (num == 2)
+                if (numBingos == 2)
                 {
                     amtWon += GameVars.bingo.GetWinAmount_MegaBingo(GetLevelIndex(), 2);
                 }
-                if (num == 3)
+                if (numBingos == 3)
                 {
                     amtWon += GameVars.bingo.GetWinAmount_MegaBingo(GetLevelIndex(), 3);
                 }
-                if (num >= 4)
+                if (numBingos >= 4)
                 {
                     amtWon += GameVars.bingo.GetWinAmount_MegaBingo(GetLevelIndex(), 4);
                 }
             }
             else
             {
-                if (num == 1)
+                if (numBingos == 1)
                 {
                     amtWon += GameVars.bingo.GetWinAmount(1);
                 }
-                if (num == 2)
+                if (numBingos == 2)
                 {
                     amtWon += GameVars.bingo.GetWinAmount(2);
                 }
-                if (num == 3)
+                if (numBingos == 3)
                 {
                     amtWon += GameVars.bingo.GetWinAmount(3);
                 }
-                if (num >= 4)
+                if (numBingos >= 4)
                 {
                     amtWon += GameVars.bingo.GetWinAmount(4);
                 }
@@ -1280,54 +1280,54 @@ public class LevelController_Bingo : MonoBehaviour
         taskController.AddValue(Pop_TaskDef.Type.GetXPuzzlePieces, levelPuzzlePieces);
         foreach (BingoCard bc in bingoCards)
         {
-            int num = bc.GetNumBingos();
-            if (num == 1)
+            int numBingos = bc.GetNumBingos();
+            if (numBingos == 1)
             {
                 taskController.AddValue(Pop_TaskDef.Type.GetXSingleBingos, 1);
             }
-            if (num == 2)
+            if (numBingos == 2)
             {
                 taskController.AddValue(Pop_TaskDef.Type.GetXDoubleBingos, 1);
             }
-            if (num == 3)
+            if (numBingos == 3)
             {
                 taskController.AddValue(Pop_TaskDef.Type.GetXTripleBingos, 1);
             }
-            if (num >= 4)
+            if (numBingos >= 4)
             {
                 taskController.AddValue(Pop_TaskDef.Type.GetXQuadrupleBingos, 1);
             }
 
-            if (num == 1)
+            if (numBingos == 1)
             {
                 sg.AddStat(GlobalStat.SingleBingos, 1);
             }
-            if (num == 2)
+            if (numBingos == 2)
             {
                 sg.AddStat(GlobalStat.DoubleBingos, 1);
             }
-            if (num == 3)
+            if (numBingos == 3)
             {
                 sg.AddStat(GlobalStat.TripleBingos, 1);
             }
-            if (num >= 4)
+            if (numBingos >= 4)
             {
                 sg.AddStat(GlobalStat.QuadrupleBingos, 1);
             }
 
-            if (num == 1)
+            if (numBingos == 1)
             {
                 LevelCompleteStats.levelSingleBingos += 1;
             }
-            if (num == 2)
+            if (numBingos == 2)
             {
                 LevelCompleteStats.levelDoubleBingos += 1;
             }
-            if (num == 3)
+            if (numBingos == 3)
             {
                 LevelCompleteStats.levelTripleBingos += 1;
             }
-            if (num >= 4)
+            if (numBingos >= 4)
             {
                 LevelCompleteStats.levelQuadrupleBingos += 1;
             }
@@ -1430,9 +1430,9 @@ public class LevelController_Bingo : MonoBehaviour
 
 	void InitCollectedStickers()
 	{
-		int num = 9;
+		int numStickers = 9;
 		collectedStickers = new List<int>();
-		for (int i = 0; i < num; i++)
+		for (int i = 0; i < numStickers; i++)
 		{
 			collectedStickers.Add(0);
 		}

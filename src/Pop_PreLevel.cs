@@ -88,18 +88,18 @@ public class Pop_PreLevel : UI_Screen_Base {
         LevelAndValue lv = GetLevelAndValue();
 
         int displayLevel;
-        int num = 0;
+        int valueNeeded = 0;
 
         if(lv.IsComplete(rewardGroup)) {
             displayLevel = lv.level - 1;
-            num = rewardGroup.GetItem(displayLevel).valueNeeded;
-            revealerBox.SetupPic(displayLevel, num);
-            revealerBox.SetInitialReveals(num);
+            valueNeeded = rewardGroup.GetItem(displayLevel).valueNeeded;
+            revealerBox.SetupPic(displayLevel, valueNeeded);
+            revealerBox.SetInitialReveals(valueNeeded);
         }
         else {
             displayLevel = lv.level;
-            num = rewardGroup.GetItem(lv.level).valueNeeded;
-            revealerBox.SetupPic(displayLevel, num);
+            valueNeeded = rewardGroup.GetItem(lv.level).valueNeeded;
+            revealerBox.SetupPic(displayLevel, valueNeeded);
         }
 
         revealerBox.SetImage();

@@ -56,13 +56,13 @@ public class Pop_PreLevel_MegaBingo : UI_Screen_Base {
     }
 
     public void UseTokensClicked(GameObject go) {
-        int num = GameVars.bingo.saveState.numMegaTokensCollected;
+        int numTokens = GameVars.bingo.saveState.numMegaTokensCollected;
 
-        if(num == 0 || isAwardingTiles) {
+        if(numTokens == 0 || isAwardingTiles) {
             return;
         }
 
-        StartCoroutine(UseTokensCR(num));
+        StartCoroutine(UseTokensCR(numTokens));
 
         Refresh();
         SaveData.LocalSaveAll();

@@ -226,14 +226,14 @@ public class UI_LevelOver : UI_Screen_Base {
          box.SetupfromController(6, LevelCompleteStats.levelXP, statsBoxes.Count);
       }
 
-      int ti = 0;
+      int numTreasures = 0;
       if (LevelCompleteStats.treasureCollectedInLevel) {
-         ti = 1;
+         numTreasures = 1;
       }
-      if (ti != 0) {
+      if (numTreasures != 0) {
          box = Instantiate(statsBoxPrefab);
          statsBoxes.Add(box);
-         box.SetupfromController(7, ti, statsBoxes.Count);
+         box.SetupfromController(7, numTreasures, statsBoxes.Count);
       }
 
       if (LevelCompleteStats.levelPuzzlePieces != 0) {
