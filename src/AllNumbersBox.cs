@@ -8,8 +8,7 @@ public class AllNumbersBox : MonoBehaviour
 	[Inspect]
 	private void Editor_DestroyItems()
 	{
-		AllNumbersBoxItem[] componentsInChildren = this.itemsHolderGO.GetComponentsInChildren<AllNumbersBoxItem>();
-		foreach (AllNumbersBoxItem allNumbersBoxItem in componentsInChildren)
+		foreach (AllNumbersBoxItem allNumbersBoxItem in this.itemsHolderGO.GetComponentsInChildren<AllNumbersBoxItem>())
 		{
 			UnityEngine.Object.DestroyImmediate(allNumbersBoxItem.gameObject);
 		}
@@ -30,7 +29,7 @@ public class AllNumbersBox : MonoBehaviour
 			return;
 		}
 		this.InitItems();
-		Vector3 screenRight = Camera.main.ScreenToWorldPoint(new Vector3((float)Screen.width, 0f, 0f));
+		Vector3 screenRight = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, 0f, 0f));
 		Vector3 pos = base.transform.position;
 		pos.x = screenRight.x;
 		base.transform.position = pos;
@@ -74,8 +73,8 @@ public class AllNumbersBox : MonoBehaviour
 						AllNumbersBoxItem allNumbersBoxItem = UnityEngine.Object.Instantiate<AllNumbersBoxItem>(this.boxItemPrefab);
 						allNumbersBoxItem.transform.SetParent(this.itemsHolderGO.transform);
 						allNumbersBoxItem.transform.localScale = new Vector3(this.boxItemScale, this.boxItemScale, 1f);
-						float x = (float)k * this.itemSpacing.x + (float)i * this.gridSpacing.x;
-						float y = (float)j * -this.itemSpacing.y + (float)i * this.gridSpacing.y;
+						float x = k * this.itemSpacing.x + i * this.gridSpacing.x;
+						float y = j * -this.itemSpacing.y + i * this.gridSpacing.y;
 						allNumbersBoxItem.transform.localPosition = new Vector3(x, y, 0f);
 						if ((i & 1) == 0)
 						{

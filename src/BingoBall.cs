@@ -90,10 +90,6 @@ public class BingoBall : MonoBehaviour
     [SerializeField]
     private SpriteRenderer ballSprite;
 
-    public BingoBall()
-    {
-    }
-
     public void SetBagOrder(int _inBagIndex)
     {
         this.inBagIndex = _inBagIndex;

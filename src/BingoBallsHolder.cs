@@ -264,7 +264,7 @@ public class BingoBallsHolder : MonoBehaviour
 
 		for (int x = 0; x < ballIndexList.Count; x++)
 		{
-			BingoBall b = (BingoBall)Instantiate(ballPrefab);
+			BingoBall b = Instantiate(ballPrefab);
 			b.InitFromController(this, x, BingoBall.Type.Number);
 			
 			balls.Add(b);

@@ -601,7 +601,7 @@ public class BingoCard : MonoBehaviour
 		popupsToPlay.RemoveAt(0);
 
 		int index = bpq.numBingosCollected - 1;
-		popup = (Card_BingoLinePopup)Instantiate(bingoPopupPrefabs[index]);
+		popup = Instantiate(bingoPopupPrefabs[index]);
 		popup.transform.parent = transform;
 		popup.transform.localScale = Vector3.one;
 		popup.transform.localPosition = Vector3.zero;
@@ -790,7 +790,7 @@ public class BingoCard : MonoBehaviour
 				List<int> columnList = columns[c];
 				int number = columnList[r];
 
-				BingoCardNumber n = (BingoCardNumber)Instantiate(cardNumberPrefab);
+				BingoCardNumber n = Instantiate(cardNumberPrefab);
 				n.InitNumberCardFromController(this, transform, c, r, number, rowList[c]);
 				index++;
 				cardNumbers[r * gridW + c] = n;

@@ -30,13 +30,13 @@ public class CallerSFX
 
 	public AudioClip GetBingoLetter( int numberIndex )
 	{
-		var letterIndex = (int) (numberIndex / 15 );
+		var letterIndex = numberIndex / 15;
 		return bingoLetters[letterIndex];
 	}
 	
 	public float GetBingoLetterLength( int numberIndex )
 	{
-		var letterIndex = (int) (numberIndex / 15 );
+		var letterIndex = numberIndex / 15;
 		return bingoLettersLengths[letterIndex];
 	}
 

@@ -512,7 +512,7 @@ public class LevelController_Bingo : MonoBehaviour
 
         if (useAutoPlay == false)
         {
-            Pop_BingoPowerupPopup powerupPopup = Instantiate(megaTokenPopupPrefab) as Pop_BingoPowerupPopup;
+            Pop_BingoPowerupPopup powerupPopup = Instantiate(megaTokenPopupPrefab);
             pos.z = 0;
             powerupPopup.transform.position = pos;
             powerupPopup.InitFromController(1);
@@ -527,7 +527,7 @@ public class LevelController_Bingo : MonoBehaviour
 
         if (useAutoPlay == false)
         {
-            Pop_BingoPowerupPopup powerupPopup = Instantiate(horsehoePopupPrefab) as Pop_BingoPowerupPopup;
+            Pop_BingoPowerupPopup powerupPopup = Instantiate(horsehoePopupPrefab);
             pos.z = 0;
             powerupPopup.transform.position = pos;
             powerupPopup.InitFromController(amount);
@@ -542,7 +542,7 @@ public class LevelController_Bingo : MonoBehaviour
 
         if (useAutoPlay == false)
         {
-            Pop_BingoPowerupPopup powerupPopup = Instantiate(powerupPopupDaubPrefab) as Pop_BingoPowerupPopup;
+            Pop_BingoPowerupPopup powerupPopup = Instantiate(powerupPopupDaubPrefab);
             pos.z = 0;
             powerupPopup.transform.position = pos;
             powerupPopup.InitFromController(amount);
@@ -676,7 +676,7 @@ public class LevelController_Bingo : MonoBehaviour
 
         if (useAutoPlay == false)
         {
-            Pop_BingoPowerupPopup powerupPopup = Instantiate(powerupPopupCashPrefab) as Pop_BingoPowerupPopup;
+            Pop_BingoPowerupPopup powerupPopup = Instantiate(powerupPopupCashPrefab);
             powerupPopup.transform.position = pos;
             powerupPopup.InitFromController(amt);
         }
@@ -690,7 +690,7 @@ public class LevelController_Bingo : MonoBehaviour
 
         if (useAutoPlay == false)
         {
-            Pop_BingoPowerupPopup powerupPopup = Instantiate(powerupPopupXPPrefab) as Pop_BingoPowerupPopup;
+            Pop_BingoPowerupPopup powerupPopup = Instantiate(powerupPopupXPPrefab);
             powerupPopup.transform.position = pos;
             powerupPopup.InitFromController(amt);
         }
@@ -704,7 +704,7 @@ public class LevelController_Bingo : MonoBehaviour
 
         if (useAutoPlay == false)
         {
-            Pop_BingoPowerupPopup powerupPopup = Instantiate(powerupPopupGemPrefab) as Pop_BingoPowerupPopup;
+            Pop_BingoPowerupPopup powerupPopup = Instantiate(powerupPopupGemPrefab);
             powerupPopup.transform.position = pos;
             powerupPopup.InitFromController(amt);
         }
@@ -721,7 +721,7 @@ public class LevelController_Bingo : MonoBehaviour
         levelDaubs += 1;
         if (useAutoPlay == false)
         {
-            Pop_BingoCardXpPopup xpPopup = Instantiate(bingoCardXpPopupPrefab) as Pop_BingoCardXpPopup;
+            Pop_BingoCardXpPopup xpPopup = Instantiate(bingoCardXpPopupPrefab);
             xpPopup.transform.position = cardNumber.transform.position;
             xpPopup.InitFromController(amtXP);
         }
