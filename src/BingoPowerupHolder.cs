@@ -78,7 +78,7 @@ public class BingoPowerupHolder : MonoBehaviour
 	{
 		var levelController = LevelController_Bingo.Inst();
 
-		if( levelController.state == default(LevelController_Bingo.State))
+		if( levelController.state == LevelController_Bingo.State.Countdown)
 		{
 			ballsAreaGO.SetActive(false);
 			powerupsAreaGO.SetActive(false);

@@ -53,7 +53,7 @@ public class UI_LevelOverStat : MonoBehaviour {
       float myAng = firstAngle + (angBetweenCards * index);
       myAng += angBetweenCards / 2f;   //position by middle of item
 
-      float an = (myAng + 90)* 0.017453292f;   //+ve Y so it goes towads top
+      float an = (myAng + 90)* Mathf.Deg2Rad;   //+ve Y so it goes towads top
       float x = Mathf.Cos(an) * control.dealOutRadiusX;
       float y = Mathf.Sin(an) * control.dealOutRadiusY;
 
