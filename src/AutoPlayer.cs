@@ -22,8 +22,7 @@ public class AutoPlayer : AutoPlayerBase
 
     private void Awake()
     {
-        AutoPlayer[] objArray = FindObjectsOfType<AutoPlayer>();
-        if ((int)objArray.Length > 1)
+        if (FindObjectsOfType<AutoPlayer>().Length > 1)
         {
             UnityEngine.Object.Destroy(base.gameObject);
         }
@@ -42,27 +41,25 @@ public class AutoPlayer : AutoPlayerBase
     public static string ShowStats()
     {
         string[] names = Enum.GetNames(typeof(GlobalStat));
-        int length = (int)names.Length;
         string str = string.Empty;
         Debug.Log("GLOBAL STATS");
-        for (int i = 0; i < length; i++)
+        for (int i = 0; i < names.Length; i++)
         {
-            string str1 = str;
-            str = string.Concat(new object[] { str1, names[i], "\t", GameVars.bingo.saveState.statsLevels[i] });
+            str = string.Concat(new object[] { str, names[i], "\t", GameVars.bingo.saveState.statsLevels[i] });
             str = string.Concat(str, "\n");
         }
 
         DateTime now = GameVars.bingo.GetDateTimeNow();
         TimeSpan timeSpan = now - AutoPlayer.startTime;
         TimeSpan d1 = timeSpan;
-        for (int j = 0; (float)j < ((float)GameVars.GetTimeScale_Autoplay() - 1f); j++)
+        for (int j = 0; j < GameVars.GetTimeScale_Autoplay() - 1f; j++)
         {
             timeSpan = timeSpan.Add(d1);
         }
 
         str = string.Concat(str, "Time Active\t", timeSpan.ToString());
         str = string.Concat(str, "\n");
-        str = string.Concat(str, "Level Time Played\t", TNUtils.FloatToTimeString(GameVars.bingo.autoPlayer_levelTimePlayed, (TNUtils.TimeStringFormat)1));
+        str = string.Concat(str, "Level Time Played\t", TNUtils.FloatToTimeString(GameVars.bingo.autoPlayer_levelTimePlayed, TNUtils.TimeStringFormat.HoursMinutesSeconds));
         str = string.Concat(str, "\n");
 
         if (GameVars.bingo.autoPlayer_xpLevelUpTimes.IsNullOrEmpty())
@@ -79,13 +76,12 @@ public class AutoPlayer : AutoPlayerBase
                 DateTime xpLevelUpTime = DateTime.FromBinary(timeBinary);
                 TimeSpan xpSpan = xpLevelUpTime - AutoPlayer.startTime;
                 TimeSpan d2 = xpSpan;
-                for (int k = 0; (float)k < ((float)GameVars.GetTimeScale_Autoplay() - 1f); k++)
+                for (int k = 0; k < GameVars.GetTimeScale_Autoplay() - 1f; k++)
                 {
                     xpSpan = xpSpan.Add(d2);
                 }
 
-                string str2 = str;
-                str = string.Concat(new string[] { str2, "XP Level up ", j.ToString(), "\t", xpSpan.ToString() });
+                str = string.Concat(new string[] { str, "XP Level up ", j.ToString(), "\t", xpSpan.ToString() });
                 str = string.Concat(str, "\n");
             }
         }
@@ -198,8 +194,7 @@ public class AutoPlayer : AutoPlayerBase
         }
         while (uIPictureRevealer.isAwardingTiles);
         yield return new WaitForSeconds(1f);
-        UI_Generic_Screen_BackButton uIGenericScreenBackButton = FindObjectOfType<UI_Generic_Screen_BackButton>();
-        uIGenericScreenBackButton.PopScreenPressed(null);
+        FindObjectOfType<UI_Generic_Screen_BackButton>().PopScreenPressed(null);
     }
 
     private IEnumerator UpdateMineCR()
@@ -208,8 +203,7 @@ public class AutoPlayer : AutoPlayerBase
         yield return new WaitForSeconds(this.GetWaitTime());
         popTheMine.CollectPressed(null);
         yield return new WaitForSeconds(1f);
-        UI_Generic_Screen_BackButton uIGenericScreenBackButton = FindObjectOfType<UI_Generic_Screen_BackButton>();
-        uIGenericScreenBackButton.PopScreenPressed(null);
+        FindObjectOfType<UI_Generic_Screen_BackButton>().PopScreenPressed(null);
     }
 
     private IEnumerator UpdateTasksCR()
@@ -218,8 +212,7 @@ public class AutoPlayer : AutoPlayerBase
         yield return new WaitForSeconds(this.GetWaitTime());
         popDailyTask.ClaimPressed(null);
         yield return new WaitForSeconds(1f);
-        UI_Generic_Screen_BackButton uIGenericScreenBackButton = FindObjectOfType<UI_Generic_Screen_BackButton>();
-        uIGenericScreenBackButton.PopScreenPressed(null);
+        FindObjectOfType<UI_Generic_Screen_BackButton>().PopScreenPressed(null);
     }
 
     private IEnumerator UpdateTreasureCR()
@@ -242,8 +235,7 @@ public class AutoPlayer : AutoPlayerBase
         }
         while (!uITreasure.animIsComplete);
         yield return new WaitForSeconds(1f);
-        UI_Generic_Screen_BackButton uIGenericScreenBackButton = FindObjectOfType<UI_Generic_Screen_BackButton>();
-        uIGenericScreenBackButton.PopScreenPressed(null);
+        FindObjectOfType<UI_Generic_Screen_BackButton>().PopScreenPressed(null);
     }
 
     private IEnumerator UpdateStickersCR()
@@ -252,8 +244,7 @@ public class AutoPlayer : AutoPlayerBase
         yield return new WaitForSeconds(this.GetWaitTime());
         uIStickers.AddScoresPressed(null);
         yield return new WaitForSeconds(1f);
-        UI_Generic_Screen_BackButton uIGenericScreenBackButton = FindObjectOfType<UI_Generic_Screen_BackButton>();
-        uIGenericScreenBackButton.PopScreenPressed(null);
+        FindObjectOfType<UI_Generic_Screen_BackButton>().PopScreenPressed(null);
     }
 
     private IEnumerator UpdateLevelOverCR()
@@ -375,9 +366,7 @@ public class AutoPlayer : AutoPlayerBase
 
     private void DoStickers(Pop_LevelSelect screen)
     {
-        GameObject gameObject = GameObject.Find("UI_Button_Stickers");
-        Pop_UIItemAvailable componentInChildren = gameObject.GetComponentInChildren<Pop_UIItemAvailable>();
-        if (!componentInChildren.IsAvailable())
+        if (!GameObject.Find("UI_Button_Stickers").GetComponentInChildren<Pop_UIItemAvailable>().IsAvailable())
         {
             return;
         }
@@ -387,9 +376,7 @@ public class AutoPlayer : AutoPlayerBase
 
     private void DoTreasure(Pop_LevelSelect screen)
     {
-        GameObject gameObject = GameObject.Find("UI_Button_Treasure");
-        Pop_UIItemAvailable componentInChildren = gameObject.GetComponentInChildren<Pop_UIItemAvailable>();
-        if (!componentInChildren.IsAvailable())
+        if (!GameObject.Find("UI_Button_Treasure").GetComponentInChildren<Pop_UIItemAvailable>().IsAvailable())
         {
             return;
         }
@@ -399,9 +386,7 @@ public class AutoPlayer : AutoPlayerBase
 
     private void DoTasks(Pop_LevelSelect screen)
     {
-        GameObject gameObject = GameObject.Find("UI_Button_Tasks");
-        Pop_UIItemAvailable componentInChildren = gameObject.GetComponentInChildren<Pop_UIItemAvailable>();
-        if (!componentInChildren.IsAvailable())
+        if (!GameObject.Find("UI_Button_Tasks").GetComponentInChildren<Pop_UIItemAvailable>().IsAvailable())
         {
             return;
         }
@@ -411,9 +396,7 @@ public class AutoPlayer : AutoPlayerBase
 
     private void DoMine(Pop_LevelSelect screen)
     {
-        GameObject gameObject = GameObject.Find("UI_Button_Mine");
-        Pop_UIItemAvailable componentInChildren = gameObject.GetComponentInChildren<Pop_UIItemAvailable>();
-        if (!componentInChildren.IsAvailable())
+        if (!GameObject.Find("UI_Button_Mine").GetComponentInChildren<Pop_UIItemAvailable>().IsAvailable())
         {
             return;
         }
