@@ -51,10 +51,10 @@ public class AutoPlayer : AutoPlayerBase
 
         DateTime now = GameVars.bingo.GetDateTimeNow();
         TimeSpan timeSpan = now - AutoPlayer.startTime;
-        TimeSpan d1 = timeSpan;
+        TimeSpan unscaledSpan = timeSpan;
         for (int j = 0; j < GameVars.GetTimeScale_Autoplay() - 1f; j++)
         {
-            timeSpan = timeSpan.Add(d1);
+            timeSpan = timeSpan.Add(unscaledSpan);
         }
 
         str = string.Concat(str, "Time Active\t", timeSpan.ToString());
@@ -75,10 +75,10 @@ public class AutoPlayer : AutoPlayerBase
             {
                 DateTime xpLevelUpTime = DateTime.FromBinary(timeBinary);
                 TimeSpan xpSpan = xpLevelUpTime - AutoPlayer.startTime;
-                TimeSpan d2 = xpSpan;
+                TimeSpan unscaledXpSpan = xpSpan;
                 for (int k = 0; k < GameVars.GetTimeScale_Autoplay() - 1f; k++)
                 {
-                    xpSpan = xpSpan.Add(d2);
+                    xpSpan = xpSpan.Add(unscaledXpSpan);
                 }
 
                 str = string.Concat(new string[] { str, "XP Level up ", j.ToString(), "\t", xpSpan.ToString() });
@@ -120,9 +120,9 @@ public class AutoPlayer : AutoPlayerBase
         AutoPlayer.StopActivity();
 
         DateTime now = GameVars.bingo.GetDateTimeNow();
-        TimeSpan dateTimeNow = now - AutoPlayer.startTime;
+        TimeSpan ranFor = now - AutoPlayer.startTime;
         Debug.Log("Autoplayer Stopped");
-        Debug.Log(string.Concat("Autoplayer ran for ", dateTimeNow.ToString()));
+        Debug.Log(string.Concat("Autoplayer ran for ", ranFor.ToString()));
     }
 
     private void Update()
@@ -184,15 +184,15 @@ public class AutoPlayer : AutoPlayerBase
 
     private IEnumerator UpdatePictureRevealerCR()
     {
-        UI_PictureRevealer uIPictureRevealer = FindObjectOfType<UI_PictureRevealer>();
+        UI_PictureRevealer pictureRevealer = FindObjectOfType<UI_PictureRevealer>();
         yield return new WaitForSeconds(this.GetWaitTime());
-        uIPictureRevealer.UseTokensClicked(null);
+        pictureRevealer.UseTokensClicked(null);
         yield return new WaitForSeconds(0.2f);
         do
         {
             yield return new WaitForSeconds(0.2f);
         }
-        while (uIPictureRevealer.isAwardingTiles);
+        while (pictureRevealer.isAwardingTiles);
         yield return new WaitForSeconds(1f);
         FindObjectOfType<UI_Generic_Screen_BackButton>().PopScreenPressed(null);
     }
@@ -217,52 +217,52 @@ public class AutoPlayer : AutoPlayerBase
 
     private IEnumerator UpdateTreasureCR()
     {
-        UI_Treasure uITreasure = FindObjectOfType<UI_Treasure>();
+        UI_Treasure treasure = FindObjectOfType<UI_Treasure>();
         yield return new WaitForSeconds(this.GetWaitTime());
         for (int i = 0; i < 10; i++)
         {
-            if (uITreasure.overlayIsActive)
+            if (treasure.overlayIsActive)
             {
                 i = 99999;
             }
             yield return new WaitForSeconds(0.2f);
         }
-        uITreasure.OpenChestPressed(null);
+        treasure.OpenChestPressed(null);
         yield return new WaitForSeconds(1f);
         do
         {
             yield return new WaitForSeconds(0.1f);
         }
-        while (!uITreasure.animIsComplete);
+        while (!treasure.animIsComplete);
         yield return new WaitForSeconds(1f);
         FindObjectOfType<UI_Generic_Screen_BackButton>().PopScreenPressed(null);
     }
 
     private IEnumerator UpdateStickersCR()
     {
-        UI_Stickers uIStickers = FindObjectOfType<UI_Stickers>();
+        UI_Stickers stickers = FindObjectOfType<UI_Stickers>();
         yield return new WaitForSeconds(this.GetWaitTime());
-        uIStickers.AddScoresPressed(null);
+        stickers.AddScoresPressed(null);
         yield return new WaitForSeconds(1f);
         FindObjectOfType<UI_Generic_Screen_BackButton>().PopScreenPressed(null);
     }
 
     private IEnumerator UpdateLevelOverCR()
     {
-        UI_LevelOver uILevelOver = FindObjectOfType<UI_LevelOver>();
+        UI_LevelOver levelOver = FindObjectOfType<UI_LevelOver>();
         yield return new WaitForSeconds(this.GetWaitTime());
-        uILevelOver.NextPressed();
+        levelOver.NextPressed();
     }
 
     private IEnumerator UpdatePowerupsCR()
     {
-        UI_Powerups uIPowerup = FindObjectOfType<UI_Powerups>();
+        UI_Powerups powerups = FindObjectOfType<UI_Powerups>();
         yield return new WaitForSeconds(this.GetWaitTime());
         int costPremium = GlobalDatabase.GetAsset().powerupDatabase.costPremium;
         int costStandard = GlobalDatabase.GetAsset().powerupDatabase.costStandard;
         if (GameVars.GetCash() >= costPremium)
         {
-            uIPowerup.Draw2Pressed(null);
+            powerups.Draw2Pressed(null);
             Debug.Log("AUTOPLAYER draw premium");
             yield return new WaitForSeconds(0.5f);
         }
@@ -273,14 +273,14 @@ public class AutoPlayer : AutoPlayerBase
                 if (GameVars.GetCash() >= costStandard)
                 {
                     Debug.Log("AUTOPLAYER draw standard " + draw);
-                    uIPowerup.Draw1Pressed(null);
+                    powerups.Draw1Pressed(null);
                     yield return new WaitForSeconds(0.5f);
                 }
             }
-            uIPowerup.ChooseBestDraw();
+            powerups.ChooseBestDraw();
             yield return new WaitForSeconds(0.5f);
         }
-        uIPowerup.PlayPressed(null);
+        powerups.PlayPressed(null);
     }
 
     private IEnumerator UpdatePreLevelCR()
@@ -327,36 +327,36 @@ public class AutoPlayer : AutoPlayerBase
 
     private int GetHigestGemReward()
     {
-        int num = 0;
+        int highestGems = 0;
         foreach (JsonImport_IAP gemPack in GlobalDatabase.GetAsset().iapData)
         {
-            if (gemPack.Gems <= num)
+            if (gemPack.Gems <= highestGems)
             {
                 continue;
             }
-            num = gemPack.Gems;
+            highestGems = gemPack.Gems;
         }
-        return num;
+        return highestGems;
     }
 
     private int GetHigestCoinReward()
     {
-        int num = 0;
-        foreach (JsonImport_IAP gemPack in GlobalDatabase.GetAsset().iapData)
+        int highestCoins = 0;
+        foreach (JsonImport_IAP pack in GlobalDatabase.GetAsset().iapData)
         {
-            if (gemPack.Coins <= num)
+            if (pack.Coins <= highestCoins)
             {
                 continue;
             }
-            num = gemPack.Coins;
+            highestCoins = pack.Coins;
         }
-        return num;
+        return highestCoins;
     }
 
     private void DoPictureRevealer(Pop_PreLevel screen)
     {
-        int num = GameVars.bingo.saveState.levelNewPiecesToReveal[GameVars.bingo.saveState.zoneIndex];
-        if (num == 0)
+        int newPieces = GameVars.bingo.saveState.levelNewPiecesToReveal[GameVars.bingo.saveState.zoneIndex];
+        if (newPieces == 0)
         {
             return;
         }
@@ -427,7 +427,7 @@ public class AutoPlayer : AutoPlayerBase
                 yield return null;
             }
         }
-        int gighestAvailableIndex = popLevelSelect.GetGighestAvailableIndex();
-        popLevelSelect.LevelPressed(popLevelSelect.levelGroup.GetItem(gighestAvailableIndex).gameObject);
+        int highestAvailableIndex = popLevelSelect.GetGighestAvailableIndex();
+        popLevelSelect.LevelPressed(popLevelSelect.levelGroup.GetItem(highestAvailableIndex).gameObject);
     }
 }
