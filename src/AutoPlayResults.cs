@@ -172,8 +172,7 @@ public class AutoPlayResults : MonoBehaviour, IDataChanged
 		{
 			this.summary.totalCoins -= powerupDrawCost;
 			this.summary.coinsSpent += powerupDrawCost;
-			PowerupDraw powerupDraw = GameVars.bingo.GetPowerupDraw(0);
-			foreach (int num in powerupDraw.powerupIndices)
+			foreach (int num in GameVars.bingo.GetPowerupDraw(0).powerupIndices)
 			{
 				GameVars.bingo.levelPowerups.Add(num);
 			}
@@ -183,8 +182,7 @@ public class AutoPlayResults : MonoBehaviour, IDataChanged
 		{
 			this.summary.totalCoins -= powerupDrawCost2;
 			this.summary.coinsSpent += powerupDrawCost2;
-			PowerupDraw powerupDraw2 = GameVars.bingo.GetPowerupDraw(1);
-			foreach (int num in powerupDraw2.powerupIndices)
+			foreach (int num in GameVars.bingo.GetPowerupDraw(1).powerupIndices)
 			{
 				GameVars.bingo.levelPowerups.Add(num);
 			}
@@ -208,8 +206,7 @@ public class AutoPlayResults : MonoBehaviour, IDataChanged
 			{
 				this.summary.totalCoins -= num2;
 				this.summary.coinsSpent += num2;
-				PowerupDraw powerupDraw3 = GameVars.bingo.GetPowerupDraw(drawTypeToUse);
-				foreach (int num in powerupDraw3.powerupIndices)
+				foreach (int num in GameVars.bingo.GetPowerupDraw(drawTypeToUse).powerupIndices)
 				{
 					GameVars.bingo.levelPowerups.Add(num);
 				}
@@ -261,11 +258,11 @@ public class AutoPlayResults : MonoBehaviour, IDataChanged
 		{
 			if (autoPlayReward.rewardType == RewardType.InstantCherries)
 			{
-				item.gems += (float)autoPlayReward.rewardValue;
+				item.gems += autoPlayReward.rewardValue;
 			}
 			if (autoPlayReward.rewardType == RewardType.InstantCoins)
 			{
-				item.coins += (float)autoPlayReward.rewardValue;
+				item.coins += autoPlayReward.rewardValue;
 			}
 			if (autoPlayReward.rewardType == RewardType.DailyCherries)
 			{
@@ -294,7 +291,7 @@ public class AutoPlayResults : MonoBehaviour, IDataChanged
 			this.totals.Add(adder);
 		}
 		this.average = this.totals;
-		this.average.Divide((float)this.items.Count);
+		this.average.Divide(this.items.Count);
 		this.summary.roundsPlayed = this.items.Count;
 		this.summary.timeSpent.time = this.totals.time.time;
 		this.summary.totalCoins += (int)item.coins;
@@ -304,18 +301,17 @@ public class AutoPlayResults : MonoBehaviour, IDataChanged
 		this.summary.coinsPayoutPercent = 100f;
 		if (this.summary.coinsSpent != 0)
 		{
-			this.summary.coinsPayoutPercent = 100f / (float)this.summary.coinsSpent * (float)this.summary.coinsWon;
+			this.summary.coinsPayoutPercent = 100f / this.summary.coinsSpent * this.summary.coinsWon;
 		}
 		if (this.summary.gemsSpent != 0)
 		{
-			this.summary.gemsPayoutPercent = 100f / (float)this.summary.gemsSpent * (float)this.summary.gemsWon;
+			this.summary.gemsPayoutPercent = 100f / this.summary.gemsSpent * this.summary.gemsWon;
 		}
 	}
 
 	private void DoTasks(ref List<AutoPlayReward> thisRoundRewards)
 	{
-		List<Pop_TaskDef> reportingForRound = this.taskController.GetReportingForRound();
-		foreach (Pop_TaskDef taskDef in reportingForRound)
+		foreach (Pop_TaskDef taskDef in this.taskController.GetReportingForRound())
 		{
 			AutoPlayReward item = AutoPlayReward.NewFromTaskItem("Tasks", this.summary.roundsPlayed, this.summary.timeSpent.time, taskDef);
 			this.autoPlayRewards.Add(item);
@@ -354,8 +350,7 @@ public class AutoPlayResults : MonoBehaviour, IDataChanged
 		int numStickersToAddScore = GameVars.bingo.GetNumStickersToAddScore();
 		int stickerGroupIndex = GameVars.bingo.GetStickerGroupIndex();
 		RewardGroup rewardGroup = GlobalDatabase.GetAsset().stickersDatabase.rewardGroups[stickerGroupIndex];
-		List<RewardItem> list = GameVars.bingo.AdvanceStickerRewardItems(numStickersToAddScore, rewardGroup);
-		foreach (RewardItem rewardItem in list)
+		foreach (RewardItem rewardItem in GameVars.bingo.AdvanceStickerRewardItems(numStickersToAddScore, rewardGroup))
 		{
 			AutoPlayReward item = AutoPlayReward.NewFromRewardItem("Sticker", this.summary.roundsPlayed, this.summary.timeSpent.time, rewardItem);
 			this.autoPlayRewards.Add(item);
