@@ -42,13 +42,13 @@ public class AutoPlayResults : MonoBehaviour, IDataChanged
 		}
 		if (this.zoneUnlockGraphRenderer != null)
 		{
-			Grapher.Grapher grapher2 = new Grapher.Grapher();
-			grapher2.Init();
+			Grapher.Grapher grapher = new Grapher.Grapher();
+			grapher.Init();
 			for (int j = 0; j < this.autoPlayZoneUnlocks.Count; j++)
 			{
-				grapher2.Add(this.autoPlayZoneUnlocks[j].time, this.autoPlayZoneUnlocks[j].levelIndex);
+				grapher.Add(this.autoPlayZoneUnlocks[j].time, this.autoPlayZoneUnlocks[j].levelIndex);
 			}
-			this.zoneUnlockGraphRenderer.DoRender(grapher2);
+			this.zoneUnlockGraphRenderer.DoRender(grapher);
 		}
 	}
 
@@ -161,8 +161,8 @@ public class AutoPlayResults : MonoBehaviour, IDataChanged
 			GameVars.bingo.betLevel = 4;
 		}
 		this.summary.gemsSpent += GameVars.bingo.GetPlayCost();
-		int powerupDrawCost = GameVars.bingo.GetPowerupDrawCost(0);
-		int powerupDrawCost2 = GameVars.bingo.GetPowerupDrawCost(1);
+		int standardDrawCost = GameVars.bingo.GetPowerupDrawCost(0);
+		int premiumDrawCost = GameVars.bingo.GetPowerupDrawCost(1);
 		GameVars.bingo.levelPowerups = new List<int>();
 		if (this.powerupDrawType == AutoPlayResults.PowerupDrawType.None)
 		{
@@ -170,45 +170,45 @@ public class AutoPlayResults : MonoBehaviour, IDataChanged
 		}
 		if (this.powerupDrawType == AutoPlayResults.PowerupDrawType.Standard)
 		{
-			this.summary.totalCoins -= powerupDrawCost;
-			this.summary.coinsSpent += powerupDrawCost;
-			foreach (int num in GameVars.bingo.GetPowerupDraw(0).powerupIndices)
+			this.summary.totalCoins -= standardDrawCost;
+			this.summary.coinsSpent += standardDrawCost;
+			foreach (int powerupIndex in GameVars.bingo.GetPowerupDraw(0).powerupIndices)
 			{
-				GameVars.bingo.levelPowerups.Add(num);
+				GameVars.bingo.levelPowerups.Add(powerupIndex);
 			}
 			return;
 		}
 		if (this.powerupDrawType == AutoPlayResults.PowerupDrawType.Premium)
 		{
-			this.summary.totalCoins -= powerupDrawCost2;
-			this.summary.coinsSpent += powerupDrawCost2;
-			foreach (int num in GameVars.bingo.GetPowerupDraw(1).powerupIndices)
+			this.summary.totalCoins -= premiumDrawCost;
+			this.summary.coinsSpent += premiumDrawCost;
+			foreach (int powerupIndex in GameVars.bingo.GetPowerupDraw(1).powerupIndices)
 			{
-				GameVars.bingo.levelPowerups.Add(num);
+				GameVars.bingo.levelPowerups.Add(powerupIndex);
 			}
 			return;
 		}
 		if (this.powerupDrawType == AutoPlayResults.PowerupDrawType.Spend1)
 		{
-			int num2 = 0;
+			int drawCost = 0;
 			int drawTypeToUse = -1;
-			if (this.summary.totalCoins >= powerupDrawCost2)
+			if (this.summary.totalCoins >= premiumDrawCost)
 			{
-				num2 = powerupDrawCost2;
+				drawCost = premiumDrawCost;
 				drawTypeToUse = 1;
 			}
-			else if (this.summary.totalCoins >= powerupDrawCost)
+			else if (this.summary.totalCoins >= standardDrawCost)
 			{
-				num2 = powerupDrawCost;
+				drawCost = standardDrawCost;
 				drawTypeToUse = 0;
 			}
 			if (drawTypeToUse != -1)
 			{
-				this.summary.totalCoins -= num2;
-				this.summary.coinsSpent += num2;
-				foreach (int num in GameVars.bingo.GetPowerupDraw(drawTypeToUse).powerupIndices)
+				this.summary.totalCoins -= drawCost;
+				this.summary.coinsSpent += drawCost;
+				foreach (int powerupIndex in GameVars.bingo.GetPowerupDraw(drawTypeToUse).powerupIndices)
 				{
-					GameVars.bingo.levelPowerups.Add(num);
+					GameVars.bingo.levelPowerups.Add(powerupIndex);
 				}
 			}
 		}
@@ -247,14 +247,14 @@ public class AutoPlayResults : MonoBehaviour, IDataChanged
 
 	public void LevelComplete(AutoPlayResultsItem item)
 	{
-		List<AutoPlayReward> list = new List<AutoPlayReward>();
+		List<AutoPlayReward> thisRoundRewards = new List<AutoPlayReward>();
 		if (this.doStickers)
 		{
-			this.DoStickers(ref list);
+			this.DoStickers(ref thisRoundRewards);
 		}
-		this.DoPictureReveals(ref list);
-		this.DoTasks(ref list);
-		foreach (AutoPlayReward autoPlayReward in list)
+		this.DoPictureReveals(ref thisRoundRewards);
+		this.DoTasks(ref thisRoundRewards);
+		foreach (AutoPlayReward autoPlayReward in thisRoundRewards)
 		{
 			if (autoPlayReward.rewardType == RewardType.InstantCherries)
 			{
@@ -271,15 +271,15 @@ public class AutoPlayResults : MonoBehaviour, IDataChanged
 		}
 		this.UpdateTaskClear((int)item.time.time);
 		this.summary.totalXP += (int)item.xp;
-		int xpLevel = this.summary.xpLevel;
+		int previousXpLevel = this.summary.xpLevel;
 		this.summary.xpLevel = GameVars.bingo.GetXPLevel(this.summary.totalXP);
-		if (xpLevel != this.summary.xpLevel)
+		if (previousXpLevel != this.summary.xpLevel)
 		{
 			this.autoPlayLevelUps.Add(new AutoPlayLevelUp(this.summary.xpLevel, this.summary.timeSpent.time));
 		}
-		int highestZoneUnlocked = this.summary.highestZoneUnlocked;
+		int previousHighestZoneUnlocked = this.summary.highestZoneUnlocked;
 		this.summary.highestZoneUnlocked = this.GetHighestAvailableZone();
-		if (this.summary.highestZoneUnlocked != highestZoneUnlocked)
+		if (this.summary.highestZoneUnlocked != previousHighestZoneUnlocked)
 		{
 			this.autoPlayZoneUnlocks.Add(new AutoPlayLevelUp(this.summary.highestZoneUnlocked, this.summary.timeSpent.time));
 		}
@@ -327,8 +327,8 @@ public class AutoPlayResults : MonoBehaviour, IDataChanged
 		}
 		RewardGroup rewardGroup = GlobalDatabase.GetAsset().levelInfo[GameVars.bingo.saveState.zoneIndex].rewardGroup;
 		LevelAndValue numPuzzlePiecesLevelAndValue = GameVars.bingo.GetNumPuzzlePiecesLevelAndValue(GameVars.bingo.saveState.zoneIndex);
-		int num = GameVars.bingo.saveState.levelNewPiecesToReveal[GameVars.bingo.saveState.zoneIndex];
-		for (int i = 0; i < num; i++)
+		int newPieces = GameVars.bingo.saveState.levelNewPiecesToReveal[GameVars.bingo.saveState.zoneIndex];
+		for (int i = 0; i < newPieces; i++)
 		{
 			SerializableIntArray piecesToReveal = GameVars.bingo.saveState.levelNewPiecesToReveal;
 			int zoneIndex = GameVars.bingo.saveState.zoneIndex;
