@@ -114,22 +114,22 @@ public class AutoPlayResults : MonoBehaviour, IDataChanged
 		this.autoPlayZoneUnlocks = new List<AutoPlayLevelUp>();
 		this.zonesNumPlayed = new SerializableIntArray();
 		this.autoPlayRewards = new List<AutoPlayReward>();
-		this.weeklyTaskSecondsTaken = 0;
 		this.dailyTaskSecondsTaken = 0;
+		this.weeklyTaskSecondsTaken = 0;
 	}
 
 	private void UpdateTaskClear(int timeToAdd)
 	{
-		this.weeklyTaskSecondsTaken += timeToAdd;
-		if (this.weeklyTaskSecondsTaken >= this.dailyTaskResetTimeSeconds)
-		{
-			this.weeklyTaskSecondsTaken = 0;
-			GameVars.bingo.ResetDailyBonuses();
-		}
 		this.dailyTaskSecondsTaken += timeToAdd;
-		if (this.dailyTaskSecondsTaken >= this.weeklyTaskResetTimeSeconds)
+		if (this.dailyTaskSecondsTaken >= this.dailyTaskResetTimeSeconds)
 		{
 			this.dailyTaskSecondsTaken = 0;
+			GameVars.bingo.ResetDailyBonuses();
+		}
+		this.weeklyTaskSecondsTaken += timeToAdd;
+		if (this.weeklyTaskSecondsTaken >= this.weeklyTaskResetTimeSeconds)
+		{
+			this.weeklyTaskSecondsTaken = 0;
 			GameVars.bingo.ResetWeeklyBonuses();
 		}
 	}
@@ -416,9 +416,9 @@ public class AutoPlayResults : MonoBehaviour, IDataChanged
 
 	private SerializableIntArray zonesNumPlayed;
 
-	private int weeklyTaskSecondsTaken;
-
 	private int dailyTaskSecondsTaken;
+
+	private int weeklyTaskSecondsTaken;
 
 	public enum PlayType
 	{
