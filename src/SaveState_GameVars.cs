@@ -80,7 +80,7 @@ public class SaveState_GameVars {
 	[SerializeField] public int numNewPicturesInGallery;
 	
 	//PERSISTENT BINGO PUZZLES
-	[SerializeField] public LevelAndValue[] levelNumPuzzlePieces = new LevelAndValue[100];
+	[SerializeField] public LevelAndValue[] levelNumPuzzlePieces = new LevelAndValue[GameVars_Bingo.numLevels];
 	
 	//AWARDS LINKED
 	[SerializeField] public int highestXpLevelReached;
@@ -157,7 +157,7 @@ public class SaveState_GameVars {
 		this.zoneIndex = 0;
 		this.numCardsIndex =  0;
 		
-		this.gems = 100;
+		this.gems = GameVars_Bingo.initialGems;
 		this.xp = 0;	
 
 		this.creatures_levelAndValue = new LevelAndValue();
