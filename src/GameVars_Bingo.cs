@@ -1011,7 +1011,7 @@ public class GameVars_Bingo
         float startXp = GetXpForXpLevel(currentLevel);
         float endXp = GetXpForXpLevel(currentLevel + 1);
 
-        float norm = TNUtils.ScaleTo(0, 1f, startXp, endXp, (float)saveState.xp);
+        float norm = TNUtils.ScaleTo(0, 1f, startXp, endXp, saveState.xp);
         return norm;
     }
 
