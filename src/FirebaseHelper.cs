@@ -231,9 +231,7 @@ public class FirebaseHelper
 
 		var auth = FirebaseAuth.DefaultInstance;
 
-		var userID = auth.CurrentUser.UserId;
-
-		return userID;
+		return auth.CurrentUser.UserId;
 	}
 
 	public static string GetUserName(bool sanitized = false)
@@ -336,7 +334,7 @@ public class FirebaseHelper
 
 	public static void AuthenticateOnFacebookLogin()
 	{
-		var advertisingAuth = FirebaseAuth.DefaultInstance;
+		var auth = FirebaseAuth.DefaultInstance;
 
 		if (FB.IsInitialized && FB.IsLoggedIn)
 		{
@@ -348,7 +346,7 @@ public class FirebaseHelper
 			FacebookHelper.Inst().LoadUserImage(fbToken.UserId);
 
 			Credential credential = FacebookAuthProvider.GetCredential(accessToken);
-			var fbAuth1 = advertisingAuth.SignInWithCredentialAsync(credential).ContinueWith(task =>
+			auth.SignInWithCredentialAsync(credential).ContinueWith(task =>
 				{
 					if (task.IsCanceled)
 					{
@@ -461,9 +459,7 @@ public class FirebaseHelper
 			InitRemoteConfig();
 		}
 
-		var val = Firebase.RemoteConfig.FirebaseRemoteConfig.GetValue(id);
-
-		return val;
+		return Firebase.RemoteConfig.FirebaseRemoteConfig.GetValue(id);
 	}
 
 
@@ -540,9 +536,9 @@ public class FirebaseHelper
 			GameVars.serverAppVersionControlItem = item.Clone();
 		}
 
-		foreach (Firebase.Database.DataSnapshot item2 in snapshot.Children)
+		foreach (Firebase.Database.DataSnapshot child in snapshot.Children)
 		{
-			var rawJson = item2.GetRawJsonValue();
+			var rawJson = child.GetRawJsonValue();
 			Debug.Log("child " + rawJson);
 		}
 
