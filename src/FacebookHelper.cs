@@ -164,7 +164,7 @@ public class FacebookHelper : MonoBehaviour {
 		if (j["data"] == null)
 			return;
 		string s = j["data"].ToString ();
-		int count = (int)(j["data"].Count);
+		int count = j["data"].Count;
 
 		for (int i = 0; i < count; ++i) {
 			JSONObject jj = j["data"][i];
@@ -230,7 +230,7 @@ public class FacebookHelper : MonoBehaviour {
 			return;
 		}
 		string s = j["data"].ToString ();
-		int count = (int)(j["data"].Count);
+		int count = j["data"].Count;
 
 		List<FBAPI_Gift> lFinal = new List<FBAPI_Gift> ();
 
@@ -325,7 +325,7 @@ public class FacebookHelper : MonoBehaviour {
 		JSONObject j = new JSONObject (s);
 
 		string s2 = j["data"].ToString ();
-		int count = (int)(j["data"].Count);
+		int count = j["data"].Count;
 
 		List<FBAPI_Gift> lFinal = new List<FBAPI_Gift> ();
 

@@ -190,7 +190,7 @@ public class Pop_BingoHighScoreTable : UI_Screen_Base
             scoreItem.positionText.text = place.ToString();
             scoreItem.SetColor(place);
 
-            float lerp = TNUtils.ScaleTo(1, 0, 0, (float)(count - 1), (float)i);
+            float lerp = TNUtils.ScaleTo(1, 0, 0, count - 1, i);
             Color col = colorGradientA.Evaluate(lerp);
 
             if ((i & 1) == 0)
@@ -234,7 +234,7 @@ public class Pop_BingoHighScoreTable : UI_Screen_Base
         scoreItem.nameText.text = GameVars.SanitizeString(hs.name);
         scoreItem.scoreText.text = hs.score.ToString();        
 
-        float lerp = TNUtils.ScaleTo(1, 0, 0, (float)(7 - 1), (float)i);
+        float lerp = TNUtils.ScaleTo(1, 0, 0, 7 - 1, i);
         Color col = colorGradientA.Evaluate(lerp);
 
         if ((i & 1) == 0)

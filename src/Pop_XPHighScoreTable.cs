@@ -127,7 +127,7 @@ public class Pop_XPHighScoreTable : UI_Screen_Base
             currHighScoreItem.positionText.text = currPlace.ToString();
             currHighScoreItem.SetColor(currPlace);
 
-            float t = TNUtils.ScaleTo(1, 0, 0, numScores - 1, (float)i);
+            float t = TNUtils.ScaleTo(1, 0, 0, numScores - 1, i);
             Color c = colorGradientA.Evaluate(t);
             if ((i & 1) == 0)
             {
@@ -253,7 +253,7 @@ public class Pop_XPHighScoreTable : UI_Screen_Base
     public void LoadImage(HighScoreItem highScoreItem, string userID, string url)
     {
         string cachedName = GameVars.GetCachedFirebaseImageName(userID);
-        StartCoroutine(WWWUtils.getCachedWWWAndLoadCR(url, cachedName, highScoreItem, new Action<WWW, WwwLoaderItemBase> (LoadImageAction)));
+        StartCoroutine(WWWUtils.getCachedWWWAndLoadCR(url, cachedName, highScoreItem, LoadImageAction));
     }
 
     public void LoadImageAction(WWW www, WwwLoaderItemBase b)
