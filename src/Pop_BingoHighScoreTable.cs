@@ -36,7 +36,7 @@ public class Pop_BingoHighScoreTable : UI_Screen_Base
     List<Pop_BingoHighScoreItem> scoreDisplayItems = new List<Pop_BingoHighScoreItem>();
     List<Pop_BingoHighScoreItem> previousBestsDisplayItems;
     private static List<BingoHighScoreItem> scores;
-    private static List<BingoHighScoreItem> previousBestsSores;
+    private static List<BingoHighScoreItem> previousBestsScores;
 
     private bool hasStarted = false;  
 
@@ -68,9 +68,9 @@ public class Pop_BingoHighScoreTable : UI_Screen_Base
         {
             Debug.Log("no new scores read");
             ShowScores();
-            for (int i = 0; i < previousBestsSores.Count; i++)
+            for (int i = 0; i < previousBestsScores.Count; i++)
             {
-                AddPreviousBest(previousBestsSores[i], i);
+                AddPreviousBest(previousBestsScores[i], i);
             }
         }
         DateTime nextRefreshTime = GetLastReadDateTime().AddMinutes(minutesBetweenRefresh);
@@ -166,9 +166,9 @@ public class Pop_BingoHighScoreTable : UI_Screen_Base
     {
         //remove old
         Pop_BingoHighScoreItem[] loadedScoreItems = itemHolderGO.GetComponentsInChildren<Pop_BingoHighScoreItem>();
-        foreach (Pop_BingoHighScoreItem lt in loadedScoreItems)
+        foreach (Pop_BingoHighScoreItem oldItem in loadedScoreItems)
         {
-            Destroy(lt.gameObject);
+            Destroy(oldItem.gameObject);
         }
 
         scoreDisplayItems = new List<Pop_BingoHighScoreItem>();
@@ -249,7 +249,7 @@ public class Pop_BingoHighScoreTable : UI_Screen_Base
         Firebase.FirebaseApp.DefaultInstance,
         "https://scores-db.example");
 
-        previousBestsSores = new List<BingoHighScoreItem>();       
+        previousBestsScores = new List<BingoHighScoreItem>();       
 
         int day = GameVars.bingo.GetUTCDayIndex();
         int maxPrevious = 7;
@@ -293,8 +293,8 @@ public class Pop_BingoHighScoreTable : UI_Screen_Base
 
                         Debug.Log("Day " + key + " : " + current.ToString());
 
-                        previousBestsSores.Add(current);
-                        int last = previousBestsSores.Count - 1;
+                        previousBestsScores.Add(current);
+                        int last = previousBestsScores.Count - 1;
                         AddPreviousBest(current, last);
                     }
                 }
@@ -377,7 +377,7 @@ public class Pop_BingoHighScoreTable : UI_Screen_Base
                 yourScoreItem.highScoreItem.UpdateLoadTexture();
             }
 
-            foreach (BingoHighScoreItem hs in previousBestsSores)
+            foreach (BingoHighScoreItem hs in previousBestsScores)
             {
                 if (hs != null)
                 {

@@ -27,7 +27,7 @@ public class Pop_HighScoreItem : MonoBehaviour
 
     public void SetColor(int index)
     {
-        int n = GlobalDatabase.GetAsset().bingoGlobalDatabase.numberBallBackTints.Length;
-        ballColorImage.color = GlobalDatabase.GetAsset().bingoGlobalDatabase.numberBallBackTints[index % n];
+        int colorCount = GlobalDatabase.GetAsset().bingoGlobalDatabase.numberBallBackTints.Length;
+        ballColorImage.color = GlobalDatabase.GetAsset().bingoGlobalDatabase.numberBallBackTints[index % colorCount];
     }
 }

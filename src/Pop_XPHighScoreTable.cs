@@ -104,9 +104,9 @@ public class Pop_XPHighScoreTable : UI_Screen_Base
     void ShowScores()
     {
         Pop_HighScoreItem[] oldScores = itemHolderGO.GetComponentsInChildren<Pop_HighScoreItem>();
-        foreach (Pop_HighScoreItem i in oldScores)
+        foreach (Pop_HighScoreItem oldScore in oldScores)
         {
-            Destroy(i.gameObject);
+            Destroy(oldScore.gameObject);
         }
 
         scoreDisplayItems = new List<Pop_HighScoreItem>();
