@@ -59,8 +59,8 @@ public class FacebookHelper : MonoBehaviour {
 	// ===================================
 	public void Login () {
 		Debug.LogError ("--------zzzzzzzzzzzzzzz FACEBOOK LOGIN 1");
-		var permisions = new List<string> () { "public_profile", "email", "user_friends" };
-		FB.LogInWithReadPermissions (permisions, LoginReadPermissionsCallback);
+		var permissions = new List<string> () { "public_profile", "email", "user_friends" };
+		FB.LogInWithReadPermissions (permissions, LoginReadPermissionsCallback);
 	}
 
 	private void LoginReadPermissionsCallback (ILoginResult result) {
@@ -106,10 +106,10 @@ public class FacebookHelper : MonoBehaviour {
 		if (j["picture"] == null)
 			return;
 
-		string s1 = j["picture"]["data"].ToString ();
-		FBAPI_PictureData ThePictureData = JsonUtility.FromJson<FBAPI_PictureData> (s1);
+		string pictureJson = j["picture"]["data"].ToString ();
+		FBAPI_PictureData pictureData = JsonUtility.FromJson<FBAPI_PictureData> (pictureJson);
 
-		userImageURL = ThePictureData.url;
+		userImageURL = pictureData.url;
 
 		Debug.Log (" XXXXXXXX Facebook image: " + userImageID + " " + userImageURL);
 
@@ -301,17 +301,17 @@ public class FacebookHelper : MonoBehaviour {
 
 	// ===================================
 	public void FeedShare_UnlockedImage (int zoneIndex, int imageIndex) {
-		string s1 = "https://rainbow-bingo-adventure.example/";
-		string s2 = "LinkShares";
-		string s3 = s1 + s2;
-		string s4 = s3 + "/PictureLinkShare" + zoneIndex.ToString () + "_" + imageIndex.ToString () + ".html";
+		string baseDomain = "https://rainbow-bingo-adventure.example/";
+		string subFolder = "LinkShares";
+		string fullBase = baseDomain + subFolder;
+		string shareFilename = fullBase + "/PictureLinkShare" + zoneIndex.ToString () + "_" + imageIndex.ToString () + ".html";
 
-		Debug.Log ("FeedShare_UnlockedImage: " + s4);
+		Debug.Log ("FeedShare_UnlockedImage: " + shareFilename);
 
 		string s = zoneIndex.ToString () + "_" + imageIndex.ToString ();
 		TNAnalytics.LogEvent ("Facebook", "ShareImage", s);
 
-		FB.FeedShare (string.Empty, new Uri(s4), string.Empty, string.Empty, string.Empty, null, string.Empty, FeedShare_UnlockedImageCallback);
+		FB.FeedShare (string.Empty, new Uri(shareFilename), string.Empty, string.Empty, string.Empty, null, string.Empty, FeedShare_UnlockedImageCallback);
 	}
 
 	// ===================================

@@ -35,17 +35,17 @@ public class PictureRevealerSharer : MonoBehaviour
     {
         facebookRevealPic = picIndex;
         this.gameObject.SetActive(true);
-        string fn = "Bingo_images/" + GlobalDatabase.GetAsset().levelInfo[GameVars.bingo.saveState.zoneIndex].fileNames[picIndex];
-        ImageLoader.Inst().LoadJpeg(fn, (texture) =>
+        string fileName = "Bingo_images/" + GlobalDatabase.GetAsset().levelInfo[GameVars.bingo.saveState.zoneIndex].fileNames[picIndex];
+        ImageLoader.Inst().LoadJpeg(fileName, (texture) =>
         {
             pictureImage.texture = texture;
         });
 
-        string nom = GlobalDatabase.GetAsset().levelInfo[GameVars.bingo.saveState.zoneIndex].imageNames[picIndex];
-        if (nom != string.Empty)
+        string imageName = GlobalDatabase.GetAsset().levelInfo[GameVars.bingo.saveState.zoneIndex].imageNames[picIndex];
+        if (imageName != string.Empty)
         {
             shareOverlayText.text = "Whoo, you unlocked "
-                + nom;
+                + imageName;
         }
         else
         {
