@@ -144,7 +144,7 @@ public class FlagImage : Image {
 
 	// ===============================
 	private void DoFlagWave (VertexHelper vh) {
-		List<UIVertex> ll = new List<UIVertex> ();
+		List<UIVertex> verts = new List<UIVertex> ();
 		float fTimeSinceStart = Time.timeSinceLevelLoad;
 
 		for (int j = 0; j < numVertsY; ++j) {
@@ -159,17 +159,17 @@ public class FlagImage : Image {
 				vertex.position = gridVerts [vertIndex] + new Vector3 (xOffset, yOffset, 0);
 				vertex.uv0	= gridUvs [vertIndex];
 
-				ll.Add (vertex);
+				verts.Add (vertex);
 			}
 		}
 
 		vh.Clear ();
-		vh.AddUIVertexStream (ll, gridIndices);
+		vh.AddUIVertexStream (verts, gridIndices);
 	}
 
 	// ===============================
 	private void DoRandomShuffleVerts (VertexHelper vh) {
-		List<UIVertex> ll = new List<UIVertex> ();
+		List<UIVertex> verts = new List<UIVertex> ();
 
 		for (int i = 0; i < gridVerts.Count; ++i) {
 			UIVertex vertex = originalVerts[0];
@@ -179,10 +179,10 @@ public class FlagImage : Image {
 			vertex.position = gridVerts [i] + v;
 			vertex.uv0	= gridUvs [i];
 
-			ll.Add (vertex);
+			verts.Add (vertex);
 		}
 
 		vh.Clear ();
-		vh.AddUIVertexStream (ll, gridIndices);
+		vh.AddUIVertexStream (verts, gridIndices);
 	}
 }

@@ -12,9 +12,9 @@ public class ImageLoader : MonoBehaviour
 
 	private void Awake()
 	{
-		ImageLoader tmpObj = FindObjectOfType<ImageLoader>();
+		ImageLoader existing = FindObjectOfType<ImageLoader>();
 
-		if(tmpObj != this)
+		if(existing != this)
 		{
 			Destroy(gameObject);
 			return;

@@ -34,14 +34,14 @@ public class NewVersionAvailablePopup : MonoBehaviour
 
         System.Version serverAppVersion = null;
         System.Version appVersion = null;
-        bool sok = System.Version.TryParse(GameVars.serverAppVersionControlItem.version, out serverAppVersion);
-        bool uok = System.Version.TryParse(Application.version, out appVersion);
+        bool serverVersionParsed = System.Version.TryParse(GameVars.serverAppVersionControlItem.version, out serverAppVersion);
+        bool appVersionParsed = System.Version.TryParse(Application.version, out appVersion);
 
         Debug.Log("Versions: this:" + appVersion + "  test:" + serverAppVersion);
-        Debug.Log("VersionsOK: this:" + uok + "  test:" + sok);
+        Debug.Log("VersionsOK: this:" + appVersionParsed + "  test:" + serverVersionParsed);
 
 
-        if (sok == false || uok == false)
+        if (serverVersionParsed == false || appVersionParsed == false)
         {
             CloseIt();
         }

@@ -12,7 +12,7 @@ public class Pop_ChatroomItem : MonoBehaviour
     public string imageURL;
 
     Pop_Chatroom chatroom;
-    int loadURlState;
+    int loadURLState;
     int index;
 
     public void Init(Pop_Chatroom _chatroom, int _index)
@@ -28,7 +28,7 @@ public class Pop_ChatroomItem : MonoBehaviour
         rawImage.enabled = false;
         imageURL = string.Empty;
         userID = string.Empty;
-        loadURlState = 0;
+        loadURLState = 0;
         messageText.gameObject.SetActive(true);
     }
 
@@ -59,7 +59,7 @@ public class Pop_ChatroomItem : MonoBehaviour
         StopAllCoroutines();
         if (imageURL != string.Empty && userID != string.Empty)
         {
-            loadURlState = 1;
+            loadURLState = 1;
             Debug.Log("start load chat image " + index + "  " + imageURL);
             LoadImage(userID, imageURL);
         }
