@@ -38,8 +38,7 @@ public class CloudNotificationPopup : MonoBehaviour
 			{
 				CloudNotification cn = GameVars.cloudMessageQueue[0];
 
-				string msg = "Congrats!";
-				messageText.text = msg;
+				messageText.text = "Congrats!";
 				if (cn.message != null && cn.message != string.Empty)
 				{
 					messageText.text = cn.message;

@@ -195,8 +195,7 @@ public class ImageLoader : MonoBehaviour
 
 	public static string GetFullPath(string fileName, string _extension)
 	{
-		string path = Application.streamingAssetsPath + "/" + fileName + _extension;
-        return path;
+		return Application.streamingAssetsPath + "/" + fileName + _extension;
 	}
 
 	void TestLoadCached()

@@ -148,8 +148,7 @@ public class Pop_BingoHighScoreTable : UI_Screen_Base
     {
         if (lastReadDateTime == 0)
         {
-            DateTime dt = DateTime.MinValue;
-            lastReadDateTime = dt.ToBinary();
+            lastReadDateTime = DateTime.MinValue.ToBinary();
         }
         DateTime saveDate = DateTime.FromBinary(lastReadDateTime);
         Debug.Log("dt "+saveDate.ToString());

@@ -97,13 +97,12 @@ public class Pop_Chatroom : UI_Screen_Base
 
     string ReplaceCaseInsensitive(string input, string search, string replacement)
     {
-        string result = Regex.Replace(
+        return Regex.Replace(
             input,
             Regex.Escape(search),
             replacement.Replace("$", "$$"),
             RegexOptions.IgnoreCase
         );
-        return result;
     }
 
     public void SendChatMessage(string message, string url)

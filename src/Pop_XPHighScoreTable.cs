@@ -48,8 +48,7 @@ public class Pop_XPHighScoreTable : UI_Screen_Base
     {
         if (lastReadDateTime == 0)
         {
-            DateTime minDt = DateTime.MinValue;
-            lastReadDateTime = minDt.ToBinary();
+            lastReadDateTime = DateTime.MinValue.ToBinary();
         }
         DateTime dt = DateTime.FromBinary(lastReadDateTime);
         Debug.Log("dt " + dt.ToString());

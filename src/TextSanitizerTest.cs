@@ -25,8 +25,7 @@ public class TextSanitizerTest : MonoBehaviour
   [AdvancedInspector.Inspect]
   void TestIt()
   {
-    string res = GameVars.SanitizeString(testText);
-    text.text = res;
+    text.text = GameVars.SanitizeString(testText);
     text.ForceMeshUpdate();
   }
 }
