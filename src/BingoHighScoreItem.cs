@@ -64,9 +64,9 @@ public class BingoHighScoreItem : WwwLoaderItemBase
         return userID;
     }
 
-    public void SetUserID(string r)
+    public void SetUserID(string id)
     {
-        userID = r;
+        userID = id;
     }
 
     public override string ToString()

@@ -158,9 +158,9 @@ public class FirebaseEmailLoginWindow : MonoBehaviour
 		{
 			int index = original.LastIndexOf(marker);
 
-			string withJustJustError =  original.Remove(0, index);
-			withJustJustError = withJustJustError.Replace(marker, string.Empty);
-			return withJustJustError;
+			string withJustError =  original.Remove(0, index);
+			withJustError = withJustError.Replace(marker, string.Empty);
+			return withJustError;
 		}
 		else{
 			return original;
@@ -406,24 +406,24 @@ public class FirebaseEmailLoginWindow : MonoBehaviour
 				UserProfile profile = new UserProfile();
 				profile.DisplayName = username;
 
-				newFirebaseUser.UpdateUserProfileAsync(profile).ContinueWith(task2 =>
+				newFirebaseUser.UpdateUserProfileAsync(profile).ContinueWith(profileTask =>
 					{
-						if (task2.IsFaulted)
+						if (profileTask.IsFaulted)
 						{
-							ShowMessage(true, "Saving the user name encountered an error: " + ErrorFromException(task2.Exception.ToString()), true);
+							ShowMessage(true, "Saving the user name encountered an error: " + ErrorFromException(profileTask.Exception.ToString()), true);
 						}
 					}, TaskScheduler.FromCurrentSynchronizationContext());
 
-				newFirebaseUser.SendEmailVerificationAsync().ContinueWith((task1 =>
+				newFirebaseUser.SendEmailVerificationAsync().ContinueWith((verificationTask =>
 					{
-						if (task1.IsCanceled)
+						if (verificationTask.IsCanceled)
 						{
 							ShowMessage(true, "Sending the verification email was canceled.", true);
 							return;
 						}
-						if (task1.IsFaulted)
+						if (verificationTask.IsFaulted)
 						{
-							ShowMessage(true, "Sending the verification email encountered an error: " + ErrorFromException(task1.Exception.ToString()), true);
+							ShowMessage(true, "Sending the verification email encountered an error: " + ErrorFromException(verificationTask.Exception.ToString()), true);
 							return;
 						}
 						ShowMessage(true, "Verification email sent. Please check your mail and verfy your email address. Then log in here.");

@@ -65,9 +65,9 @@ public class HighScoreItem : WwwLoaderItemBase
     {
         return userID;
     }
-    public void SetUserID(string r)
+    public void SetUserID(string id)
     {
-        userID = r;
+        userID = id;
     }
 
     public static HighScoreItem Random()
