@@ -26,7 +26,7 @@ public class Slots_PayoutLineBox : MonoBehaviour
     fruitImages[1].sprite = fruitSprites[data.fruitIndices[1]];
     fruitImages[2].sprite = fruitSprites[data.fruitIndices[2]];
 
-    payoutImage.sprite = payoutSprites[(int)data.type];
+    payoutImage.sprite = payoutSprites[data.type];
     int amt = data.amt * multiplier;
     payoutAmt.text = amt.ToString();
 

@@ -37,7 +37,7 @@ public class UI_RewardHolder : MonoBehaviour {
 		rewardSelectionGroup.selectableItems = new List<UI_Selectable_Base>();
 		for (int i = 0; i < currentRewardGroup.items.Count; i++)
 		{
-			var newItem = (UI_RewardHolderItem)UI_RewardHolderItem.Instantiate(rewardHolderItemPrefab);
+			var newItem = UI_RewardHolderItem.Instantiate(rewardHolderItemPrefab);
 			newItem.transform.parent = itemContainerGO.transform;
 			newItem.transform.localScale = Vector3.one;
 			rewardSelectionGroup.selectableItems.Add(newItem);

@@ -66,7 +66,7 @@ public class UI_RewardHolder2 : MonoBehaviour {
 		rewardSelectionGroup.selectableItems = new List<UI_Selectable_Base>();
 		for (int i = 0; i < currentRewardGroup.items.Count; i++)
 		{
-			var newItem = (UI_RewardHolderItem2)UI_RewardHolderItem2.Instantiate(rewardHolderItemPrefab);
+			var newItem = UI_RewardHolderItem2.Instantiate(rewardHolderItemPrefab);
 			newItem.transform.SetParent(itemContainerGO.transform);
 			newItem.transform.localScale = Vector3.one;
 			rewardSelectionGroup.selectableItems.Add(newItem);

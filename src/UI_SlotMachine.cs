@@ -232,7 +232,7 @@ public class UI_SlotMachine : MonoBehaviour
 				{
 					RewardItem item = this.GetRewardGroup().items[GameVars.bingo.SlotMachine_levelAndValue.level-1];
 					
-					Pop_RewardOverlay obj = ( Pop_RewardOverlay )GameObject.Instantiate( this.rewardOverlayPrefab );
+					Pop_RewardOverlay obj = GameObject.Instantiate( this.rewardOverlayPrefab );
 					obj.InitFromButton( this.canvas.transform, "Slots Award!", item );
 				}
 			}

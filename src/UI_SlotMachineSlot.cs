@@ -78,7 +78,7 @@ public class UI_SlotMachineSlot : MonoBehaviour
 		this.numItems = fruitsWanted.Count;
 		for( int i = 0; i < this.numItems; i++ )
 		{
-			UI_SlotMachineItem newItem = ( UI_SlotMachineItem )GameObject.Instantiate( this.itemPrefab );
+			UI_SlotMachineItem newItem = GameObject.Instantiate( this.itemPrefab );
 			newItem.transform.parent = this.transform;
 			newItem.transform.localScale = Vector3.one;
 			newItem.InitFromController( i, fruitsWanted[i], fruitSprites[fruitsWanted[i]] );
@@ -87,7 +87,7 @@ public class UI_SlotMachineSlot : MonoBehaviour
 
 		for( int i = 0; i < this.numItems; i++ )
 		{
-			UI_SlotMachineItem newItem = ( UI_SlotMachineItem )GameObject.Instantiate( this.itemPrefab );
+			UI_SlotMachineItem newItem = GameObject.Instantiate( this.itemPrefab );
 			newItem.transform.parent = this.transform;
 			newItem.transform.localScale = Vector3.one;
 			newItem.InitFromController( i, fruitsWanted[i], fruitSprites[fruitsWanted[i]] );
@@ -96,7 +96,7 @@ public class UI_SlotMachineSlot : MonoBehaviour
 
 		for( int i = 0; i < this.numItems; i++ )
 		{
-			UI_SlotMachineItem newItem = ( UI_SlotMachineItem )GameObject.Instantiate( this.itemPrefab );
+			UI_SlotMachineItem newItem = GameObject.Instantiate( this.itemPrefab );
 			newItem.transform.SetParent( this.transform );
 			newItem.transform.localScale = Vector3.one;
 			newItem.InitFromController( i, fruitsWanted[i], fruitSprites[fruitsWanted[i]] );
