@@ -213,8 +213,8 @@ public class Pop_LevelSelect : UI_Screen_Base
 	private void UpdateLevelSelectGroup()
 	{
 		int xpLevel = GameVars.bingo.GetXPLevel();
-		int num = levelGroup.NumItems();
-		for (int i = 0; i < num; i++)
+		int numItems = levelGroup.NumItems();
+		for (int i = 0; i < numItems; i++)
 		{
 			Pop_LevelSelectItem item = (Pop_LevelSelectItem)levelGroup.GetItem(i);
 
@@ -255,7 +255,7 @@ public class Pop_LevelSelect : UI_Screen_Base
 			}
 
 			// draw line
-			if (i < (num - 1))
+			if (i < (numItems - 1))
 			{
 				item.lineRenderer.enabled = true;
 
@@ -285,9 +285,9 @@ public class Pop_LevelSelect : UI_Screen_Base
 	public Vector2 GetPositionOnLine(int pos, out Transform t)
 	{
 		GlobalDatabase db = GlobalDatabase.GetAsset();
-		GameVars_Bingo b = GameVars.bingo;
+		GameVars_Bingo gameVars = GameVars.bingo;
 
-		int num = levelGroup.NumItems();
+		int numItems = levelGroup.NumItems();
 
 		int prevPos = GameVars.bingo.saveState.xp;
 		GameVars.bingo.saveState.xp = pos;
@@ -317,8 +317,8 @@ public class Pop_LevelSelect : UI_Screen_Base
 			currXP = nextXP = lastLI.GetXpLevelIndex();
 		}
 
-		int xp0 = b.GetXpForXpLevel(currXP);
-		int xp1 = b.GetXpForXpLevel(nextXP);
+		int xp0 = gameVars.GetXpForXpLevel(currXP);
+		int xp1 = gameVars.GetXpForXpLevel(nextXP);
 		float t1 = TNUtils.ScaleTo(0f, 1f, xp0, xp1, GameVars.bingo.saveState.xp);
 
 		t1 = TNUtils.ScaleTo(0.16f, 0.84f, 0f, 1f, t1);
@@ -336,9 +336,9 @@ public class Pop_LevelSelect : UI_Screen_Base
 	{
 	}
 
-	private Vector2 GetPosOnLine(Pop_LevelSelectItem b, float t)
+	private Vector2 GetPosOnLine(Pop_LevelSelectItem item, float t)
 	{
-		Vector2 p = b.lineRenderer.GetPositionAlongLine(t);
+		Vector2 p = item.lineRenderer.GetPositionAlongLine(t);
 		return p;
 	}
 	#endregion

@@ -156,8 +156,8 @@ public class UI_PictureRevealer : UI_Screen_Base {
 	void RefreshInfo() {
 		revealerBox.SetImage ();
 		textPictureName.text = GetImageName ();
-		int num = GameVars.bingo.saveState.levelNewPiecesToReveal [GameVars.bingo.saveState.zoneIndex];
-		textNumTokensOnButton.text = num.ToString ();
+		int numTokens = GameVars.bingo.saveState.levelNewPiecesToReveal [GameVars.bingo.saveState.zoneIndex];
+		textNumTokensOnButton.text = numTokens.ToString ();
 	}
 
 	string GetImageName() {

@@ -232,8 +232,8 @@ public class UI_SlotMachine : MonoBehaviour
 				{
 					RewardItem item = this.GetRewardGroup().items[GameVars.bingo.SlotMachine_levelAndValue.level-1];
 					
-					Pop_RewardOverlay obj = GameObject.Instantiate( this.rewardOverlayPrefab );
-					obj.InitFromButton( this.canvas.transform, "Slots Award!", item );
+					Pop_RewardOverlay overlay = GameObject.Instantiate( this.rewardOverlayPrefab );
+					overlay.InitFromButton( this.canvas.transform, "Slots Award!", item );
 				}
 			}
 			this.Refresh();

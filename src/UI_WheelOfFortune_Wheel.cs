@@ -141,8 +141,8 @@ public class UI_WheelOfFortune_Wheel : MonoBehaviour
 			RewardGroup rg = ctrl.GetRewardGroup ();
 			if (lv.AddValueWithRewardGroup (amt, rg)) {
 				RewardItem item = rg.items [lv.level - 1];
-				Pop_RewardOverlay obj = Instantiate (ctrl.rewardOverlayPrefab);
-				obj.InitFromButton (ctrl.canvas.transform, "Wheel Award!", item);
+				Pop_RewardOverlay overlay = Instantiate (ctrl.rewardOverlayPrefab);
+				overlay.InitFromButton (ctrl.canvas.transform, "Wheel Award!", item);
 			}
 		}
 
