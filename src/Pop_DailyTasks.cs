@@ -161,21 +161,21 @@ public class Pop_DailyTasks : UI_Screen_Base
         if (rewards.Count != 0)
         {
             List<RewardItem> ris = new List<RewardItem>();
-            List<string> s = new List<string> ();
+            List<string> titles = new List<string> ();
 
             /* Get the reward data */
             for (int i = 0; i < rewards.Count; i++)
             {
                 var ri = rewards[i];
                 ris.Add(ri);
-                s.Add(taskTitles[i]);
+                titles.Add(taskTitles[i]);
                 /* set all the collected to be ready for next one */
                 var levels = GetTaskLevels(taskTypes[i]);
                 levels[taskIndices[i]] = -1;
             }
 
             Pop_RewardOverlay overlay = GameObject.Instantiate(rewardOverlayPrefab);
-            overlay.InitFromButton(canvas.transform, s, ris);
+            overlay.InitFromButton(canvas.transform, titles, ris);
 
             SaveData.LocalSaveAll();
             Refresh();

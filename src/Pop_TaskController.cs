@@ -22,9 +22,9 @@ public class Pop_TaskController : ScriptableObject
   // ========================================================
   public bool HaveAnyBeenAddedTo()
   {
-    for (int main = 0; main < 2; main++)
+    for (int type = 0; type < 2; type++)
     {
-      SerializableIntArray levels = GetTaskLevels(main);
+      SerializableIntArray levels = GetTaskLevels(type);
 
       for (int i = 0; i < levels.Length; i++)
       {
@@ -51,10 +51,10 @@ public class Pop_TaskController : ScriptableObject
     List<RewardItem> list = new List<RewardItem>();
 
     // Get the daily and weekly sides
-    for (int main = 0; main < 2; main++)
+    for (int type = 0; type < 2; type++)
     {
-      SerializableIntArray levels = GetTaskLevels(main);
-      List<Pop_TaskDef> tasks = GetTasks(main);
+      SerializableIntArray levels = GetTaskLevels(type);
+      List<Pop_TaskDef> tasks = GetTasks(type);
 
       for (int i = 0; i < tasks.Count; i++)
       {
@@ -102,18 +102,18 @@ public class Pop_TaskController : ScriptableObject
   // ========================================================
   public bool TestForReset()
   {
-    GameVars_Bingo main = GameVars.bingo;
-    System.TimeSpan timeSinceLastDailyTask = main.GetTimeSinceDailyTask();
+    GameVars_Bingo gameVars = GameVars.bingo;
+    System.TimeSpan timeSinceLastDailyTask = gameVars.GetTimeSinceDailyTask();
 
     bool didReset = false;
     if (timeSinceLastDailyTask.Days > 0)
     {
-      main.ResetDailyBonuses();
+      gameVars.ResetDailyBonuses();
       didReset = true;
     }
-    if (main.GetTimeSinceWeeklyTask().Days >= 7)
+    if (gameVars.GetTimeSinceWeeklyTask().Days >= 7)
     {
-      main.ResetWeeklyBonuses();
+      gameVars.ResetWeeklyBonuses();
       didReset = true;
     }
     return didReset;
