@@ -79,13 +79,13 @@ public class UI_WheelOfFortune : UI_Screen_Base
 		if((GameVars.bingo.saveState.wheelOfFortuneBetLevel+1) >= GlobalDatabase.GetAsset().bingoGlobalDatabase.wheelOfFortuneValues.Count){
 			return(-1);
 		}
-		JsonImport_WheelOfFortuneValueItem jsonImport_WheelOfFortuneValueItem = GlobalDatabase.GetAsset().bingoGlobalDatabase.wheelOfFortuneValues[(GameVars.bingo.saveState.wheelOfFortuneBetLevel+1)];
-		return (jsonImport_WheelOfFortuneValueItem.XpLevel);
+		JsonImport_WheelOfFortuneValueItem betValues = GlobalDatabase.GetAsset().bingoGlobalDatabase.wheelOfFortuneValues[(GameVars.bingo.saveState.wheelOfFortuneBetLevel+1)];
+		return (betValues.XpLevel);
 	}
 
 	public int GetSpinCost(){
-		JsonImport_WheelOfFortuneValueItem jsonImport_WheelOfFortuneValueItem = GlobalDatabase.GetAsset().bingoGlobalDatabase.wheelOfFortuneValues[(GameVars.bingo.saveState.wheelOfFortuneBetLevel)];
-		return (jsonImport_WheelOfFortuneValueItem.SpinCost);
+		JsonImport_WheelOfFortuneValueItem betValues = GlobalDatabase.GetAsset().bingoGlobalDatabase.wheelOfFortuneValues[(GameVars.bingo.saveState.wheelOfFortuneBetLevel)];
+		return (betValues.SpinCost);
 	}
 
 	public void Refresh(){
@@ -138,8 +138,8 @@ public class UI_WheelOfFortune : UI_Screen_Base
 		UIHelper.AddButton (button_betMore, BetMorePressed, true);
 	}
 	void UpdateBet(){
-		JsonImport_WheelOfFortuneValueItem jsonImport_WheelOfFortuneValueItem = GlobalDatabase.GetAsset ().bingoGlobalDatabase.wheelOfFortuneValues [(GameVars.bingo.saveState.wheelOfFortuneBetLevel)];
-		int cost = jsonImport_WheelOfFortuneValueItem.SpinCost;
+		JsonImport_WheelOfFortuneValueItem betValues = GlobalDatabase.GetAsset ().bingoGlobalDatabase.wheelOfFortuneValues [(GameVars.bingo.saveState.wheelOfFortuneBetLevel)];
+		int cost = betValues.SpinCost;
 
 		button_betLess.interactable = true;
 		button_betMore.interactable = true;
@@ -211,7 +211,7 @@ public class UI_WheelOfFortune : UI_Screen_Base
 	}
 
 	void InitWheels(){
-		JsonImport_WheelOfFortuneValueItem jsonImport_WheelOfFortuneValueItem = GlobalDatabase.GetAsset ().bingoGlobalDatabase.wheelOfFortuneValues [(GameVars.bingo.saveState.wheelOfFortuneBetLevel)];
+		JsonImport_WheelOfFortuneValueItem betValues = GlobalDatabase.GetAsset ().bingoGlobalDatabase.wheelOfFortuneValues [(GameVars.bingo.saveState.wheelOfFortuneBetLevel)];
 
 		typeRewardAmts = new List<int> ();
 		typeRewardAmts.Add (0);
@@ -221,10 +221,10 @@ public class UI_WheelOfFortune : UI_Screen_Base
 		typeRewardAmts.Add (0);
 		typeRewardAmts.Add (0);
 
-		typeRewardAmts [1] = jsonImport_WheelOfFortuneValueItem.GemAward;
+		typeRewardAmts [1] = betValues.GemAward;
 		typeRewardAmts [2] = 0;
-		typeRewardAmts [3] = jsonImport_WheelOfFortuneValueItem.StarAward;
-		typeRewardAmts [4] = jsonImport_WheelOfFortuneValueItem.CoinAward;
+		typeRewardAmts [3] = betValues.StarAward;
+		typeRewardAmts [4] = betValues.CoinAward;
 
 
 		foreach (UI_WheelOfFortune_Wheel wheel in wheels) {
