@@ -115,18 +115,18 @@ public class Pop_TheMine : UI_Screen_Base, ISuccessOrFailHandler {
 		textAmountToCollect.text = numToCollect.ToString() + "/" + numToCollectMax.ToString();
 
 		System.DateTime nextGemTimeNow = GameVars.bingo.GemMine_GetNextGemTime();
-		System.DateTime timeBasedNow = nextGemTimeNow;
-		timeBasedNow = timeBasedNow.AddSeconds(-GameVars.bingo.GemMine_GetSecondsPerGem());
+		System.DateTime lastGemTime = nextGemTimeNow;
+		lastGemTime = lastGemTime.AddSeconds(-GameVars.bingo.GemMine_GetSecondsPerGem());
 		System.DateTime timeTimeNow = GameVars.bingo.GetDateTimeNow();
 
-		System.TimeSpan tsz = nextGemTimeNow - timeBasedNow;
-		System.TimeSpan ttt = timeTimeNow - timeBasedNow;
+		System.TimeSpan gemInterval = nextGemTimeNow - lastGemTime;
+		System.TimeSpan timeSinceLastGem = timeTimeNow - lastGemTime;
 
-		float az = (float)tsz.TotalSeconds;
-		float bz = (float)ttt.TotalSeconds;
+		float gemIntervalSeconds = (float)gemInterval.TotalSeconds;
+		float secondsSinceLastGem = (float)timeSinceLastGem.TotalSeconds;
 		
-		float realx = TNUtils.ScaleToPreLimit(0f, 1f, 0f, az, bz);
-		fillAmount += (realx - fillAmount) * 0.1f;
+		float toFillAmount = TNUtils.ScaleToPreLimit(0f, 1f, 0f, gemIntervalSeconds, secondsSinceLastGem);
+		fillAmount += (toFillAmount - fillAmount) * 0.1f;
 		
 		rainbowFillImage.fillAmount = fillAmount;
 	}
