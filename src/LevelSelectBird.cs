@@ -27,8 +27,7 @@ public class LevelSelectBird : MonoBehaviour
 
     void GetNewSpeed()
     {
-        float v = TNRandom.RandBetweenFloat(speedA, speedB);
-        vel = v;
+        vel = TNRandom.RandBetweenFloat(speedA, speedB);
     }
 
     void GetNewEndPos()
