@@ -56,7 +56,7 @@ public class UI_PictureRevealBox : MonoBehaviour {
    }
 
    public void SetImage() {
-      string filename = "Bingo_images/" +
+      string filename = GameVars.bingoImagesFolder +
          GlobalDatabase.GetAsset().levelInfo[GameVars.bingo.saveState.zoneIndex].fileNames[pictureIndex];
       ImageLoader.Inst().LoadJpeg(filename, (Texture2D t) => {
          pictureImage.texture = t;
