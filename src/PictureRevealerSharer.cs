@@ -35,7 +35,7 @@ public class PictureRevealerSharer : MonoBehaviour
     {
         facebookRevealPic = picIndex;
         this.gameObject.SetActive(true);
-        string fileName = "Bingo_images/" + GlobalDatabase.GetAsset().levelInfo[GameVars.bingo.saveState.zoneIndex].fileNames[picIndex];
+        string fileName = GameVars.bingoImagesFolder + GlobalDatabase.GetAsset().levelInfo[GameVars.bingo.saveState.zoneIndex].fileNames[picIndex];
         ImageLoader.Inst().LoadJpeg(fileName, (texture) =>
         {
             pictureImage.texture = texture;
