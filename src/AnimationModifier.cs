@@ -4,15 +4,15 @@ public class AnimationModifier : MonoBehaviour
 {
 	private void Start()
 	{
-		Animation component = base.GetComponent<Animation>();
-		AnimationState animStateByIndex = TNUtils.GetAnimStateByIndex(component, 0);
+		Animation anim = base.GetComponent<Animation>();
+		AnimationState animState = TNUtils.GetAnimStateByIndex(anim, 0);
 		if (this.startRandomTime)
 		{
-			animStateByIndex.time = TNRandom.RandBetweenFloat(0f, animStateByIndex.length);
+			animState.time = TNRandom.RandBetweenFloat(0f, animState.length);
 		}
 		if (this.useSpeedModifier)
 		{
-			animStateByIndex.speed *= TNRandom.RandBetweenFloat(this.speedModA, this.speedModB);
+			animState.speed *= TNRandom.RandBetweenFloat(this.speedModA, this.speedModB);
 		}
 	}
 

@@ -42,15 +42,15 @@ public class Pop_HelpOverlay : MonoBehaviour
 
         UIHelper.AddButton(closeButton, ClosePressed, true);
 
-        foreach (var screen2 in pages)
+        foreach (var page in pages)
         {
-            if (screen2.screenID == screen)
+            if (page.screenID == screen)
             {
-                screen2.gameObject.SetActive(true);
+                page.gameObject.SetActive(true);
             }
             else
             {
-                GameObject.Destroy(screen2.gameObject);
+                GameObject.Destroy(page.gameObject);
             }
         }
     }
