@@ -12,7 +12,7 @@ public class Pop_Scene_HelpButton : MonoBehaviour {
 	}
 
 	void ButtonPressed (GameObject go) {
-		Pop_HelpOverlay helpOverlay = (Pop_HelpOverlay) Instantiate(overlayPrefab);
+		Pop_HelpOverlay helpOverlay = Instantiate(overlayPrefab);
 		helpOverlay.InitFromButton(helpScreen, transform.parent.transform);
 	}
 }

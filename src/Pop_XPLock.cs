@@ -16,8 +16,7 @@ public class Pop_XPLock : MonoBehaviour
 
     public void Init(int xpLevel)
     {
-        int n = xpLevel + 1;
-        xpText.text = n.ToString();
+        xpText.text = (xpLevel + 1).ToString();
         
         int xpLevelIndex = GameVars.bingo.GetXPLevel();
 
