@@ -98,7 +98,7 @@ public static class Program
 			}
 		});
 
-		// J3-J12: the bingo round
+		// the bingo round
 		Engine.SetArrayLength(typeof(LevelController_Bingo), "bingoCards1", 1);
 		Engine.SetArrayLength(typeof(LevelController_Bingo), "bingoCards2", 2);
 		Engine.SetArrayLength(typeof(LevelController_Bingo), "bingoCards4", 4);
@@ -186,7 +186,7 @@ public static class Program
 		Engine.OnCreated<Pop_PreLevel_MegaBingo_LevelItem>(item => System.Threading.SynchronizationContext.Current.Post(_ => item.name = "megaLevel_" + item.index, null));
 		static T GetField<T>(object o, string field) => (T)o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
 
-		// J13-J23: side games, tasks, treasure and rewards
+		// side games, tasks, treasure and rewards
 		Engine.SetArrayLength(typeof(UI_LevelAndValueBox2), "imageSprites", 5);
 		Engine.SetArrayLength(typeof(UI_RewardHolderItem2), "imageSprites", 5);
 		Engine.SetArrayLength(typeof(Pop_RewardOverlay), "rewardSpritesUI", 5);
@@ -250,7 +250,7 @@ public static class Program
 			SetField(dot, "itemType", Pop_UIItemAvailable.ItemType.Task);
 		});
 
-		// J24-J28: shop and purchases
+		// shop and purchases
 		Engine.SetArrayLength(typeof(UI_Shop), "tabButtons", 4);
 		Engine.SetArrayLength(typeof(UI_Shop), "photoDaubButtons", 3);
 		Engine.OnCreated<UI_Shop>(s =>
@@ -301,7 +301,7 @@ public static class Program
 			Engine.AddPlaceholder<UI_GemBox>(ls, "gemBox");
 		});
 
-		// J29-J38: accounts and online
+		// accounts and online
 		// the hub holds the Facebook and email log-in, the cloud-save overlay, the server's popups and the Facebook buttons
 		Engine.OnCreated<Pop_LevelSelect>(ls =>
 		{
@@ -349,7 +349,7 @@ public static class Program
 			SetField(c, "badWordReplacement", "****");
 		});
 
-		// J39-J42: around the screens
+		// around the screens
 		// the screens' help buttons, in HelpScreen order (the round has its own help overlay), and their help pages
 		Type[] helpScreens = { typeof(Pop_LevelSelect), typeof(Pop_PreLevel), null, typeof(UI_Powerups), typeof(UI_Stickers), typeof(UI_SlotMachine),
 			typeof(UI_WheelOfFortune), typeof(UI_CreatureCollection), typeof(UI_PictureRevealer), typeof(Pop_TheMine), typeof(Pop_DailyBallBonus),

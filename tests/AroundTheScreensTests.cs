@@ -7,7 +7,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// J39-J42: the data reload, help and new-feature popups, back-to-quit, XP locks, the autoplay bot and the UI animation helpers.
+// The data reload, help and new-feature popups, back-to-quit, XP locks, the autoplay bot and the UI animation helpers.
 public class AroundTheScreensTests : IDisposable
 {
 	readonly string shippedUrl = HostSettings.DataUrl;

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J3-J12: the bingo round, run from the start as a player would; then the rules the round rests on.
+// The bingo round, run from the start as a player would; then the rules the round rests on.
 public class BingoRoundTests
 {
 	static LevelController_Bingo Round { get { return LevelController_Bingo.Inst(); } }

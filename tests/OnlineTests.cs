@@ -7,7 +7,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// J29-J38: accounts, cloud save, remote config, leaderboards, chat, news, gifts and the server's popups, against the local Firebase and Facebook.
+// Accounts, cloud save, remote config, leaderboards, chat, news, gifts and the server's popups, against the local Firebase and Facebook.
 public class OnlineTests : IDisposable
 {
 	public void Dispose()

@@ -6,7 +6,7 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
-// J24-J28: the shop, the photo dauber, the buy overlays, the special offer and VIP.
+// The shop, the photo dauber, the buy overlays, the special offer and VIP.
 public class ShopTests : IDisposable
 {
 	public void Dispose()

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J13-J23: the side games, tasks, treasure and rewards, played from the hub; then the rules they rest on.
+// The side games, tasks, treasure and rewards, played from the hub; then the rules they rest on.
 public class SideGamesTests : IDisposable
 {
 	public void Dispose()
@@ -172,7 +172,7 @@ public class SideGamesTests : IDisposable
 		Assert.Equal("1/12 Tokens", Text("UI_PictureRevealer/levelAndValueBox/valueText"));
 		Assert.Equal(0, GameVars.bingo.saveState.levelNewPiecesToReveal[0]);
 
-		// J18: share the picture just unlocked
+		// share the picture just unlocked
 		Assert.Equal("Whoo, you unlocked Lollipops", Text("pictureRevealerSharer/shareOverlayText"));
 		TestGame.Click("pictureRevealerSharer/buttonFacebookShare");
 		Assert.Contains(Firebase.Analytics.FirebaseAnalytics.LoggedEvents, e => e.StartsWith("Facebook") && e.EndsWith("=0_0"));

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J1 and J2: the start, the game data and the local save; the screen stack and the buy packs that every screen rests on.
+// The start, the game data and the local save; the screen stack and the buy packs that every screen rests on.
 public class StartTests : IDisposable
 {
 	public void Dispose()
