@@ -11,7 +11,7 @@ namespace UnityEngine
 {
 	public static class Engine
 	{
-		internal const double Step_ = 0.02;
+		internal const double StepSeconds = 0.02;
 		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		internal static readonly List<PendingInvoke> invokes = new List<PendingInvoke>();
 		static readonly List<MonoBehaviour> pendingStarts = new List<MonoBehaviour>();
@@ -84,7 +84,7 @@ namespace UnityEngine
 
 		public static void Advance(float seconds)
 		{
-			int frames = (int)Math.Round(seconds / Step_);
+			int frames = (int)Math.Round(seconds / StepSeconds);
 			for (int i = 0; i < frames; i++) Step();
 		}
 
@@ -93,8 +93,8 @@ namespace UnityEngine
 			Run(() =>
 			{
 				Time.frameCount++;
-				Time.unscaledTimeDouble += Step_;
-				Time.timeDouble += Step_ * Time.timeScale;
+				Time.unscaledTimeDouble += StepSeconds;
+				Time.timeDouble += StepSeconds * Time.timeScale;
 				Input.BeginFrame();
 				scheduler.RunQueued();
 				SceneManagement.SceneManager.LoadPending();
@@ -318,9 +318,9 @@ namespace UnityEngine
 		internal static double timeDouble, unscaledTimeDouble;
 		public static float timeScale { get; set; } = 1f;
 		public static float fixedDeltaTime { get; set; } = 0.02f;
-		public static float deltaTime { get { return (float)(Engine.Step_ * timeScale); } }
-		public static float unscaledDeltaTime { get { return (float)Engine.Step_; } }
-		public static float fixedUnscaledDeltaTime { get { return (float)Engine.Step_; } }
+		public static float deltaTime { get { return (float)(Engine.StepSeconds * timeScale); } }
+		public static float unscaledDeltaTime { get { return (float)Engine.StepSeconds; } }
+		public static float fixedUnscaledDeltaTime { get { return (float)Engine.StepSeconds; } }
 		public static float time { get { return (float)timeDouble; } }
 		public static float fixedTime { get { return (float)timeDouble; } }
 		public static float unscaledTime { get { return (float)unscaledTimeDouble; } }
