@@ -82,7 +82,7 @@ namespace UnityEngine
 					string key = obj.GetType().FullName + "." + f.Name;
 					if (!lengths.ContainsKey(key)) key = f.DeclaringType.FullName + "." + f.Name;
 					bool given = lengths.TryGetValue(key, out len);
-					if (elementTypes.TryGetValue(key, out Type given_et)) et = given_et;
+					if (elementTypes.TryGetValue(key, out Type givenType)) et = givenType;
 					IList list = (IList)v;
 					if (given || list == null)
 					{
